@@ -1,0 +1,61 @@
+using UnityEngine;
+
+public class CaseViewSetData : MonoBehaviour {
+		public UITexture image;
+		TextureLoader textureLoader;
+		public UIButton delete;
+		public GameObject SharedHistoryButton;
+		public SampleEx data;
+		GameObject histroyObj;
+		void Awake ()
+		{
+				textureLoader = new TextureLoader (CachePath.TexturesCacheFile);
+		}
+
+		public void Init (SampleEx _data,Vector2 size)
+		{
+				data = _data;
+				if (delete != null) {
+						EventDelegate.Add (delete.onClick, () => {
+								DeleteProduct (data);
+						});
+				}
+				if (SharedHistoryButton != null) {
+						UIEventListener.Get (SharedHistoryButton).onClick += (go) => {
+								OnSharedHistoryButton(go);
+						};
+				}
+				textureLoader.DownTexture (data.CaseImage, (t) => {
+						if (t != null) {
+								Helper.AdaptiveImageWH (image, t, size.x, size.y);
+						}
+				});
+		}
+
+		void OnSharedHistoryButton(GameObject go)
+		{
+				Debug.Log ("历史记录");
+				if (histroyObj != null)
+						return;
+				histroyObj = new ResourceLocal ("Prefabs/MyCase/common").Load<GameObject> ("History");
+				histroyObj = Instantiate (histroyObj) as GameObject;
+				histroyObj.transform.parent = gameObject.transform.parent.transform.parent;
+				histroyObj.transform.localPosition = new Vector3 (0, 0, 0);
+				histroyObj.transform.localScale = new Vector3 (1, 1, 1);
+				CaseHistroy cs = histroyObj.GetComponent<CaseHistroy> ();
+				cs.Init(data.ID);
+		}
+
+		void DeleteProduct (SampleEx data)
+		{
+				MNP.ShowMultiMessage (Language.instance.laguage==Language.LangEnum.Chinese?"提示":"Notice", Language.instance.laguage==Language.LangEnum.Chinese?"确定要删除该案例?":"Are you sure to delete this case?", () => {
+						Server.DeleteSamples (data.ID.ToString (), (ResultInfo<string> result) => {
+								CaseView cv = GameObject.FindObjectOfType<CaseView>();
+								cv.IsUpadteProductList();
+						}, (string fail) => {
+								MNP.ShowRadioMessage (Language.instance.laguage==Language.LangEnum.Chinese?"提示":"Notice", Language.instance.laguage==Language.LangEnum.Chinese?"删除案例失败!":"Delete case failed!", "确定", null);
+						});
+				}, null, "确定", "取消");
+		}
+
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ContentPath : ScriptableObject
+{
+    public List<string> paths;
+    public string holderName;
+}

@@ -1,0 +1,22 @@
+/*
+ * Sets this object's UITexture from the Common/UI resources by textureName, adding an E suffix
+ * when Language.instance.laguage is not 0.
+ */
+using UnityEngine;
+
+public class LoadUITexture : MonoBehaviour {
+
+	public string textureName;
+	UITexture _UItexture;
+	// Use this for initialization
+	void Start () {
+		_UItexture = gameObject.GetComponent<UITexture>();
+
+		if ((int)Language.instance.laguage == 0) {
+			_UItexture.mainTexture = new ResourceLocal("Common/UI").Load<Texture>(textureName);
+		}
+		else {
+			_UItexture.mainTexture = new ResourceLocal("Common/UI").Load<Texture>(textureName + "E");
+		}
+	}
+}

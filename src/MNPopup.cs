@@ -1,0 +1,13 @@
+/*
+ * Shared popup text plus a completion callback that defaults to a no-op.
+ */
+using UnityEngine;
+
+public class MNPopup : MonoBehaviour {
+	public string title;
+	public string message;
+
+	private static System.Action<MNDialogResult> su;
+	public System.Action<MNDialogResult> OnComplete = delegate(MNDialogResult obj) {};
+
+}

@@ -1,0 +1,67 @@
+/*
+ * Main menu page. Its three buttons each hide the menu through PageManage and then show one target
+ * page. The settings button opens a SetInfo panel inside this menu. The WeChat object is switched
+ * on only when Language.instance.laguage is 0; otherwise it keeps its scene state.
+ */
+using UnityEngine;
+
+public class Menu : UCView
+{
+	public UIButton productButton;
+	public UIButton diyButton;
+	public UIButton myCaseButton;
+
+	public UITexture background;
+	public GameObject WeChat;
+
+	public GameObject setButton;
+	public override void Start()
+	{
+		base.Start();
+		if ((int)Language.instance.laguage == 0) {
+			WeChat.SetActive(true);
+		}
+
+		// Each callback hides the menu before showing its target page, and the callbacks are
+		// registered on the buttons only at the end of Start.
+		EventDelegate.Callback pa = new EventDelegate.Callback(() => {
+			
+			PageManage.instance.LoadMenu(PanelDisplayType.Hide, true);
+			PageManage.instance.LoadProductDisplay(PanelDisplayType.Show);
+
+		});
+
+		EventDelegate.Callback pb = new EventDelegate.Callback(() => {
+			
+			PageManage.instance.LoadMenu(PanelDisplayType.Hide, true);
+			PageManage.instance.LoadSceneMenu(PanelDisplayType.Show);
+
+		});
+		
+		EventDelegate.Callback pc = new EventDelegate.Callback(() => {
+
+			PageManage.instance.LoadMenu(PanelDisplayType.Hide, true);
+			PageManage.instance.LoadCaseView(PanelDisplayType.Show);
+		});
+
+		UIEventListener.Get (setButton).onClick += delegate(GameObject go) {
+			// Every click creates a new SetInfo copy, and earlier copies are not removed here.
+			GameObject go1 = new ResourceLocal("Prefabs/SetInfo").Load<GameObject>("SetInfo");
+			//加载 SetInfo 预设物，并克隆实例化一个 GameObject
+			go1 = GameObject.Instantiate(go1);
+			//设置实例化对象的父节点
+			go1.transform.parent = transform;
+			//重置实例化对象的坐标 
+			go1.transform.localPosition = new Vector3(0f, 0f, 0f);
+			//重置实例化对象的大小
+			go1.transform.localScale = new Vector3(1,1,1);
+		};
+
+		Helper.AdaptiveBackground(background);
+		
+		EventDelegate.Add(productButton.onClick, pa);
+		EventDelegate.Add(diyButton.onClick, pb);
+		EventDelegate.Add(myCaseButton.onClick, pc);
+
+	}
+}

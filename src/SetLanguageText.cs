@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class SetLanguageText : MonoBehaviour {
+	public string chinese;
+	public string english;
+
+	UILabel text;
+	void Start () {
+		text = gameObject.GetComponent<UILabel> ();
+		bool isChinese = (Language.instance.laguage == LaguageType.CHINSEN) ? true :  false;
+		if (isChinese) {
+			text.text = chinese;
+		}else{
+			text.text = english;
+		}
+	}
+}
