@@ -75,7 +75,7 @@ public class App : MonoBehaviour
 
     public void CheckVersionEx()
     {
-        string tip = Language.instance.laguage == MultiLanguage.Chinese ? "提示" : "Notice";
+        string tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
         string text = string.Empty;
         Server.CurVersion((result) =>
         {
@@ -126,7 +126,7 @@ public class App : MonoBehaviour
                 }
                 else
                 {
-                    MNP.ShowRadioMessage(tip, Language.instance.laguage == MultiLanguage.Chinese ? "当前为最新版本，敬请期待！" : "Currently for the latest version, please look forward to!", "确定", ()=> {
+                    MNP.ShowRadioMessage(tip, Language.instance.laguage == LanguageType.Chinese ? "当前为最新版本，敬请期待！" : "Currently for the latest version, please look forward to!", "确定", ()=> {
                         CancleSelect();
                     });
                 }
@@ -149,7 +149,7 @@ public class App : MonoBehaviour
 
     public void CheckVersion()
     {
-        string tip = Language.instance.laguage == MultiLanguage.Chinese ? "提示" : "Notice";
+        string tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
         string text = string.Empty;
         Server.CurVersion((result) =>
         {
@@ -212,8 +212,8 @@ public class App : MonoBehaviour
 
     void CheckeDevice()
     {
-        string tip = Language.instance.laguage == MultiLanguage.Chinese ? "提示" : "Notice";
-        string text = Language.instance.laguage == MultiLanguage.Chinese ? "您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露" : "Your account has been logged into a different device, please warn privacy protection.";
+        string tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+        string text = Language.instance.laguage == LanguageType.Chinese ? "您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露" : "Your account has been logged into a different device, please warn privacy protection.";
         AcountInfo info = Server.acountInfo;
         if (info == null)
         {
@@ -243,7 +243,7 @@ public class App : MonoBehaviour
 
     public void DownDefaultScene(SceneInfo sceneInfo)
     {
-        bool Ischinses = Language.instance.laguage == MultiLanguage.Chinese ? true : false;
+        bool Ischinses = Language.instance.laguage == LanguageType.Chinese ? true : false;
         string SceneUrl;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -376,11 +376,11 @@ public class App : MonoBehaviour
                     page.IsUpadteProductList();
                 }
             }, (_fail) => {
-				MNP.ShowRadioMessage(Language.instance.laguage == MultiLanguage.Chinese ? "提示" : "Notice", Language.instance.laguage == MultiLanguage.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
+				MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
             });
         }, (fail) =>
         {
-			MNP.ShowRadioMessage(Language.instance.laguage == MultiLanguage.Chinese ? "提示" : "Notice", Language.instance.laguage == MultiLanguage.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
+			MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
         });
     }
 

@@ -81,7 +81,7 @@ public class ClassAction : MonoBehaviour
             objs[i].transform.GetComponent<BoxCollider>().center = new Vector3(size.x * 0.5f, 0, 0);
         }
         obj.SetActive(false);
-        if (type == ClickType.Second && strs.Count == 2)
+        if (type == ClickType.second && strs.Count == 2)
         {
             counts = -1;
             OnClickObjs(true, strNames[1].CategoryId, 1);

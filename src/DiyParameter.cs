@@ -780,7 +780,7 @@ public static class DiyParameter
             for (int i = 0; i < images.Length; i++) {
                 GameObject.Destroy (images [i]);
             }
-            Helper.UnloadUnusedAssets ();
+            MonoBehave.UnloadUnusedAssets ();
             Debug.Log (_res.message);
         }, (string _fail) => {
         });
@@ -826,7 +826,7 @@ public static class DiyParameter
             FileHandle.Save (_tex.EncodeToJPG (), CachePath.TexturesCacheFile + _nameList [i] + ".jpg");
         }
         GameObject.Destroy (myCamera.gameObject);
-        Helper.UnloadUnusedAssets ();
+        MonoBehave.UnloadUnusedAssets ();
         return _textures;
     }
     /// <summary>

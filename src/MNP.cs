@@ -90,9 +90,9 @@ public class MNP
     /// <param name="ok">确定按钮可以设置按钮文本内容</param>
     public static void ShowRadioMessage(string title, string content, string ok = "确定", Action confirmEvent = null)
     {
-        // For any language other than None, the button text becomes "Yes", replacing the caller's
+        // For any language other than Chinese, the button text becomes "Yes", replacing the caller's
         // text.
-        ok = Language.instance.laguage == CasualStoryEnum.LaguageType.None ? ok : "Yes";
+        ok = Language.instance.laguage == LanguageType.Chinese ? ok : "Yes";
         ShowMessage(0, title, content, ok, string.Empty, confirmEvent);
     }
 
@@ -103,9 +103,9 @@ public class MNP
     /// <param name="content">内容</param>
     public static void ShowMultiMessage(string title, string content, Action confirmEvent, Action cancelEvent = null, string ok = "确定", string cancel = "取消")
     {
-        ok = Language.instance.laguage == CasualStoryEnum.LaguageType.None ? ok : "Yes";
-        // Likewise, the cancel text becomes "cancel" for any language other than None.
-        cancel = Language.instance.laguage == CasualStoryEnum.LaguageType.None ? cancel : "cancel";
+        ok = Language.instance.laguage == LanguageType.Chinese ? ok : "Yes";
+        // Likewise, the cancel text becomes "cancel" for any language other than Chinese.
+        cancel = Language.instance.laguage == LanguageType.Chinese ? cancel : "cancel";
         ShowMessage(1, title, content, ok, cancel, confirmEvent, cancelEvent);
     }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Style = UITweener.Style;
 
 public class MenuGround : NGUITweener {
     public void StartShow() {

@@ -8,6 +8,7 @@ public class NGUIPopList : NGUITweener
 {
     UIPopupList popList;
     public List<Country> countrys;
+    public Country currentCountry { get { return countrys == null ? null : countrys.Find(c => c.Name == popList.value); } }
     public void Init(List<Country> _countrys)
     {
         countrys = _countrys;

@@ -76,7 +76,7 @@ public class ShareControl : MonoBehaviour
     /// values. SubmitButton and SubmitButtonOnClick cast the texture to Texture2D to encode it as
     /// JPG.
     /// </summary>
-    public void Init(ShareSource _type, string _shareTitle, string _shareContent, Texture _shareTexture, string _url)
+    public void Init(ShareSource _type, string _shareTitle, string _shareContent, Texture _shareTexture, string _url = null)
     {
         shareTitle = _shareTitle;
         shareContent = _shareContent; shareTexture = _shareTexture;

@@ -407,7 +407,7 @@ public class UCLoginEng : UCLoginBase
     {
         base.Start();
 
-        IsChinese = Language.instance.laguage == SupportLagauge.Chinese ? true : false;
+        IsChinese = Language.instance.laguage == LanguageType.Chinese ? true : false;
         Helper.AdaptiveBackground(background);
         LoginInit();
         RegisterInit();
@@ -532,7 +532,7 @@ public class UIPerfectE
 {
     public UIInput usernameInput;
     public UIInput companyInput;
-    public CountryMenu countryPopList;
+    public NGUIPopList countryPopList;
     public UIButton backBtn;
     public GameObject itemObj;
     public List<UCCategorie> categories;

@@ -31,7 +31,7 @@ public class UCMyProduct : MonoBehaviour
     public void Init()
     {
 
-        bool isCh = Language.instance.laguage == LaguageType.Chinese ? true : false;
+        bool isCh = Language.instance.laguage == LanguageType.Chinese ? true : false;
 
         if (textureLoader == null)
         {

@@ -206,10 +206,11 @@ public class URL{
 		ServerIP = "http://203.0.113.10:8693";
 
 		if(Application.platform == RuntimePlatform.WindowsEditor) {
-			ServerIP = Language.instance.laguage == Language.Laguage.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
+			ServerIP = Language.instance.laguage == LanguageType.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
 		} else {
-			ServerIP = Language.instance.laguage == Language.Laguage.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
+			ServerIP = Language.instance.laguage == LanguageType.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
 		}
+		ServerIP = System.Environment.GetEnvironmentVariable("SERVER_URL") ?? ServerIP;
 
 		Login = ServerIP + "/api/{0}/User/PostLogin";
 		LoginByEmail = ServerIP + "/api/{0}/User/PostLoginByEmail";

@@ -1,0 +1,11 @@
+namespace SampleData
+{
+}
+
+namespace SceneData
+{
+}
+
+namespace Constants
+{
+}

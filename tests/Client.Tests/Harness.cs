@@ -1,0 +1,97 @@
+// Test harness: the web service replacement on 127.0.0.1 (in-process, its own data folder), and the client driven
+// through its console host in-process, each session in its own AssemblyLoadContext so the scripts' static state
+// starts fresh, exactly as a new start of the program.
+using System.Reflection;
+using System.Runtime.Loader;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Client.Tests;
+
+public static class Temp
+{
+    public static string Folder(string name)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "client-tests", name + "-" + Guid.NewGuid().ToString("N")[..8]);
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+}
+
+/// <summary>A running web service replacement.</summary>
+public sealed class ServerFixture : IDisposable
+{
+    readonly WebApplication app;
+    public string Url { get; }
+    public StandIn.Store Store => app.Services.GetRequiredService<StandIn.Store>();
+
+    public ServerFixture()
+    {
+        app = StandIn.StandInServer.Create(new[] { "--urls", "http://127.0.0.1:0", "--data", Temp.Folder("server") });
+        app.StartAsync().GetAwaiter().GetResult();
+        Url = app.Urls.First();
+    }
+
+    /// <summary>The last security code the server "sent" to that phone or e-mail.</summary>
+    public string CodeFor(string account)
+    {
+        string line = Store.Outbox.Last(l => l.Contains(account) && l.Contains("code"));
+        return new string(line.Substring(line.IndexOf("code")).Where(char.IsDigit).Take(6).ToArray());
+    }
+
+    public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
+}
+
+/// <summary>One start of the client program, driven by console commands.</summary>
+public sealed class AppSession
+{
+    readonly object host;
+    readonly MethodInfo execute;
+    public Assembly Client { get; }
+    public string DataFolder { get; }
+
+    public AppSession(ServerFixture server, string dataFolder = null, params string[] settings)
+    {
+        Environment.SetEnvironmentVariable("SERVER_URL", server.Url);
+        DataFolder = dataFolder ?? Temp.Folder("client");
+        var context = new AssemblyLoadContext("client-" + Guid.NewGuid());
+        Client = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Client.dll"));
+        var args = settings.Concat(new[] { "--data", DataFolder }).ToArray();
+        host = Client.GetType("Program").GetMethod("Boot").Invoke(null, new object[] { args, TextWriter.Null });
+        execute = host.GetType().GetMethod("Execute");
+    }
+
+    /// <summary>Runs one console command (and the frames after it); returns what it printed.</summary>
+    public string Run(string command) => (string)execute.Invoke(host, new object[] { command });
+    public string Show() => Run("show");
+
+    /// <summary>Errors the program logged (exceptions in scripts included).</summary>
+    public List<string> Errors => (List<string>)host.GetType().GetField("Errors").GetValue(host);
+
+    /// <summary>A static field or property of a client type, e.g. Static("Server", "loginInfo").</summary>
+    public object Static(string type, string member)
+    {
+        Type t = Client.GetType(type);
+        const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        return t.GetField(member, flags)?.GetValue(null) ?? t.GetProperty(member, flags)?.GetValue(null);
+    }
+
+    public static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
+
+    /// <summary>A field or property of an object of the client, by name.</summary>
+    public static object Member(object target, string member)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(member, flags | BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+            var p = t.GetProperty(member, flags | BindingFlags.DeclaredOnly);
+            if (p != null) return p.GetValue(target);
+        }
+        throw new MissingMemberException(target.GetType().Name, member);
+    }
+}
