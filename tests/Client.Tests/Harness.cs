@@ -95,3 +95,30 @@ public sealed class AppSession
         throw new MissingMemberException(target.GetType().Name, member);
     }
 }
+
+/// <summary>One started program inside the test process itself, for tests that call the client's classes directly.
+/// Its static state is shared by those tests, as in one run of the program; it talks to its own server.</summary>
+public static class SharedApp
+{
+    static ServerFixture server;
+    static UnityEngine.ConsoleHost host;
+
+    public static ServerFixture Server { get { Start(); return server; } }
+
+    public static UnityEngine.ConsoleHost Start()
+    {
+        if (host != null) return host;
+        server = new ServerFixture();
+        Environment.SetEnvironmentVariable("SERVER_URL", server.Url);
+        host = Program.Boot(new[] { "--data", Temp.Folder("shared") }, TextWriter.Null);
+        return host;
+    }
+
+    /// <summary>Runs frames until the condition holds (a reply came back), at most 30 seconds of game time.</summary>
+    public static void Until(Func<bool> done)
+    {
+        Start();
+        for (int i = 0; i < 300 && !done(); i++) host.RunFor(0.1f);
+        Assert.True(done(), "no reply in time");
+    }
+}
