@@ -185,8 +185,8 @@ public class BreakPointUtil
     {
         Section _section = _file.sections[0];
         Debug.Log(_file.url + "," + string.Format("{0}-{1}/{2}", _section.minIndex, _section.maxIndex, _section.allLength));
-        // The range string is "min-max/total", for example "1048576-2097152/2500000".
-        Server.UploadCropping(_file.md5, string.Format("{0}-{1}/{2}", _section.minIndex, _section.maxIndex, _section.allLength), _section.bytes, null, delegate (ResultInfo<Cropping> _res)
+        // The range string is "min-max/total" with max the last byte, for example "1048576-2097151/2500000".
+        Server.UploadCropping(_file.md5, string.Format("{0}-{1}/{2}", _section.minIndex, _section.maxIndex - 1, _section.allLength), _section.bytes, null, delegate (ResultInfo<Cropping> _res)
         {
             //处理获取Cropping逻辑
             Debug.Log(string.Format("{0}-{1}/{2}", _section.minIndex, _section.maxIndex, _section.allLength) + "上传完毕，" + LitJson.JsonMapper.ToJson(_res.data));
