@@ -103,7 +103,7 @@ public partial class Api
 		On("Scene/PostUploadShareScene", true, r =>
 		{
 			var token = r["urlToken"].Trim();
-			if (token == "" || token.Any(ch => !char.IsLetterOrDigit(ch))) return Fail("参数错误 / Bad urlToken");
+			if (token == "" || token.Any(ch => !char.IsLetterOrDigit(ch) && ch != '_')) return Fail("参数错误 / Bad urlToken");
 			int n = 0;
 			foreach (var face in new[] { "BK", "RT", "FR", "LF", "DN", "UP" })
 				if (r.File(face) is IFormFile f) { File.WriteAllBytes(s.PathOf($"Share/{token}/{face}.jpg"), r.Bytes(f)); n++; }
@@ -119,7 +119,7 @@ public partial class Api
 		{
 			if (!IsEmail(r["email"].Trim())) return Fail("邮箱格式错误 / Invalid e-mail address");
 			s.Send("Mail", r["email"].Trim(), r["sendSubject"] + ": " + r["sendBody"]);
-			return Ok(null, "邮件已发送 / E-mail sent");
+			return Ok(r["email"].Trim(), "邮件已发送 / E-mail sent");
 		});
 	}
 

@@ -40,7 +40,7 @@ public partial class Api
 	{
 		p.ID, p.Name, p.Width, p.Height, p.Price, p.Place,
 		ImageData = s.Url(r.Base, "CropImage/" + p.Img + "S.jpg"),
-		IsAdded = p.OwnerId == 0 && s.Db.Products.Any(x => x.OwnerId == main.Id && x.SourceId == p.ID),
+		IsAdded = p.OwnerId == 0 ? s.Db.Products.Any(x => x.OwnerId == main.Id && x.SourceId == p.ID) : p.SourceId != 0,
 		IsLocked = p.Locked && main.Level == 0,
 		p.IsSdImage, p.IsSlab, p.FilterInfo
 	};
