@@ -83,7 +83,7 @@ public class UIButton : MonoBehaviour, IConsoleView, IClickable
         finally { current = null; }
     }
 
-    public string Describe() => isEnabled ? "button" : "button (disabled)";
+    public string Describe() => NGUITools.Shown(gameObject, isEnabled ? "button" : "button (disabled)");
 }
 
 public class UIEventListener : MonoBehaviour, IConsoleView, IClickable
@@ -106,7 +106,7 @@ public class UIEventListener : MonoBehaviour, IConsoleView, IClickable
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
 
     public bool CanClick => NGUITools.IsHittable(gameObject);
-    public string Describe() => onClick != null ? "clickable" : null;
+    public string Describe() => onClick != null ? NGUITools.Shown(gameObject, "clickable") : null;
 }
 
 /// <summary>A text field. The console's `type` selects it, sets the text (filtered by its validation) and deselects it two frames later.</summary>
@@ -224,7 +224,7 @@ public class UIInput : MonoBehaviour, IConsoleView, IConsoleInput
         if (selection == this) selection = null;
     }
 
-    public string Describe() => "input \"" + (inputType == InputType.Password ? new string('*', mValue.Length) : mValue) + "\"" + (isSelected ? " (selected)" : "");
+    public string Describe() => NGUITools.Shown(gameObject, "input \"" + (inputType == InputType.Password ? new string('*', mValue.Length) : mValue) + "\"" + (isSelected ? " (selected)" : ""));
 }
 
 /// <summary>A check box, or a radio button when its group is not 0. A click toggles it; onChange runs on each change.</summary>
@@ -288,7 +288,7 @@ public class UIToggle : MonoBehaviour, IConsoleView
         }
     }
 
-    public string Describe() => value ? "toggle on" : "toggle off";
+    public string Describe() => NGUITools.Shown(gameObject, value ? "toggle on" : "toggle off");
 }
 
 /// <summary>A drop-down list. The console's `type` picks an item by its text.</summary>
@@ -324,7 +324,7 @@ public class UIPopupList : MonoBehaviour, IConsoleView, IConsoleInput
         value = text;
     }
 
-    public string Describe() => "popup \"" + mSelectedItem + "\"" + (items.Count > 0 ? " of " + string.Join("|", items) : "");
+    public string Describe() => NGUITools.Shown(gameObject, "popup \"" + mSelectedItem + "\"" + (items.Count > 0 ? " of " + string.Join("|", items) : ""));
 }
 
 namespace AnimationOrTween

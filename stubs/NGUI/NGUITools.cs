@@ -70,6 +70,14 @@ public static class NGUITools
         return r == null || r.finalAlpha >= 0.001f;
     }
 
+    /// <summary>The console text of a control, marked when the user cannot see it (alpha 0 or a disabled widget).</summary>
+    public static string Shown(GameObject go, string text)
+    {
+        UIWidget w = go.GetComponent<UIWidget>();
+        UIRect r = w ?? FindInParents<UIRect>(go.transform);
+        return w != null && !w.isVisible || r != null && r.finalAlpha < 0.001f ? text + " (hidden)" : text;
+    }
+
     /// <summary>
     /// The object under a world point, standing in for NGUI's raycast: an active, hittable object with a BoxCollider
     /// (its centre and size) or else an enabled widget (its rectangle) that contains the point. The highest panel and

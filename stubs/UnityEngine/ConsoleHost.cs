@@ -133,9 +133,18 @@ namespace UnityEngine
             return string.Join("/", names);
         }
 
-        /// <summary>An active object by its path under AnchorCenter (or from a root); a unique tail of the path is enough.</summary>
+        /// <summary>An active object by its path under AnchorCenter (or from a root); a unique tail of the path is enough,
+        /// and PATH#N picks the Nth of several objects that share it (as listed by show).</summary>
         public static GameObject Target(string path)
         {
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth))
+            {
+                string tail = "/" + path.Substring(0, hash);
+                var same = Anchor.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Where(g => ("/" + PathOf(g)).EndsWith(tail)).ToList();
+                if (nth < 1 || nth > same.Count) throw new Exception("no object " + path + " (" + same.Count + " end with " + tail.Substring(1) + ")");
+                return same[nth - 1];
+            }
             var active = Scene.Objects.Where(g => g.activeInHierarchy).ToList();
             var found = active.Where(g => PathOf(g) == path).ToList();
             if (found.Count == 0) found = active.Where(g => ("/" + PathOf(g)).EndsWith("/" + path)).ToList();
