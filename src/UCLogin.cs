@@ -362,7 +362,13 @@ public class UCLogin : UCLoginBase {
 			}
 			Server.CheckResigtration(uiRegister.phoneInput.value.Trim(), delegate(ResultInfo<ValidatePhone> result) {
 				if (result.data.Registered) {
-					MoveView((int)State.Perfect);
+					Server.Login(uiRegister.phoneInput.value.Trim(), uiRegister.passwordInput.value.Trim(), App.deviceId, delegate(ResultInfo<LoginInfo> _login) {
+						LocalFile.SaveAcountCnInfo(new AcountInfo(){count = uiRegister.phoneInput.value.Trim(), pass = uiRegister.passwordInput.value.Trim()});
+						Server.loginInfo = _login.data;
+						MoveView((int)State.Perfect);
+					}, delegate(string _fail) {
+						MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _fail,"确定",null);
+					},false);
 				}else {
 					Server.Register(uiRegister.phoneInput.value.Trim(), uiRegister.passwordInput.value.Trim(), uiVerCode.codeInput.value.Trim(), App.deviceId, delegate(ResultInfo<LoginInfo> _result) {
 						LocalFile.SaveAcountCnInfo(new AcountInfo(){count = uiRegister.phoneInput.value.Trim(), pass = uiRegister.passwordInput.value.Trim()});

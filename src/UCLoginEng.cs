@@ -40,7 +40,7 @@ public class UCLoginEng : UCLoginBase
             StartCoroutine(WaitTimeFalse());
 
             string email = uiLogin.emailInput.value;
-            if (email == null)
+            if (string.IsNullOrEmpty(email))
             {
                 string message = IsChinese ? "请输入邮箱" : "Please enter your email number";
                 MNP.ShowRadioMessage(title, message, "确定", null);
@@ -185,8 +185,13 @@ public class UCLoginEng : UCLoginBase
                 if (_result.data.Registered)
                 {
                     Debug.Log(_result.message);
-                    //有账号直接跳转到完善资料页面
-                    MoveView((int)State.Perfect);
+                    //有账号：用输入的邮箱和密码登录，再跳转到完善资料页面
+                    Server.LoginByEmail(_phone, _pwd, App.deviceId, login =>
+                    {
+                        LocalFile.SaveAcountEnInfo(new AcountInfo() { count = _phone, pass = _pwd });
+                        Server.loginInfo = login.data;
+                        MoveView((int)State.Perfect);
+                    }, fail => MNP.ShowRadioMessage(title, fail, "确定", null), false);
                 }
                 else
                 {

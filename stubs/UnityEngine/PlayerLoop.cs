@@ -61,7 +61,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly ConcurrentQueue<(string target, string method, string arg)> nativeMessages = new ConcurrentQueue<(string, string, string)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static int tick;
+        static int tick, endTick;
 
         /// <summary>True while a WWW or another outside wait is pending; the host waits for it in real time.</summary>
         public static bool Waiting => coroutines.Any(c => !c.done && c.wait is WWW w && !w.isDone) || WWW.Pending > 0;
@@ -234,7 +234,9 @@ namespace UnityEngine
                 case WaitForEndOfFrame _: return phase == "end";
                 case WaitForFixedUpdate _: return phase == "fixed";
                 case WaitForSeconds _: return phase == "update" && Time.time >= c.resumeTime;
-                case WWW w: return phase == "update" && w.isDone;
+                // As in Unity, a request is seen done no earlier than the frame after the one it was made in: a frame's
+                // end-of-frame work (a console click belongs to the frame after it) comes before its reply.
+                case WWW w: return phase == "update" && w.isDone && c.waitTick < endTick;
                 case Coroutine other: return phase == "update" && other.done;
                 default: return phase == "update" && c.waitFrame < Time.frameCount;
             }
@@ -245,6 +247,7 @@ namespace UnityEngine
             int phaseTick = ++tick;
             foreach (Coroutine c in coroutines.ToArray())
                 if (Ready(c, phase, phaseTick)) Step(c);
+            if (phase == "end") endTick = ++tick;
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>

@@ -1,0 +1,311 @@
+// Issue 5, sign-in and registration: the Chinese (phone) and English (e-mail) login pages to the DIY page and the
+// main menu, the main menu's buttons and the checks that run while signed in, driven as a user does on accounts made
+// here; then the branches and the engine rule they rest on.
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+namespace Client.Tests;
+
+public class LoginTests : IClassFixture<ServerFixture>
+{
+    readonly ServerFixture server;
+    public LoginTests(ServerFixture server) { this.server = server; }
+
+    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+    static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
+
+    /// <summary>An account made on the server: a phone or an e-mail, a password, a name and industries.</summary>
+    StandIn.User Account(string account, string pwd, string name = "测试", string industries = "1")
+    {
+        var store = server.Store;
+        var u = new StandIn.User { Id = store.NewId(), Pwd = StandIn.Store.Hash(pwd), Name = name, IndCategoryID = industries };
+        if (account.Contains('@')) u.Email = account; else u.Mobile = account;
+        store.Db.Users.Add(u);
+        return u;
+    }
+
+    static AppSession SignIn(ServerFixture server, string phone, string pwd, string data = null)
+    {
+        var app = new AppSession(server, data);
+        app.Run("type Login/Phone " + phone);
+        app.Run("type Login/Password " + pwd);
+        app.Run("click LoginBtn");
+        app.Run("wait 1");
+        return app;
+    }
+
+    [Fact]
+    public void Chinese_registration_opens_the_DIY_page_in_the_default_scene_and_the_next_start_signs_in_by_itself()
+    {
+        const string phone = "13912345678";
+        var app = new AppSession(server);
+        app.Run("click RegisterBtn");
+        app.Run("type Register/Phone " + phone);
+        app.Run("type Register/Password abc123");
+        app.Run("click Register/NextBtn");
+        Assert.Contains("Login(Clone)/VerCode/CodeTip: label \"验证码已发送到" + phone + "\"", Lines(app.Show()));
+        app.Run("type VerCode/Code 000000");
+        app.Run("click VerCode/NextBtn");
+        Assert.Contains(Popup("验证码错误 / Wrong code"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("type VerCode/Code " + server.CodeFor(phone));
+        app.Run("click VerCode/NextBtn");
+        app.Run("click CompleteBtn");
+        Assert.Contains(Popup("请输入姓名！"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("type Perfect/Name 张三");
+        app.Run("type Perfect/Company 石博士");
+        app.Run("click Perfect/Item(Clone)#2");
+        app.Run("click CompleteBtn");
+        app.Run("wait 3");
+
+        var screen = Lines(app.Show());
+        Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"地面\"", screen);
+        Assert.Contains("DIYMenu(Clone)/StoneView(Clone)/SelectBtn: label \"筛选\"; button", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("Login(Clone)") || l.StartsWith("ProgressBar"));
+        Assert.NotEmpty(Directory.GetFiles(app.DataFolder, "*.unity3d", SearchOption.AllDirectories));
+        var user = server.Store.UserByAccount(phone);
+        Assert.Equal(("张三", "石博士", "2"), (user.Name, user.CompanyName, user.IndCategoryID));
+        Assert.Empty(app.Errors);
+
+        var again = new AppSession(server, app.DataFolder);
+        screen = Lines(again.Show());
+        Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"背景墙\"", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("Login(Clone)"));
+        Assert.Empty(again.Errors);
+    }
+
+    [Fact]
+    public void A_forgotten_Chinese_password_is_reset_with_a_code_and_the_new_one_signs_in()
+    {
+        const string phone = "13712345670";
+        Account(phone, "old123");
+        var app = SignIn(server, phone, "wrong1");
+        Assert.Contains(Popup("密码错误 / Wrong password"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("click ForgetBtn");
+        app.Run("type Forget/Phone " + phone);
+        app.Run("click Forget/CodeBtn");
+        Assert.Contains("Login(Clone)/Forget/CodeBtn: button (disabled)", Lines(app.Show()));
+        app.Run("type Forget/Code 000000");
+        app.Run("click Forget/NextBtn");
+        Assert.Contains(Popup("验证码错误 / Wrong code"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("type Forget/Code " + server.CodeFor(phone));
+        app.Run("click Forget/NextBtn");
+        app.Run("click ResetBtn");
+        Assert.Contains(Popup("请输入密码"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("type Reset/Password new456");
+        app.Run("click ResetBtn");
+        var screen = Lines(app.Show());
+        Assert.Contains(Popup("密码修改成功 / Password changed"), screen);
+        Assert.Contains("Login(Clone)/Login/LoginBtn: button", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("ProgressBar"));
+        app.Run("click confirm");
+        app.Run("type Login/Phone " + phone);
+        app.Run("type Login/Password new456");
+        app.Run("click LoginBtn");
+        screen = Lines(app.Show());
+        Assert.Contains("DIYMenu(Clone)/SceneMenuEx(Clone)/Upgrade/UpgradeBtn/Label: label \"升级\"", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("Login(Clone)"));
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
+    public void An_account_without_a_name_completes_its_profile_and_one_without_industries_chooses_them()
+    {
+        Account("13712345671", "pw1234", name: "", industries: "");
+        var app = SignIn(server, "13712345671", "pw1234");
+        var screen = Lines(app.Show());
+        Assert.Contains("Login(Clone)/Perfect/CompleteBtn: button", screen);
+        app.Run("type Perfect/Name 钱七");
+        app.Run("click Perfect/Item(Clone)#1");
+        app.Run("click CompleteBtn");
+        Assert.Contains("DIYMenu(Clone)/Ground/TileBtn", app.Show());
+        Assert.Equal(("钱七", "1"), (server.Store.UserByAccount("13712345671").Name, server.Store.UserByAccount("13712345671").IndCategoryID));
+        Assert.Empty(app.Errors);
+
+        Account("13712345672", "pw1234", industries: "");
+        app = SignIn(server, "13712345672", "pw1234");
+        app.Run("click CommitBtn");
+        Assert.Contains(Popup("请选择所属行业！"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("click Categorie/Item(Clone)#3");
+        app.Run("click CommitBtn");
+        Assert.Contains("DIYMenu(Clone)/Ground/TileBtn", app.Show());
+        Assert.Equal("3", server.Store.UserByAccount("13712345672").IndCategoryID);
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
+    public void A_phone_registered_meanwhile_elsewhere_signs_in_before_its_profile_is_saved()
+    {
+        const string phone = "13712345673";
+        var app = new AppSession(server);
+        app.Run("click RegisterBtn");
+        app.Run("type Register/Phone " + phone);
+        app.Run("type Register/Password abc123");
+        app.Run("click Register/NextBtn");
+        Account(phone, "abc123", name: "");
+        app.Run("type VerCode/Code 123456");
+        app.Run("click VerCode/NextBtn");
+        app.Run("type Perfect/Name 孙八");
+        app.Run("click Perfect/Item(Clone)#1");
+        app.Run("click CompleteBtn");
+        app.Run("wait 3");
+        Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label", app.Show());
+        Assert.Equal("孙八", server.Store.UserByAccount(phone).Name);
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
+    public void English_registration_by_email_with_a_country_opens_the_DIY_page_and_the_next_start_shows_the_main_menu()
+    {
+        const string email = "anna@example.com";
+        var app = new AppSession(server, null, "--language", "English");
+        app.Run("click LoginE(Clone)/Login/RegisterBtn");
+        app.Run("type Register/Email " + email);
+        app.Run("type Register/Password secret1");
+        app.Run("type Register/ConfirmPassword secret2");
+        app.Run("click Register/NextBtn");
+        Assert.Contains(Popup("Passwords do not match!"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("type Register/ConfirmPassword secret1");
+        app.Run("click Register/NextBtn");
+        app.Run("type Perfect/Name Anna");
+        app.Run("type Perfect/Country Italy");
+        app.Run("click Perfect/Item(Clone)#3");
+        app.Run("click Perfect/CompleteBtn");
+        app.Run("wait 3");
+        var screen = Lines(app.Show());
+        Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"Floor\"", screen);
+        Assert.Contains("DIYMenu(Clone)/Ground/TileBtn/Label: label \"Tiles\"", screen);
+        Assert.DoesNotContain(screen, l => l.Contains("ExportBtn") || l.StartsWith("LoginE(Clone)"));
+        var user = server.Store.UserByAccount(email);
+        Assert.Equal(("Anna", 5, "3"), (user.Name, user.CountryId, user.IndCategoryID));
+        Assert.Empty(app.Errors);
+
+        var again = new AppSession(server, app.DataFolder, "--language", "English");
+        screen = Lines(again.Show());
+        Assert.Contains("MainMenu(Clone)/DIYBtn/Label: label \"DIY\"", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("LoginE(Clone)"));
+        Assert.Empty(again.Errors);
+    }
+
+    [Fact]
+    public void An_English_password_is_sent_by_mail_and_registering_that_email_again_signs_in_to_the_profile()
+    {
+        const string email = "ben@example.com";
+        Account(email, "first1", name: "");
+        var app = new AppSession(server, null, "--language", "English");
+        app.Run("click LoginE(Clone)/Login/ForgetBtn");
+        Assert.Contains(Popup("Please enter your email number"), Lines(app.Show()));
+        app.Run("click confirm");
+        app.Run("type Login/Email " + email);
+        app.Run("click LoginE(Clone)/Login/ForgetBtn");
+        Assert.Contains(Popup("新密码已发送到您的邮箱 / A new password has been sent to your e-mail"), Lines(app.Show()));
+        string mail = server.Store.Outbox.Last(l => l.Contains(email));
+        string pwd = mail.Substring(mail.LastIndexOf(' ') + 1);
+        app.Run("click confirm");
+
+        app.Run("click LoginE(Clone)/Login/RegisterBtn");
+        app.Run("type Register/Email " + email);
+        app.Run("type Register/Password " + pwd);
+        app.Run("type Register/ConfirmPassword " + pwd);
+        app.Run("click Register/NextBtn");
+        app.Run("type Perfect/Name Ben");
+        app.Run("click Perfect/Item(Clone)#1");
+        app.Run("click Perfect/CompleteBtn");
+        app.Run("wait 3");
+        Assert.Contains("DIYMenu(Clone)/Ground/TileBtn", app.Show());
+        Assert.Equal("Ben", server.Store.UserByAccount(email).Name);
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
+    public void The_main_menu_buttons_open_the_settings_my_cases_products_and_DIY_pages()
+    {
+        const string email = "carl@example.com";
+        Account(email, "carl12");
+        var app = new AppSession(server, null, "--language", "English");
+        app.Run("type Login/Email " + email);
+        app.Run("type Login/Password carl12");
+        app.Run("click Login/LoginBtn");
+        Assert.Contains("MainMenu(Clone)/ProductBtn/Label: label \"Products\"", Lines(app.Show()));
+        // The pages these buttons open belong to other issues: their loads are attempted and fail for want of a view.
+        app.Run("click SetBtn");
+        Assert.Contains(app.Errors, e => e.Contains("Menu.<Start>"));
+        Assert.Contains("MainMenu(Clone)", app.Show());
+        app.Run("click MyCaseBtn");
+        Assert.Contains(app.Errors, e => e.Contains("PageManage.LoadCaseViewObj"));
+        Assert.DoesNotContain("MainMenu(Clone)", app.Show());
+
+        app = new AppSession(server, app.DataFolder, "--language", "English");
+        app.Run("click ProductBtn");
+        Assert.Contains(app.Errors, e => e.Contains("PageManage.LoadProductDisplayObj"));
+        Assert.DoesNotContain("MainMenu(Clone)", app.Show());
+
+        app = new AppSession(server, app.DataFolder, "--language", "English");
+        app.Run("click DIYBtn");
+        var screen = Lines(app.Show());
+        Assert.Contains("DIYMenu(Clone)/SceneMenuEx(Clone)/Background: sprite", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("MainMenu(Clone)"));
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
+    public void Signed_in_a_newer_version_asks_to_update_and_a_sign_in_on_another_device_signs_this_one_out()
+    {
+        const string phone = "13712345674";
+        Account(phone, "pw1234");
+        var version = server.Store.Seed.Version;
+        version.Version = "v1.1.0";
+        try
+        {
+            var app = SignIn(server, phone, "pw1234");
+            app.Run("wait 20");
+            var screen = Lines(app.Show());
+            Assert.Contains(Popup("发现新版本，请更新后继续使用！"), screen);
+            Assert.Contains("DIYMenu(Clone)/Ground/TileBtn: sprite; button", screen);
+            Assert.Contains("[open url] " + server.Url + "/download", app.Run("click two/confirm"));
+
+            SignIn(server, phone, "pw1234");
+            app.Run("wait 300");
+            screen = Lines(app.Show());
+            Assert.Contains(Popup("您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露"), screen);
+            Assert.Contains("Login(Clone)/Login/Phone: input \"\"", screen);
+            Assert.DoesNotContain(screen, l => l.StartsWith("DIYMenu(Clone)"));
+            Assert.Empty(app.Errors);
+        }
+        finally { version.Version = "v1.0.0"; }
+    }
+
+    // ---- the rule underneath ----
+
+    class Probe : MonoBehaviour { }
+
+    static IEnumerator Wait(List<string> log, object what, string name)
+    {
+        yield return what;
+        log.Add(name);
+    }
+
+    [Fact]
+    public void A_reply_is_seen_no_earlier_than_the_frame_after_the_request_after_that_frames_end()
+    {
+        SharedApp.Start();
+        string file = Path.Combine(Temp.Folder("reply"), "a.txt");
+        File.WriteAllText(file, "a");
+        var log = new List<string>();
+        var probe = new GameObject("LoginProbe").AddComponent<Probe>();
+        probe.StartCoroutine(Wait(log, new WaitForEndOfFrame(), "end of frame"));
+        probe.StartCoroutine(Wait(log, new WWW("file://" + file), "reply"));
+        PlayerLoop.RunFrame(ConsoleHost.FrameTime);
+        Assert.Equal(new[] { "end of frame" }, log);
+        PlayerLoop.RunFrame(ConsoleHost.FrameTime);
+        Assert.Equal(new[] { "end of frame", "reply" }, log);
+        UnityEngine.Object.Destroy(probe.gameObject);
+    }
+}
