@@ -107,11 +107,20 @@ public static class SharedApp
 
     public static UnityEngine.ConsoleHost Start()
     {
-        if (host != null) return host;
+        if (host != null) { Rewire(); return host; }
         server = new ServerFixture();
         Environment.SetEnvironmentVariable("SERVER_URL", server.Url);
         host = Program.Boot(new[] { "--data", Temp.Folder("shared") }, TextWriter.Null);
         return host;
+    }
+
+    /// <summary>The native stand-in library is one per process and calls back the program that set it up last; an AppSession
+    /// started since has taken it, so it is pointed back at the shared program.</summary>
+    static void Rewire()
+    {
+        const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+        object Field(string name) => typeof(Natives).GetField(name, flags).GetValue(null);
+        typeof(Natives).GetMethod("StandIn_Init", flags).Invoke(null, new[] { Field("send"), Field("pick"), Field("print"), UnityEngine.Application.persistentDataPath });
     }
 
     /// <summary>Runs frames until the condition holds (a reply came back), at most 30 seconds of game time.</summary>

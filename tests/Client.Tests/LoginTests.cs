@@ -282,6 +282,28 @@ public class LoginTests : IClassFixture<ServerFixture>
         finally { version.Version = "v1.0.0"; }
     }
 
+    [Fact]
+    public void A_minor_update_may_be_declined_a_major_one_is_asked_again_and_an_older_server_asks_nothing()
+    {
+        var version = server.Store.Seed.Version;
+        var app = new AppSession(server);
+        object App = app.Static("App", "instance");
+        string Check(string v) { version.Version = v; App.GetType().GetMethod("CheckVersion").Invoke(App, null); return app.Run("wait 1") + app.Show(); }
+        try
+        {
+            Assert.Contains(Popup("发现新版本，是否现在更新？"), Check("v1.0.1"));
+            app.Run("click two/cancel");
+            Assert.DoesNotContain("Message(Clone)", app.Show());
+            Assert.Contains(Popup("发现新版本，请更新后继续使用！"), Check("v2.0.0"));
+            app.Run("click two/cancel");
+            Assert.Contains(Popup("发现新版本，请更新后继续使用！"), Lines(app.Show()));
+            Assert.Contains("[open url] " + server.Url + "/download", app.Run("click two/confirm"));
+            Assert.DoesNotContain("Message(Clone)", Check("v0.9.9"));
+            Assert.Empty(app.Errors);
+        }
+        finally { version.Version = "v1.0.0"; }
+    }
+
     // ---- the rule underneath ----
 
     class Probe : MonoBehaviour { }
@@ -295,7 +317,6 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void A_reply_is_seen_no_earlier_than_the_frame_after_the_request_after_that_frames_end()
     {
-        SharedApp.Start();
         string file = Path.Combine(Temp.Folder("reply"), "a.txt");
         File.WriteAllText(file, "a");
         var log = new List<string>();
