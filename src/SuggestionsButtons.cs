@@ -26,7 +26,7 @@ public class SuggestionsButtons : MonoBehaviour
     /// </summary>
     public string ClientId;
     private bool Ischinses;
-    void Start()
+    void Awake()
     {
         Ischinses = (int)Language.instance.laguage == 0 ? true : false;
         UIEventListener.Get(closeButton).onClick += delegate(GameObject go)

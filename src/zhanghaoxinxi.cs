@@ -345,7 +345,7 @@ public class zhanghaoxinxi : SetInfoBase
 
 			if (string.IsNullOrEmpty(_name))
 			{
-				string tip = IsChinese? "请输入公司/店铺名" : "Please enter your name";
+				string tip = IsChinese? "请输入公司/店铺名" : "Please enter your company name";
 				MNP.ShowRadioMessage(t, tip, "确定", null);
 				return;
 			}
@@ -418,7 +418,7 @@ public class zhanghaoxinxi : SetInfoBase
                 ResetLoginInfoValue();
                 views[(int)State.EditHangye].Close_OnClick();
 
-				string msg = IsChinese ? "编辑行业类别成功" : "Please enter your name";
+				string msg = IsChinese ? "编辑行业类别成功" : "Industries changed successfully";
 				MNP.ShowRadioMessage(t, msg, "确定", null);
             }, delegate (string fail)
             {

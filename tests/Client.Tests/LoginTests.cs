@@ -234,10 +234,9 @@ public class LoginTests : IClassFixture<ServerFixture>
         app.Run("type Login/Password carl12");
         app.Run("click Login/LoginBtn");
         Assert.Contains("MainMenu(Clone)/ProductBtn/Label: label \"Products\"", Lines(app.Show()));
-        // The pages these buttons open belong to other issues: their loads are attempted and fail for want of a view.
         app.Run("click SetBtn");
-        Assert.Contains(app.Errors, e => e.Contains("Menu.<Start>"));
-        Assert.Contains("MainMenu(Clone)", app.Show());
+        Assert.Contains("MainMenu(Clone)/SetInfo(Clone)/Ground/Account: label \"Account information\"; button; clickable", app.Show());
+        // The pages these buttons open belong to other issues: their loads are attempted and fail for want of a view.
         app.Run("click MyCaseBtn");
         Assert.Contains(app.Errors, e => e.Contains("PageManage.LoadCaseViewObj"));
         Assert.DoesNotContain("MainMenu(Clone)", app.Show());
