@@ -208,6 +208,7 @@ public static class DiyParameter
                 Product _product1 = _titlePlane.products [1];
                 products [0] = _product0;
                 products [1] = _product1;
+                images [0] = images [1] = null;
                 titlePlaneExInfos.Add (new TitlePlaneEx {
                     planeId = _titlePlane.planeId,
                     color = _titlePlane.color,
@@ -762,7 +763,7 @@ public static class DiyParameter
     /// <param name="_urlToken">URL token.</param>
     public static void UploadShareScene(string _urlToken)
     {
-        GetCurrentTexture ();
+        List<Texture2D> _textures = GetCurrentTexture ();
         List<string> _pathArr = new List<string>
         {
             CachePath.TexturesCacheFile + "screenshotBK.jpg",
@@ -777,8 +778,8 @@ public static class DiyParameter
             _arr.Add (System.IO.File.ReadAllBytes (path));
         }
         Server.UploadShareScene (_urlToken, _arr, (ResultInfo<string> _res) => {
-            for (int i = 0; i < images.Length; i++) {
-                GameObject.Destroy (images [i]);
+            for (int i = 0; i < _textures.Count; i++) {
+                GameObject.Destroy (_textures [i]);
             }
             MonoBehave.UnloadUnusedAssets ();
             Debug.Log (_res.message);

@@ -401,8 +401,8 @@ public class PutieMenu : UCView
         DiyParameter.putieIndex = _index;
         UCQiezhuang.instance.ReInit(_index);
         UCHunpu.instance.ReInit(_index);
-        DiyParameter.verNum = UCQiezhuang.instance.pavingStyles[_index].horCuttings[0].count;
-        DiyParameter.horNum = UCQiezhuang.instance.pavingStyles[_index].verCuttings[0].count;
+        DiyParameter.horNum = UCQiezhuang.instance.pavingStyles[_index].horCuttings[0].count;
+        DiyParameter.verNum = UCQiezhuang.instance.pavingStyles[_index].verCuttings[0].count;
         DiyParameter.GenerateTile();
     }
 

@@ -25,6 +25,7 @@ public class SceneMenu : UCView
         base.Start();
 
         sceneList.Init(this);
+        dropDown.Init(this);
 
         if(Server.loginInfo.MainUserId == 0 && Server.loginInfo.UserLevel == 0 && Language.instance.laguage == 0)
         {

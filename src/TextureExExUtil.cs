@@ -989,7 +989,7 @@ public class TextureExExUtil
                         int index = Random.Range(0, randomTextures[select].Length);
                         Color[] colors = randomTextures[select][index].GetPixels(0, 0, (int)(w * repeat * i), h);
                         result.SetPixels(w + w - (int)(w * repeat * i), i * h, (int)(w * repeat * i), h, colors);
-                        colors = randomTextures[select][index].GetPixels((int)(w * repeat), 0, w - (int)(w * repeat * i), h);
+                        colors = randomTextures[select][index].GetPixels((int)(w * repeat * i), 0, w - (int)(w * repeat * i), h);
                         result.SetPixels(0, i * h, w - (int)(w * repeat * i), h, colors);
                     }
                     else
@@ -1018,7 +1018,7 @@ public class TextureExExUtil
             RectOffset[] rectOffsets = new RectOffset[xNum * yNum];
             for (int j = 0, sum = xNum * yNum; j < sum; j++)
             {
-                rectOffsets[j] = new RectOffset((int)((j % xNum) * 1.0f / xNum * width), (int)((j / xNum) * 1.0f / yNum * width), (int)(1.0f / xNum * width), (int)(1.0f / yNum * height));
+                rectOffsets[j] = new RectOffset((int)((j % xNum) * 1.0f / xNum * width), (int)((j / xNum) * 1.0f / yNum * height), (int)(1.0f / xNum * width), (int)(1.0f / yNum * height));
                 Texture2D tempTexture = new Texture2D(rectOffsets[j].top, rectOffsets[j].bottom);
                 tempTexture.SetPixels(images[i].GetPixels(rectOffsets[j].left, rectOffsets[j].right, rectOffsets[j].top, rectOffsets[j].bottom));
                 tempTexture.Apply();
@@ -1064,7 +1064,7 @@ public class TextureExExUtil
                         int index = Random.Range(0, randomTextures[select].Length);
                         Color[] colors = randomTextures[select][index].GetPixels(0, 0, w, (int)(h * repeat * i));
                         result.SetPixels(i * w, h + h - (int)(h * repeat * i), w, (int)(h * repeat * i), colors);
-                        colors = randomTextures[select][index].GetPixels(0, (int)(h * repeat), w, h - (int)(h * repeat * i));
+                        colors = randomTextures[select][index].GetPixels(0, (int)(h * repeat * i), w, h - (int)(h * repeat * i));
                         result.SetPixels(i * w, 0, w, h - (int)(h * repeat * i), colors);
                     }
                     else
