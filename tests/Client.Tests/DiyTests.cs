@@ -34,9 +34,9 @@ public class DiyTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>Signs in through the login page: with no scene yet, the DIY page opens on the scene list.</summary>
-    AppSession SignIn(string phone, string data = null)
+    AppSession SignIn(string phone)
     {
-        var app = new AppSession(server, data);
+        var app = new AppSession(server);
         app.Run("type Login/Phone " + phone);
         app.Run("type Login/Password pw1234");
         app.Run("click LoginBtn");
@@ -44,10 +44,10 @@ public class DiyTests : IClassFixture<ServerFixture>
         return app;
     }
 
-    /// <summary>Signed in, the living room downloaded from the list and opened.</summary>
+    /// <summary>Signed in (a new account unless made already), the living room downloaded from the list and opened.</summary>
     AppSession InLivingRoom(string phone, params int[] products)
     {
-        Account(phone, products);
+        if (server.Store.UserByAccount(phone) == null) Account(phone, products);
         var app = SignIn(phone);
         app.Run("click DownBtn#1");
         app.Run("click SceneItem(Clone)/Thumb#1");
@@ -89,7 +89,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         screen = app.Show();
         Assert.DoesNotContain("DownBtn", screen);
         Assert.DoesNotContain("SceneItem(Clone)/Mask", screen);
-        Assert.True(File.Exists(Directory.GetFiles(app.DataFolder, "scene2_pc.unity3d", SearchOption.AllDirectories).Single()));
+        Assert.Single(Directory.GetFiles(app.DataFolder, "scene2_pc.unity3d", SearchOption.AllDirectories));
 
         app.Run("click SceneItem(Clone)/Thumb");
         screen = app.Show();
@@ -162,9 +162,7 @@ public class DiyTests : IClassFixture<ServerFixture>
             var first = store.Db.Products.First(p => p.OwnerId == user.Id);
             store.Db.Products.Add(new StandIn.Prod { ID = store.NewId(), OwnerId = user.Id, Name = "新品 New", Width = 300, Height = 300, Img = first.Img, FilterInfo = first.FilterInfo });
         }
-        var app = SignIn("13800110003");
-        app.Run("click DownBtn#1");
-        app.Run("click SceneItem(Clone)/Thumb#1");
+        var app = InLivingRoom("13800110003");
         app.Run("click TileBtn");
         var screen = app.Show();
         Assert.Equal(8, Tiles(screen).Length);
@@ -190,7 +188,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         app.Run("click Row(Clone)/2");
         screen = app.Show();
         Assert.Contains("StoneView(Clone)/SelectBtn: label \"筛选（瓷砖）\"; button", screen);
-        Assert.Equal(new[] { "陶红仿古砖 Terracotta Rustic(600*600)", "米黄抛光砖 Beige Polished(800*800)", "橡木纹砖 Oak-look Tile(200*1000)" }, Tiles(screen).OrderBy(t => t[0] == '陶' ? 0 : t[0] == '米' ? 1 : 2));
+        Assert.Equal(new[] { "橡木纹砖 Oak-look Tile(200*1000)", "陶红仿古砖 Terracotta Rustic(600*600)", "米黄抛光砖 Beige Polished(800*800)" }, Tiles(screen));
         Assert.Contains("StoneView(Clone)/Screen/Row(Clone)/Title: label \"类别：\"", screen);
         app.Run("click Row(Clone)/2#2");
         screen = app.Show();
@@ -290,10 +288,8 @@ public class DiyTests : IClassFixture<ServerFixture>
     [Fact]
     public void A_new_user_paves_two_planes_with_two_products_saves_the_case_and_opens_it_again_with_its_planes_restored()
     {
-        var user = Account("13800110006", 1, 6);
-        var app = SignIn("13800110006");
-        app.Run("click DownBtn#1");
-        app.Run("click SceneItem(Clone)/Thumb#1");
+        var app = InLivingRoom("13800110006", 1, 6);
+        var user = server.Store.UserByAccount("13800110006");
         app.Run("click TileBtn");
         app.Run("click " + Tile(app, "Jazz"));
         app.Run("click DoubleBtn");
