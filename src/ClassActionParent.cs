@@ -339,8 +339,8 @@ public class ClassActionParent : MonoBehaviour {
 					if(stri.Length >= 16)
 					{
 						stri = stri.Remove(12,stri.Length - 12);
+						stri += "...）";
 					}
-					stri += "...）";
 				}
 				parentManager.SetScreenText(stri);
 			}

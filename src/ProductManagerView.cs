@@ -293,6 +293,7 @@ public class ProductManagerView : UCView
                     return isContains;
                 });
             }
+            pList = list;
             _containData = new List<Product>();
             for (int i = 0; i < list.Count; i++)
             {
@@ -323,6 +324,7 @@ public class ProductManagerView : UCView
                     return isContains;
                 });
             }
+            pList = list;
             _containData = new List<Product>();
             for (int i = 0; i < list.Count; i++)
             {
@@ -412,7 +414,7 @@ public class ProductManagerView : UCView
             Debug.Log("我的产品收索");
             if (SearchInput.value == string.Empty)
             {
-                if (_containData != null && _containData.Count != 0)
+                if (_containData != null)
                 {
                     myProduct.productList = pList;
                     myProduct.UpdateProductList();
@@ -446,7 +448,7 @@ public class ProductManagerView : UCView
             Debug.Log("系统库收索");
             if (SearchInput.value == string.Empty)
             {
-                if (_containData != null && _containData.Count != 0)
+                if (_containData != null)
                 {
                     systemProduct.productList = pList;
                     systemProduct.UpdateProductList();
@@ -506,11 +508,13 @@ public class ProductManagerView : UCView
 
     public void SetProductCount(int count)
     {
+        if (_selectProductIndex == 0) pList = Server.myProducts;
         MyProductButton.GetComponent<UILabel>().text = Language.GetText("myProductLibrary") + "(" + count + ")";
     }
 
     public void SetSystemCount(int count)
     {
+        if (_selectProductIndex == 1) pList = Server.builtProducts;
         SystemProductButton.GetComponent<UILabel>().text = Language.GetText("systemProductLibrary") + "(" + count + ")";
     }
 

@@ -153,8 +153,9 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject g)
             {
-                foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
+                // Parent before child, as Unity: a parent's OnDestroy still finds its children.
                 foreach (Component c in g.components.ToArray()) DestroyComponent(c);
+                foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
                 g.destroyed = true;
                 g.transform.parent?.children.Remove(g.transform);
                 Scene.Objects.Remove(g);

@@ -244,7 +244,7 @@ public class LoginTests : IClassFixture<ServerFixture>
 
         app = new AppSession(server, app.DataFolder, "--language", "English");
         app.Run("click ProductBtn");
-        Assert.Contains(app.Errors, e => e.Contains("PageManage.LoadProductDisplayObj"));
+        Assert.Contains("ProductDisplay(Clone)/ManagerBtn/Label: label \"Manage\"", app.Show());
         Assert.DoesNotContain("MainMenu(Clone)", app.Show());
 
         app = new AppSession(server, app.DataFolder, "--language", "English");
