@@ -183,14 +183,14 @@ public class DiyTests : IClassFixture<ServerFixture>
 
         app.Run("click SelectBtn");
         screen = app.Show();
-        Assert.Contains("StoneView(Clone)/Screen/Row(Clone)/Title: label \"行业：\"", screen);
-        Assert.Contains("StoneView(Clone)/Screen/Row(Clone)/2: label \"瓷砖\"; clickable", screen);
-        app.Run("click Row(Clone)/2");
+        Assert.Contains("StoneView(Clone)/Screen/ClassAction(Clone)/Title: label \"行业：\"", screen);
+        Assert.Contains("StoneView(Clone)/Screen/ClassAction(Clone)/2: label \"瓷砖\"; clickable", screen);
+        app.Run("click ClassAction(Clone)/2");
         screen = app.Show();
         Assert.Contains("StoneView(Clone)/SelectBtn: label \"筛选（瓷砖）\"; button", screen);
         Assert.Equal(new[] { "橡木纹砖 Oak-look Tile(200*1000)", "陶红仿古砖 Terracotta Rustic(600*600)", "米黄抛光砖 Beige Polished(800*800)" }, Tiles(screen));
-        Assert.Contains("StoneView(Clone)/Screen/Row(Clone)/Title: label \"类别：\"", screen);
-        app.Run("click Row(Clone)/2#2");
+        Assert.Contains("StoneView(Clone)/Screen/ClassAction(Clone)/Title: label \"类别：\"", screen);
+        app.Run("click ClassAction(Clone)/2#2");
         screen = app.Show();
         Assert.Equal(new[] { "陶红仿古砖 Terracotta Rustic(600*600)" }, Tiles(screen));
         Assert.Contains("StoneView(Clone)/SelectBtn: label \"筛选（瓷砖 仿古砖...）\"; button", screen);
