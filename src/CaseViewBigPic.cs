@@ -106,6 +106,7 @@ public class CaseViewBigPic : UCView
         share.senceData = new ShareSampleData();
         share.senceData.isAutoSaved = 0;
         share.senceData.sceneId = data.SceneId;
+        share.senceData.sampleId = data.ID;
         share.senceData.sceneName = string.Empty;
         share.senceData.verticalRange = (",");
         share.senceData.horizontalRange = (",");

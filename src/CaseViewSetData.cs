@@ -16,7 +16,7 @@ public class CaseViewSetData : MonoBehaviour {
 		{
 				data = _data;
 				if (delete != null) {
-						EventDelegate.Add (delete.onClick, () => {
+						EventDelegate.Set (delete.onClick, () => {
 								DeleteProduct (data);
 						});
 				}
@@ -50,7 +50,7 @@ public class CaseViewSetData : MonoBehaviour {
 		{
 				MNP.ShowMultiMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", Language.instance.laguage==LanguageType.Chinese?"确定要删除该案例?":"Are you sure to delete this case?", () => {
 						Server.DeleteSamples (data.ID.ToString (), (ResultInfo<string> result) => {
-								CaseView cv = GameObject.FindObjectOfType<CaseView>();
+								CaseViewEx cv = GameObject.FindObjectOfType<CaseViewEx>();
 								cv.IsUpadteProductList();
 						}, (string fail) => {
 								MNP.ShowRadioMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", Language.instance.laguage==LanguageType.Chinese?"删除案例失败!":"Delete case failed!", "确定", null);

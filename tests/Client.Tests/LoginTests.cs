@@ -236,9 +236,9 @@ public class LoginTests : IClassFixture<ServerFixture>
         Assert.Contains("MainMenu(Clone)/ProductBtn/Label: label \"Products\"", Lines(app.Show()));
         app.Run("click SetBtn");
         Assert.Contains("MainMenu(Clone)/SetInfo(Clone)/Ground/Account: label \"Account information\"; button; clickable", app.Show());
-        // The pages these buttons open belong to other issues: their loads are attempted and fail for want of a view.
         app.Run("click MyCaseBtn");
-        Assert.Contains(app.Errors, e => e.Contains("PageManage.LoadCaseViewObj"));
+        app.Run("wait 1");
+        Assert.Contains("CaseViewEx(Clone)/NoInfo: label \"No cases\"", app.Show());
         Assert.DoesNotContain("MainMenu(Clone)", app.Show());
 
         app = new AppSession(server, app.DataFolder, "--language", "English");
