@@ -34,9 +34,9 @@ public class DiyTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>Signs in through the login page: with no scene yet, the DIY page opens on the scene list.</summary>
-    AppSession SignIn(string phone)
+    AppSession SignIn(string phone, params string[] settings)
     {
-        var app = new AppSession(server);
+        var app = new AppSession(server, null, settings);
         app.Run("type Login/Phone " + phone);
         app.Run("type Login/Password pw1234");
         app.Run("click LoginBtn");
@@ -57,8 +57,6 @@ public class DiyTests : IClassFixture<ServerFixture>
 
     static dynamic Get(AppSession app, string type, string member) => app.Static(type, member);
     static Type T(AppSession app, string name) => app.Client.GetType(name);
-    static object Call(AppSession app, string type, string method, params object[] args) =>
-        T(app, type).GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
     /// <summary>The material of the scene's i-th plane.</summary>
     static dynamic Plane(AppSession app, int i) => Get(app, "DiyParameter", "planeAttributes")[i].GetComponent(T(app, "UnityEngine.MeshRenderer")).material;
 
@@ -286,7 +284,7 @@ public class DiyTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void A_new_user_paves_two_planes_with_two_products_saves_the_case_and_opens_it_again_with_its_planes_restored()
+    public void A_new_user_paves_two_planes_with_two_products_saves_the_case_reopens_it_from_My_cases_restored_and_shares_it_by_e_mail()
     {
         var app = InLivingRoom("13800110006", 1, 6);
         var user = server.Store.UserByAccount("13800110006");
@@ -323,36 +321,59 @@ public class DiyTests : IClassFixture<ServerFixture>
             planes[1].GetProperty("verNum").GetInt32(), planes[1].GetProperty("products")[1].ValueKind));
         Assert.True(File.Exists(server.Store.PathOf("Sample/" + sample.Img + "S.jpg")));
         app.Run("click SaveCaseBtn");
-        app.Run("click cancel");
-        Assert.Single(server.Store.Db.Samples, c => c.UserId == user.Id);  // unchanged: saved once
+        app.Run("click confirm");  // saved already: the dialog alone, whose 确定 opens My cases
+        app.Run("wait 2");
+        Assert.Single(server.Store.Db.Samples, c => c.UserId == user.Id);
+        Assert.Contains("CaseViewEx(Clone)/CaseBrowsing(Clone)/Cards/0: texture 200x150", app.Show());
         Assert.Empty(app.Errors);
 
-        // Next visit: the case opened as the case list does it (CaseBrowsing.ButtondOnClick and EnterScene).
+        // Next visit: the last scene comes back bare; the case tapped in My cases brings back its planes.
         var again = new AppSession(server, app.DataFolder);
-        dynamic opened = typeof(LitJson.JsonMapper).GetMethods().First(m => m.Name == "ToObject" && m.IsGenericMethod && m.GetParameters()[0].ParameterType == typeof(string))
-            .MakeGenericMethod(T(again, "ExampleScene")).Invoke(null, new object[] { json });
-        opened.id = sample.ID;
-        dynamic loader = Get(again, "WebLoadManage", "Instance");
-        loader.ClearHistory();
-        T(again, "DiyParameter").GetField("reNew").SetValue(null, true);
-        T(again, "DiyParameter").GetField("exampleScene").SetValue(null, opened);
-        loader.ReceiveMessage(opened.sceneInfo);
+        Assert.Equal("plane1", (string)Plane(again, 0).mainTexture.name);
+        again.Run("click Ground/CaseBtn");
+        again.Run("wait 2");
+        again.Run("click Cards/0/bg");
         again.Run("wait 2");
         floor = Plane(again, 0);
         wall = Plane(again, 1);
         Assert.Equal(paved, ((int)floor.mainTexture.width, (float)floor.mainTextureScale.x, (int)wall.mainTexture.width, (float)wall.mainTextureScale.y));
         Assert.False((bool)Get(again, "DiyParameter", "reNew"));
+        Assert.DoesNotContain("CaseViewEx", again.Show());
         var screen = again.Show();
         Assert.Contains("putieMenu(Clone)/SecondImgBtn/Texture: texture 200x200", screen);
         again.Run("click Wujian/Item(Clone)/Sprite#2");
         // The wall has one tile: no second image is left over from the floor.
         Assert.Contains("putieMenu(Clone)/SecondImgBtn/Texture: texture none", again.Show());
         Assert.False((bool)Get(again, "DiyParameter", "mixed"));
+
+        // Shared in 3D by e-mail: the service records it with the six views and mails the link.
+        again.Run("click ExportBtn");
+        again.Run("wait 1");
+        var share = Share(again, "Share3D", "Email", "amy@example.com");
+        Assert.Equal((1, 5, "客厅 Living Room", "地面：爵士白 Jazz White、陶红仿古砖 Terracotta Rustic，背景墙：陶红仿古砖 Terracotta Rustic"),
+            (share.SharedType, share.Platform, share.SceneName, share.Description));
+        Assert.Contains("[Mail] to amy@example.com: 我的爵士白 Jazz White应用到客厅中，效果太赞了！: 测试通过石博士展示系统向你分享了石材应用场景，请点击链接查看" + server.Url + "/share/" + share.Token, server.Store.Outbox);
+        Assert.True(File.Exists(Path.Combine(server.Store.Files, "Share", share.PicToken, "UP.jpg")));
         Assert.Empty(again.Errors);
     }
 
+    /// <summary>From the open export panel, a share of that kind through that channel to that target: the record the service made.</summary>
+    StandIn.Share Share(AppSession app, string kind, string channel, string target)
+    {
+        app.Run("click " + kind);
+        app.Run("wait 2");
+        app.Run("click List/" + channel);
+        app.Run("wait 1");
+        app.Run("type " + channel + "/company/Label " + target);
+        app.Run("click Base/Submit");
+        app.Run("wait 2");
+        Assert.Contains("Message(Clone)/di/message: label \"分享成功！\"", app.Show());
+        app.Run("click confirm");
+        return server.Store.Db.Shares.Last();
+    }
+
     [Fact]
-    public void Export_previews_the_scene_and_the_3D_share_uploads_six_views_while_the_chosen_tiles_stay()
+    public void Export_previews_the_scene_and_shares_it_in_3D_with_six_views_or_in_2D_with_its_picture_and_by_QQ_or_WeChat_only_on_a_mobile()
     {
         var app = InLivingRoom("13800110007", 1);
         app.Run("click TileBtn");
@@ -365,14 +386,44 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Contains("DIYMenu(Clone)/ExportSample(Clone)/Share3D/Label: label \"3D分享\"", screen);
         Assert.Single(Directory.GetFiles(app.DataFolder, "Sample.jpg", SearchOption.AllDirectories));
 
-        // What the 3D share sends before its panel opens (ExportSampleView.AddShareHistory; the panel comes with issue 8).
-        Call(app, "DiyParameter", "UploadShareScene", "2026_01_02_03_04_567");
+        app.Run("click Share3D");
         app.Run("wait 1");
+        app.Run("click List/QQ");
+        Assert.Contains("Message(Clone)/di/message: label \"非移动平台 暂时不提供分享功能\"", app.Show());
+        app.Run("click confirm");
+        app.Run("click Share(Clone)/Ground/Close");
+        app.Run("wait 1");
+        Assert.DoesNotContain("Share(Clone)", app.Show());
+        var share = Share(app, "Share3D", "SMS", "13912345678");
         foreach (var face in new[] { "BK", "RT", "FR", "LF", "DN", "UP" })
-            Assert.True(File.Exists(Path.Combine(server.Store.Files, "Share", "2026_01_02_03_04_567", face + ".jpg")), face);
+            Assert.True(File.Exists(Path.Combine(server.Store.Files, "Share", share.PicToken, face + ".jpg")), face);
+        Assert.Contains("[SMS] to 13912345678: 测试通过石博士展示系统向你分享了石材应用场景，请点击链接查看" + server.Url + "/share/" + share.Token + " 退订回TD【velvoza】", server.Store.Outbox);
         dynamic tile = Get(app, "DiyParameter", "images")[0];
         Assert.False((bool)AppSession.Member(tile, "destroyed"));
         Assert.Contains("putieMenu(Clone)/FirstImgBtn/Texture: texture 200x200", app.Show());
+        share = Share(app, "Share2D", "SMS", "13912345678");
+        Assert.Equal((2, 4), (share.SharedType, share.Platform));
+        Assert.True(File.Exists(server.Store.PathOf(share.Img + "B.jpg")));
+        Assert.Empty(app.Errors);
+
+        Account("13800110008", 1);
+        app = SignIn("13800110008", "--platform", "IPhonePlayer");
+        app.Run("click DownBtn#1");
+        app.Run("click SceneItem(Clone)/Thumb#1");
+        app.Run("wait 1");
+        app.Run("click TileBtn");
+        app.Run("click Tile(Clone)/Button");
+        app.Run("click AplayBtn");
+        app.Run("click ExportBtn");
+        app.Run("wait 1");
+        app.Run("click Share2D");
+        app.Run("wait 1");
+        app.Run("click List/WeChat");
+        app.Run("wait 1");
+        Assert.Contains("Share(Clone)/Ground/Base/WeChat/describe/Label: label \"\"; input \"爵士白 Jazz White\"", app.Show());
+        string shared = app.Run("click Base/Submit") + app.Run("wait 2");
+        Assert.Matches(@"\[share sdk\] channel 1: 我的爵士白 Jazz White应用到客厅中，效果太赞了！ \| 爵士白 Jazz White \| image .*ShareImage\.jpg \| " + server.Url + "/share/" + server.Store.Db.Shares.Last().Token, shared);
+        Assert.DoesNotContain("Share(Clone)", app.Show());
         Assert.Empty(app.Errors);
     }
 
