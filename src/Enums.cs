@@ -25,8 +25,8 @@ public enum BigPicShowType
 public enum TakePhotoType
 {
     ProductAdd,
+    ProductList = ProductAdd,
     ProductEdit,
-    ProductList,
     Puzzle,
     SampleAdd
 }

@@ -35,11 +35,11 @@ public class FileHandle
     }
 
     /// <summary>
-    /// 删除文件
+    /// 删除文件（不存在时不做处理）
     /// </summary>
     public static void DeleteFile(string path)
     {
-        File.Delete(path);
+        if (File.Exists(path)) File.Delete(path);
     }
 
     /// <summary>

@@ -523,8 +523,8 @@ public class UCCropPicture : UCView
                 pos = new Vector3(dragObjs[3].transform.localPosition.x - size.x * 0.5f, dragObjs[3].transform.localPosition.y + size.y * 0.5f);
                 break;
         }
-        float x = Mathf.Clamp(pos.x, -image.width * 0.5f + kuang.width * 0.5f, image.width * 0.5f - kuang.width * 0.5f);
-        float y = Mathf.Clamp(pos.y, -image.height * 0.5f + kuang.height * 0.5f, image.height * 0.5f - kuang.height * 0.5f);
+        float x = Mathf.Clamp(pos.x, -image.width * 0.5f + size.x * 0.5f, image.width * 0.5f - size.x * 0.5f);
+        float y = Mathf.Clamp(pos.y, -image.height * 0.5f + size.y * 0.5f, image.height * 0.5f - size.y * 0.5f);
 
         SetkuangWidthAndheight(size, new Vector3(x, y, 0), (int)type);
     }

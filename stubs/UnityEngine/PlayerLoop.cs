@@ -59,7 +59,7 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
-        static readonly ConcurrentQueue<(string target, string method, string arg)> nativeMessages = new ConcurrentQueue<(string, string, string)>();
+        static readonly ConcurrentQueue<(string target, string method, string arg, int tick)> nativeMessages = new ConcurrentQueue<(string, string, string, int)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static int tick, endTick;
 
@@ -273,8 +273,9 @@ namespace UnityEngine
 
         // ---- native plug-ins ----
 
-        /// <summary>UnitySendMessage: queued from any thread, delivered on the main thread at the next frame.</summary>
-        public static void SendMessageFromNative(string target, string method, string arg) => nativeMessages.Enqueue((target, method, arg));
+        /// <summary>UnitySendMessage: queued from any thread, delivered on the main thread at the start of a frame, after the end of
+        /// the frame it was sent in (as with a WWW reply, a console click belongs to the frame after it).</summary>
+        public static void SendMessageFromNative(string target, string method, string arg) => nativeMessages.Enqueue((target, method, arg, tick));
 
         // ---- the frame ----
 
@@ -309,7 +310,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = dt;
             Time.time += dt;
-            while (nativeMessages.TryDequeue(out var m)) GameObject.Find(m.target)?.SendMessage(m.method, m.arg, SendMessageOptions.DontRequireReceiver);
+            while (nativeMessages.TryPeek(out var m) && m.tick < endTick && nativeMessages.TryDequeue(out m)) GameObject.Find(m.target)?.SendMessage(m.method, m.arg, SendMessageOptions.DontRequireReceiver);
             RunStarts();
             Phase("FixedUpdate");
             Resume("fixed");

@@ -338,7 +338,7 @@ public class ComponentTests : IDisposable
         MNIOSMessage.Create("Notice", "Saved", "OK").OnComplete += results.Add;
         MNWP8Dialog.Create("Delete", "Sure?").OnComplete += results.Add;
         MNWP8Message.Create("Notice", "Saved").OnComplete += results.Add;
-        Frames(1);
+        Frames(2);
         Assert.Null(GameObject.Find("AndroidPopUp"));
         Assert.Null(GameObject.Find("IOSPopUp"));
         GameObject.Find("WP8Dialog").SendMessage("OnCancelDel");
