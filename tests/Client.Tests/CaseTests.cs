@@ -5,6 +5,7 @@
 // through `show`, the objects and what the server holds.
 using System.Net.Http;
 using Xunit;
+using static Client.Tests.ConsoleText;
 
 namespace Client.Tests;
 
@@ -13,25 +14,14 @@ public class CaseTests : IClassFixture<ServerFixture>
     readonly ServerFixture server;
     public CaseTests(ServerFixture server) { this.server = server; }
 
-    static int accounts;
     const string Cards = "CaseViewEx(Clone)/CaseBrowsing(Clone)/Cards/";
 
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-    static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
     /// <summary>The carousel's pictures now made: "index: texture WxH".</summary>
     static string[] Shown(AppSession app) => Lines(app.Show()).Where(l => l.StartsWith(Cards) && l.Contains(": texture")).Select(l => l.Substring(Cards.Length)).ToArray();
     static int Count(AppSession app, string part) => Lines(app.Show()).Count(l => l.Contains(part) && !l.EndsWith("(hidden)"));
 
     /// <summary>An account (with a token for the web service): a phone (Chinese) or an e-mail (English).</summary>
-    StandIn.User Account(bool chinese = true)
-    {
-        int n = Interlocked.Increment(ref accounts);
-        var store = server.Store;
-        var u = new StandIn.User { Id = store.NewId(), Pwd = StandIn.Store.Hash("pw1234"), Name = "测试", CompanyName = "石博士", IndCategoryID = "1,2" };
-        if (chinese) u.Mobile = "1365555" + n.ToString("0000"); else u.Email = "c" + n + "@example.com";
-        lock (store) { store.Db.Users.Add(u); store.Db.Tokens["t" + u.Id] = u.Id; }
-        return u;
-    }
+    StandIn.User Account(bool chinese = true) => server.Account(chinese, "1365555", "c", "1,2", token: true);
 
     static byte[] Png(int w, int h)
     {
@@ -67,15 +57,32 @@ public class CaseTests : IClassFixture<ServerFixture>
     /// <summary>Signed in (Chinese: the DIY page; English: the main menu) and on My cases.</summary>
     AppSession MyCases(StandIn.User u, string platform = "WindowsPlayer")
     {
-        bool chinese = u.Mobile != "";
-        var app = new AppSession(server, null, "--language", chinese ? "Chinese" : "English", "--platform", platform);
-        app.Run("type Login/" + (chinese ? "Phone " + u.Mobile : "Email " + u.Email));
-        app.Run("type Login/Password pw1234");
-        app.Run("click Login/LoginBtn");
-        app.Run("wait 2");
-        app.Run(chinese ? "click Ground/CaseBtn" : "click MyCaseBtn");
+        var app = AppSession.SignIn(server, u, "pw1234", 2, "--platform", platform);
+        app.Run(u.Mobile != "" ? "click Ground/CaseBtn" : "click MyCaseBtn");
         app.Run("wait 2");
         return app;
+    }
+
+    /// <summary>From that share button, a share through that channel to that target.</summary>
+    static void Share(AppSession app, string button, string channel, string target)
+    {
+        app.Run("click " + button);
+        app.Run("wait 1");
+        app.Run("click List/" + channel);
+        app.Run("wait 1");
+        app.Run("type " + channel + "/company/Label " + target);
+        app.Run("click Base/Submit");
+        app.Run("wait 1");
+    }
+
+    /// <summary>The share history opened from that page's button and closed again: what it showed.</summary>
+    static string History(AppSession app, string page)
+    {
+        app.Run("click " + page + "HistoryBtn");
+        app.Run("wait 1");
+        string shown = app.Show();
+        app.Run("click History(Clone)/CloseBtn");
+        return shown;
     }
 
     /// <summary>The carousel now on My cases (CaseBrowsing).</summary>
@@ -144,22 +151,13 @@ public class CaseTests : IClassFixture<ServerFixture>
         var screen = Lines(app.Show());
         Assert.Contains("ProductBigPic(Clone)/Texture: texture 400x200; clickable", screen);
         foreach (var b in new[] { "DeleteBtn", "ShareBtn", "HistoryBtn" }) Assert.Contains("ProductBigPic(Clone)/" + b + ": button", screen);
-        app.Run("click ProductBigPic(Clone)/ShareBtn");
-        app.Run("wait 1");
-        app.Run("click List/SMS");
-        app.Run("wait 1");
-        app.Run("type SMS/company/Label 13912345678");
-        app.Run("click Base/Submit");
-        app.Run("wait 1");
+        Share(app, "ProductBigPic(Clone)/ShareBtn", "SMS", "13912345678");
         Assert.Contains(Popup("分享成功！"), Lines(app.Show()));
         app.Run("click confirm");
         var share = server.Store.Db.Shares.Last(s => s.UserId == u.Id);
         Assert.Equal((photo, 2, 4), (share.SampleId, share.SharedType, share.Platform));
         Assert.Contains(server.Store.Outbox, l => l.StartsWith("[SMS] to 13912345678: 石博士通过石博士展示系统向你分享了石材应用图片，请点击链接查看" + server.Url + "/files/Sample/c" + photo + "S.jpg"));
-        app.Run("click ProductBigPic(Clone)/HistoryBtn");
-        app.Run("wait 1");
-        Assert.Contains("ProductBigPic(Clone)/History(Clone)/List/Row(Clone)/info: label \"13912345678\"", app.Show());
-        app.Run("click History(Clone)/CloseBtn");
+        Assert.Contains("ProductBigPic(Clone)/History(Clone)/List/Row(Clone)/info: label \"13912345678\"", History(app, "ProductBigPic(Clone)/"));
         app.Run("click ProductBigPic(Clone)/DeleteBtn");
         app.Run("click confirm");
         app.Run("wait 2");
@@ -315,25 +313,13 @@ public class CaseTests : IClassFixture<ServerFixture>
         app.Run("wait 2");
         const string Big = "CaseViewBigPic(Clone)/";
         Assert.Contains(Big + "Texture: texture 400x200", app.Show());
-        app.Run("click " + Big + "HistoryBtn");
-        app.Run("wait 1");
-        Assert.Contains(Big + "History(Clone)/NoInfo: label \"暂无分享记录\"", app.Show());
-        app.Run("click History(Clone)/CloseBtn");
-        app.Run("click " + Big + "ShareBtn");
-        app.Run("wait 1");
-        app.Run("click List/Email");
-        app.Run("wait 1");
-        app.Run("type Email/company/Label bob@example.com");
-        app.Run("click Base/Submit");
-        app.Run("wait 1");
+        Assert.Contains(Big + "History(Clone)/NoInfo: label \"暂无分享记录\"", History(app, Big));
+        Share(app, Big + "ShareBtn", "Email", "bob@example.com");
         var share = server.Store.Db.Shares.Last(s => s.UserId == u.Id);
         Assert.Contains("[Mail] to bob@example.com: 石博士的石材应用案例: 石博士通过石博士展示系统向你分享了石材应用图片，请点击链接查看" + server.Url + "/share/" + share.Token, server.Store.Outbox);
         Assert.True(File.Exists(server.Store.PathOf(share.Img + "B.jpg")));
         app.Run("click confirm");
-        app.Run("click " + Big + "HistoryBtn");
-        app.Run("wait 1");
-        Assert.Contains(Big + "History(Clone)/List/Row(Clone)/info: label \"bob@example.com\"", app.Show());
-        app.Run("click History(Clone)/CloseBtn");
+        Assert.Contains(Big + "History(Clone)/List/Row(Clone)/info: label \"bob@example.com\"", History(app, Big));
         app.Run("click " + Big + "DeleteBtn");
         app.Run("click confirm");
         app.Run("wait 2");

@@ -36,7 +36,7 @@ public class ComponentTests : IDisposable
     static void LogIn(string mobile)
     {
         var store = SharedApp.Server.Store;
-        store.Db.Users.Add(new StandIn.User { Id = store.NewId(), Mobile = mobile, Pwd = StandIn.Store.Hash("pw") });
+        SharedApp.Server.Account(mobile, "pw", name: "", industries: "");
         Server.Login(mobile, "pw", "device", r => Server.loginInfo = r.data, null, false);
         SharedApp.Until(() => Server.loginInfo != null && store.UserByToken(Server.loginInfo.Token)?.Mobile == mobile);
     }

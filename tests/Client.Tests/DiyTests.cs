@@ -4,6 +4,7 @@
 // Then the rules the tiles rest on and the slips mended in them.
 using System.Net.Http;
 using Xunit;
+using static Client.Tests.ConsoleText;
 
 namespace Client.Tests;
 
@@ -12,15 +13,12 @@ public class DiyTests : IClassFixture<ServerFixture>
     readonly ServerFixture server;
     public DiyTests(ServerFixture server) { this.server = server; }
 
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
     static string Shown(string shown, string path) => Lines(shown).FirstOrDefault(l => l.EndsWith(path) || l.Contains(path + ": ")) ?? "";
 
     /// <summary>An account on the server (industries 1 and 2) with copies of these catalogue products as its own.</summary>
     StandIn.User Account(string phone, params int[] products)
     {
-        var store = server.Store;
-        var u = new StandIn.User { Id = store.NewId(), Mobile = phone, Pwd = StandIn.Store.Hash("pw1234"), Name = "测试", IndCategoryID = "1,2" };
-        lock (store) { store.Db.Users.Add(u); store.Db.Tokens["t" + u.Id] = u.Id; }
+        var u = server.Account(phone, industries: "1,2", token: true);
         if (products.Length > 0) Post(u, "Product/PostMoveToMyProduct", "productIds", string.Join(",", products));
         return u;
     }
@@ -33,22 +31,11 @@ public class DiyTests : IClassFixture<ServerFixture>
         return System.Text.Json.JsonDocument.Parse(reply).RootElement.GetProperty("data");
     }
 
-    /// <summary>Signs in through the login page: with no scene yet, the DIY page opens on the scene list.</summary>
-    AppSession SignIn(string phone, params string[] settings)
-    {
-        var app = new AppSession(server, null, settings);
-        app.Run("type Login/Phone " + phone);
-        app.Run("type Login/Password pw1234");
-        app.Run("click LoginBtn");
-        app.Run("wait 1");
-        return app;
-    }
-
     /// <summary>Signed in (a new account unless made already), the living room downloaded from the list and opened.</summary>
     AppSession InLivingRoom(string phone, params int[] products)
     {
         if (server.Store.UserByAccount(phone) == null) Account(phone, products);
-        var app = SignIn(phone);
+        var app = AppSession.SignIn(server, phone);
         app.Run("click DownBtn#1");
         app.Run("click SceneItem(Clone)/Thumb#1");
         app.Run("wait 1");
@@ -64,7 +51,7 @@ public class DiyTests : IClassFixture<ServerFixture>
     public void The_scene_list_filters_by_style_and_space_downloads_opens_and_the_last_scene_reopens_next_visit()
     {
         Account("13800110001");
-        var app = SignIn("13800110001");
+        var app = AppSession.SignIn(server, "13800110001");
         var screen = app.Show();
         Assert.Contains("SceneMenuEx(Clone)/Top/Drop/Table/DropItem(Clone)/Header: label \"家装\"", screen);
         Assert.Equal(new[] { "客厅 Living Room", "厨房 Kitchen" }, Lines(screen).Where(l => l.Contains("SceneItem(Clone)/Name")).Select(l => l.Split('"')[1]));
@@ -80,7 +67,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         screen = app.Show();
         Assert.Equal(new[] { "厨房 Kitchen" }, Lines(screen).Where(l => l.Contains("SceneItem(Clone)/Name")).Select(l => l.Split('"')[1]));
         app.Run("click SceneItem(Clone)/Thumb");
-        Assert.Contains("Message(Clone)/di/message: label \"请先下载文件！\"", app.Show());
+        Assert.Contains(Popup("请先下载文件！"), app.Show());
         app.Run("click confirm");
         Assert.Contains("SceneItem(Clone)/Mask: sprite", app.Show());
         app.Run("click DownBtn");
@@ -175,7 +162,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         app.Run("type Search/Input oak");
         Assert.Equal(new[] { "橡木实木地板 Oak Plank(910*125)", "橡木纹砖 Oak-look Tile(200*1000)" }, Tiles(app.Show()));
         app.Run("type Search/Input 大理石");
-        Assert.Contains("Message(Clone)/di/message: label \"没有找到关键字为“大理石”的产品！\"", app.Show());
+        Assert.Contains(Popup("没有找到关键字为“大理石”的产品！"), app.Show());
         app.Run("click confirm");
         app.Run("type Search/Input");
 
@@ -309,7 +296,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Equal((202, 1000f / (202f / 200f * 600f)), (paved.Item3, paved.Item4));
 
         app.Run("click SaveCaseBtn");
-        Assert.Contains("Message(Clone)/di/message: label \"案例保存成功，查看历史记录？\"", app.Show());
+        Assert.Contains(Popup("案例保存成功，查看历史记录？"), app.Show());
         app.Run("click cancel");
         var sample = server.Store.Db.Samples.Single(c => c.UserId == user.Id);
         string json = Post(user, "Sample/PostSampleInfo", "sampleId", sample.ID + "").GetString();
@@ -367,7 +354,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         app.Run("type " + channel + "/company/Label " + target);
         app.Run("click Base/Submit");
         app.Run("wait 2");
-        Assert.Contains("Message(Clone)/di/message: label \"分享成功！\"", app.Show());
+        Assert.Contains(Popup("分享成功！"), app.Show());
         app.Run("click confirm");
         return server.Store.Db.Shares.Last();
     }
@@ -389,7 +376,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         app.Run("click Share3D");
         app.Run("wait 1");
         app.Run("click List/QQ");
-        Assert.Contains("Message(Clone)/di/message: label \"非移动平台 暂时不提供分享功能\"", app.Show());
+        Assert.Contains(Popup("非移动平台 暂时不提供分享功能"), app.Show());
         app.Run("click confirm");
         app.Run("click Share(Clone)/Ground/Close");
         app.Run("wait 1");
@@ -407,7 +394,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Empty(app.Errors);
 
         Account("13800110008", 1);
-        app = SignIn("13800110008", "--platform", "IPhonePlayer");
+        app = AppSession.SignIn(server, "13800110008", "pw1234", 1, "--platform", "IPhonePlayer");
         app.Run("click DownBtn#1");
         app.Run("click SceneItem(Clone)/Thumb#1");
         app.Run("wait 1");

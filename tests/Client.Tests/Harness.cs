@@ -21,6 +21,14 @@ public static class Temp
     }
 }
 
+/// <summary>What the console's `show` printed, as the tests read it.</summary>
+public static class ConsoleText
+{
+    public static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+    /// <summary>The line of the message popup that shows that text.</summary>
+    public static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
+}
+
 /// <summary>A running web service replacement.</summary>
 public sealed class ServerFixture : IDisposable
 {
@@ -40,6 +48,27 @@ public sealed class ServerFixture : IDisposable
     {
         string line = Store.Outbox.Last(l => l.Contains(account) && l.Contains("code"));
         return new string(line.Substring(line.IndexOf("code")).Where(char.IsDigit).Take(6).ToArray());
+    }
+
+    /// <summary>An account made on the server: a phone, or an e-mail when it holds an '@'; with a token, the web service also
+    /// takes "t" + its id as its token.</summary>
+    public StandIn.User Account(string account, string pwd = "pw1234", string name = "测试", string company = "", string industries = "1", int main = 0, bool token = false)
+    {
+        var store = Store;
+        var u = new StandIn.User { Id = store.NewId(), MainId = main, Pwd = StandIn.Store.Hash(pwd), Name = name, CompanyName = company, IndCategoryID = industries };
+        if (account.Contains('@')) u.Email = account; else u.Mobile = account;
+        lock (store) { store.Db.Users.Add(u); if (token) store.Db.Tokens["t" + u.Id] = u.Id; }
+        return u;
+    }
+
+    int accounts;
+
+    /// <summary>The next of the server's numbered accounts of company 石博士: the phone prefix and four digits (Chinese), or the
+    /// e-mail prefix, the number and "@example.com" (English).</summary>
+    public StandIn.User Account(bool chinese, string phone, string email, string industries, bool token = false)
+    {
+        int n = Interlocked.Increment(ref accounts);
+        return Account(chinese ? phone + n.ToString("0000") : email + n + "@example.com", company: "石博士", industries: industries, token: token);
     }
 
     public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
@@ -67,6 +96,43 @@ public sealed class AppSession
     /// <summary>Runs one console command (and the frames after it); returns what it printed.</summary>
     public string Run(string command) => (string)execute.Invoke(host, new object[] { command });
     public string Show() => Run("show");
+
+    /// <summary>Types the account (an e-mail when it holds an '@', else a phone) and the password into the login page and
+    /// clicks its button.</summary>
+    public void LogIn(string account, string pwd)
+    {
+        Run("type Login/" + (account.Contains('@') ? "Email " : "Phone ") + account);
+        Run("type Login/Password " + pwd);
+        Run("click Login/LoginBtn");
+    }
+
+    /// <summary>A new start signed in through the login page, by e-mail on the English page or by phone, then `wait` seconds.</summary>
+    public static AppSession SignIn(ServerFixture server, string account, string pwd = "pw1234", int wait = 1, params string[] settings)
+    {
+        var app = new AppSession(server, null, account.Contains('@') ? settings.Concat(new[] { "--language", "English" }).ToArray() : settings);
+        app.LogIn(account, pwd);
+        app.Run("wait " + wait);
+        return app;
+    }
+
+    /// <summary>The same as a user made here: by its e-mail where it has one, else by its phone.</summary>
+    public static AppSession SignIn(ServerFixture server, StandIn.User user, string pwd = "pw1234", int wait = 1, params string[] settings) =>
+        SignIn(server, user.Email != "" ? user.Email : user.Mobile, pwd, wait, settings);
+
+    /// <summary>Signed in on that platform; Chinese goes on from the DIY page's tile panel, whose Add product opens the product
+    /// manager, English stays on the main menu.</summary>
+    public static AppSession SignInToProducts(ServerFixture server, StandIn.User user, string platform = "WindowsPlayer")
+    {
+        var app = SignIn(server, user, "pw1234", 2, "--platform", platform);
+        if (user.Mobile != "")
+        {
+            app.Run("click Ground/TileBtn");
+            app.Run("wait 1");
+            app.Run("click StoneView(Clone)/AddProductBtn");
+            app.Run("wait 2");
+        }
+        return app;
+    }
 
     /// <summary>Errors the program logged (exceptions in scripts included).</summary>
     public List<string> Errors => (List<string>)host.GetType().GetField("Errors").GetValue(host);

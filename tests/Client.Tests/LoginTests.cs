@@ -4,6 +4,7 @@
 using System.Collections;
 using UnityEngine;
 using Xunit;
+using static Client.Tests.ConsoleText;
 
 namespace Client.Tests;
 
@@ -12,27 +13,27 @@ public class LoginTests : IClassFixture<ServerFixture>
     readonly ServerFixture server;
     public LoginTests(ServerFixture server) { this.server = server; }
 
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-    static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
-
-    /// <summary>An account made on the server: a phone or an e-mail, a password, a name and industries.</summary>
-    StandIn.User Account(string account, string pwd, string name = "测试", string industries = "1")
+    /// <summary>The login page's registration filled in and sent on: a phone (Chinese), or an e-mail with the password
+    /// confirmed (English).</summary>
+    static void Register(AppSession app, string account, string pwd, string confirm = null)
     {
-        var store = server.Store;
-        var u = new StandIn.User { Id = store.NewId(), Pwd = StandIn.Store.Hash(pwd), Name = name, IndCategoryID = industries };
-        if (account.Contains('@')) u.Email = account; else u.Mobile = account;
-        store.Db.Users.Add(u);
-        return u;
+        bool email = account.Contains('@');
+        app.Run(email ? "click LoginE(Clone)/Login/RegisterBtn" : "click RegisterBtn");
+        app.Run("type Register/" + (email ? "Email " : "Phone ") + account);
+        app.Run("type Register/Password " + pwd);
+        if (email) app.Run("type Register/ConfirmPassword " + (confirm ?? pwd));
+        app.Run("click Register/NextBtn");
     }
 
-    static AppSession SignIn(ServerFixture server, string phone, string pwd, string data = null)
+    /// <summary>The profile page completed with a name, these other fields ("Company 石博士") and the industry of that row;
+    /// then the start that follows.</summary>
+    static void CompleteProfile(AppSession app, string name, int industry, params string[] fields)
     {
-        var app = new AppSession(server, data);
-        app.Run("type Login/Phone " + phone);
-        app.Run("type Login/Password " + pwd);
-        app.Run("click LoginBtn");
-        app.Run("wait 1");
-        return app;
+        app.Run("type Perfect/Name " + name);
+        foreach (string field in fields) app.Run("type Perfect/" + field);
+        app.Run("click Perfect/Item(Clone)#" + industry);
+        app.Run("click Perfect/CompleteBtn");
+        app.Run("wait 3");
     }
 
     [Fact]
@@ -40,10 +41,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     {
         const string phone = "13912345678";
         var app = new AppSession(server);
-        app.Run("click RegisterBtn");
-        app.Run("type Register/Phone " + phone);
-        app.Run("type Register/Password abc123");
-        app.Run("click Register/NextBtn");
+        Register(app, phone, "abc123");
         Assert.Contains("Login(Clone)/VerCode/CodeTip: label \"验证码已发送到" + phone + "\"", Lines(app.Show()));
         app.Run("type VerCode/Code 000000");
         app.Run("click VerCode/NextBtn");
@@ -54,11 +52,7 @@ public class LoginTests : IClassFixture<ServerFixture>
         app.Run("click CompleteBtn");
         Assert.Contains(Popup("请输入姓名！"), Lines(app.Show()));
         app.Run("click confirm");
-        app.Run("type Perfect/Name 张三");
-        app.Run("type Perfect/Company 石博士");
-        app.Run("click Perfect/Item(Clone)#2");
-        app.Run("click CompleteBtn");
-        app.Run("wait 3");
+        CompleteProfile(app, "张三", 2, "Company 石博士");
 
         var screen = Lines(app.Show());
         Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"地面\"", screen);
@@ -80,8 +74,8 @@ public class LoginTests : IClassFixture<ServerFixture>
     public void A_forgotten_Chinese_password_is_reset_with_a_code_and_the_new_one_signs_in()
     {
         const string phone = "13712345670";
-        Account(phone, "old123");
-        var app = SignIn(server, phone, "wrong1");
+        server.Account(phone, "old123");
+        var app = AppSession.SignIn(server, phone, "wrong1");
         Assert.Contains(Popup("密码错误 / Wrong password"), Lines(app.Show()));
         app.Run("click confirm");
         app.Run("click ForgetBtn");
@@ -104,9 +98,7 @@ public class LoginTests : IClassFixture<ServerFixture>
         Assert.Contains("Login(Clone)/Login/LoginBtn: button", screen);
         Assert.DoesNotContain(screen, l => l.StartsWith("ProgressBar"));
         app.Run("click confirm");
-        app.Run("type Login/Phone " + phone);
-        app.Run("type Login/Password new456");
-        app.Run("click LoginBtn");
+        app.LogIn(phone, "new456");
         screen = Lines(app.Show());
         Assert.Contains("DIYMenu(Clone)/SceneMenuEx(Clone)/Upgrade/UpgradeBtn/Label: label \"升级\"", screen);
         Assert.DoesNotContain(screen, l => l.StartsWith("Login(Clone)"));
@@ -116,8 +108,8 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void An_account_without_a_name_completes_its_profile_and_one_without_industries_chooses_them()
     {
-        Account("13712345671", "pw1234", name: "", industries: "");
-        var app = SignIn(server, "13712345671", "pw1234");
+        server.Account("13712345671", name: "", industries: "");
+        var app = AppSession.SignIn(server, "13712345671");
         var screen = Lines(app.Show());
         Assert.Contains("Login(Clone)/Perfect/CompleteBtn: button", screen);
         app.Run("type Perfect/Name 钱七");
@@ -127,8 +119,8 @@ public class LoginTests : IClassFixture<ServerFixture>
         Assert.Equal(("钱七", "1"), (server.Store.UserByAccount("13712345671").Name, server.Store.UserByAccount("13712345671").IndCategoryID));
         Assert.Empty(app.Errors);
 
-        Account("13712345672", "pw1234", industries: "");
-        app = SignIn(server, "13712345672", "pw1234");
+        server.Account("13712345672", industries: "");
+        app = AppSession.SignIn(server, "13712345672");
         app.Run("click CommitBtn");
         Assert.Contains(Popup("请选择所属行业！"), Lines(app.Show()));
         app.Run("click confirm");
@@ -144,17 +136,11 @@ public class LoginTests : IClassFixture<ServerFixture>
     {
         const string phone = "13712345673";
         var app = new AppSession(server);
-        app.Run("click RegisterBtn");
-        app.Run("type Register/Phone " + phone);
-        app.Run("type Register/Password abc123");
-        app.Run("click Register/NextBtn");
-        Account(phone, "abc123", name: "");
+        Register(app, phone, "abc123");
+        server.Account(phone, "abc123", name: "");
         app.Run("type VerCode/Code 123456");
         app.Run("click VerCode/NextBtn");
-        app.Run("type Perfect/Name 孙八");
-        app.Run("click Perfect/Item(Clone)#1");
-        app.Run("click CompleteBtn");
-        app.Run("wait 3");
+        CompleteProfile(app, "孙八", 1);
         Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label", app.Show());
         Assert.Equal("孙八", server.Store.UserByAccount(phone).Name);
         Assert.Empty(app.Errors);
@@ -165,20 +151,12 @@ public class LoginTests : IClassFixture<ServerFixture>
     {
         const string email = "anna@example.com";
         var app = new AppSession(server, null, "--language", "English");
-        app.Run("click LoginE(Clone)/Login/RegisterBtn");
-        app.Run("type Register/Email " + email);
-        app.Run("type Register/Password secret1");
-        app.Run("type Register/ConfirmPassword secret2");
-        app.Run("click Register/NextBtn");
+        Register(app, email, "secret1", "secret2");
         Assert.Contains(Popup("Passwords do not match!"), Lines(app.Show()));
         app.Run("click confirm");
         app.Run("type Register/ConfirmPassword secret1");
         app.Run("click Register/NextBtn");
-        app.Run("type Perfect/Name Anna");
-        app.Run("type Perfect/Country Italy");
-        app.Run("click Perfect/Item(Clone)#3");
-        app.Run("click Perfect/CompleteBtn");
-        app.Run("wait 3");
+        CompleteProfile(app, "Anna", 3, "Country Italy");
         var screen = Lines(app.Show());
         Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"Floor\"", screen);
         Assert.Contains("DIYMenu(Clone)/Ground/TileBtn/Label: label \"Tiles\"", screen);
@@ -198,7 +176,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     public void An_English_password_is_sent_by_mail_and_registering_that_email_again_signs_in_to_the_profile()
     {
         const string email = "ben@example.com";
-        Account(email, "first1", name: "");
+        server.Account(email, "first1", name: "");
         var app = new AppSession(server, null, "--language", "English");
         app.Run("click LoginE(Clone)/Login/ForgetBtn");
         Assert.Contains(Popup("Please enter your email number"), Lines(app.Show()));
@@ -210,15 +188,8 @@ public class LoginTests : IClassFixture<ServerFixture>
         string pwd = mail.Substring(mail.LastIndexOf(' ') + 1);
         app.Run("click confirm");
 
-        app.Run("click LoginE(Clone)/Login/RegisterBtn");
-        app.Run("type Register/Email " + email);
-        app.Run("type Register/Password " + pwd);
-        app.Run("type Register/ConfirmPassword " + pwd);
-        app.Run("click Register/NextBtn");
-        app.Run("type Perfect/Name Ben");
-        app.Run("click Perfect/Item(Clone)#1");
-        app.Run("click Perfect/CompleteBtn");
-        app.Run("wait 3");
+        Register(app, email, pwd);
+        CompleteProfile(app, "Ben", 1);
         Assert.Contains("DIYMenu(Clone)/Ground/TileBtn", app.Show());
         Assert.Equal("Ben", server.Store.UserByAccount(email).Name);
         Assert.Empty(app.Errors);
@@ -228,11 +199,9 @@ public class LoginTests : IClassFixture<ServerFixture>
     public void The_main_menu_buttons_open_the_settings_my_cases_products_and_DIY_pages()
     {
         const string email = "carl@example.com";
-        Account(email, "carl12");
+        server.Account(email, "carl12");
         var app = new AppSession(server, null, "--language", "English");
-        app.Run("type Login/Email " + email);
-        app.Run("type Login/Password carl12");
-        app.Run("click Login/LoginBtn");
+        app.LogIn(email, "carl12");
         Assert.Contains("MainMenu(Clone)/ProductBtn/Label: label \"Products\"", Lines(app.Show()));
         app.Run("click SetBtn");
         Assert.Contains("MainMenu(Clone)/SetInfo(Clone)/Ground/Account: label \"Account information\"; button; clickable", app.Show());
@@ -258,19 +227,19 @@ public class LoginTests : IClassFixture<ServerFixture>
     public void Signed_in_a_newer_version_asks_to_update_and_a_sign_in_on_another_device_signs_this_one_out()
     {
         const string phone = "13712345674";
-        Account(phone, "pw1234");
+        server.Account(phone);
         var version = server.Store.Seed.Version;
         version.Version = "v1.1.0";
         try
         {
-            var app = SignIn(server, phone, "pw1234");
+            var app = AppSession.SignIn(server, phone);
             app.Run("wait 20");
             var screen = Lines(app.Show());
             Assert.Contains(Popup("发现新版本，请更新后继续使用！"), screen);
             Assert.Contains("DIYMenu(Clone)/Ground/TileBtn: sprite; button", screen);
             Assert.Contains("[open url] " + server.Url + "/download", app.Run("click two/confirm"));
 
-            SignIn(server, phone, "pw1234");
+            AppSession.SignIn(server, phone);
             app.Run("wait 300");
             screen = Lines(app.Show());
             Assert.Contains(Popup("您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露"), screen);

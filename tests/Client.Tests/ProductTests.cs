@@ -2,6 +2,7 @@
 // adding built-in products, deleting and sharing several, and the share panel per platform; driven as a user does on
 // accounts and products made here, then the paging, filter and search rules the pages rest on.
 using Xunit;
+using static Client.Tests.ConsoleText;
 
 namespace Client.Tests;
 
@@ -10,11 +11,8 @@ public class ProductTests : IClassFixture<ServerFixture>
     readonly ServerFixture server;
     public ProductTests(ServerFixture server) { this.server = server; }
 
-    static int accounts;
     const string Manager = "ProductManager(Clone)/";
 
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-    static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
     /// <summary>The names the tiles of a grid show, in the order listed.</summary>
     static string[] Names(string shown, string grid) => Lines(shown).Where(l => l.StartsWith(grid) && l.Contains("/Name: label"))
         .Select(l => l.Substring(l.IndexOf('"')).Trim('"')).ToArray();
@@ -27,14 +25,7 @@ public class ProductTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>An account with industries Stone, Tile and Floor: a phone (Chinese) or an e-mail (English).</summary>
-    StandIn.User Account(bool chinese = true)
-    {
-        int n = Interlocked.Increment(ref accounts);
-        var u = new StandIn.User { Id = server.Store.NewId(), Pwd = StandIn.Store.Hash("pw1234"), Name = "测试", CompanyName = "石博士", IndCategoryID = "1,2,3" };
-        if (chinese) u.Mobile = "1381234" + n.ToString("0000"); else u.Email = "p" + n + "@example.com";
-        server.Store.Db.Users.Add(u);
-        return u;
-    }
+    StandIn.User Account(bool chinese = true) => server.Account(chinese, "1381234", "p", "1,2,3");
 
     /// <summary>One of the account's own products: a copy of built-in product `seed` (its picture), with its filter triples.</summary>
     StandIn.Prod Own(StandIn.User u, string name, string filter = "1,0,0", int seed = 1)
@@ -43,25 +34,6 @@ public class ProductTests : IClassFixture<ServerFixture>
             Place = "云浮", Img = "seed" + seed, IsSdImage = 1, FilterInfo = filter };
         server.Store.Db.Products.Add(p);
         return p;
-    }
-
-    /// <summary>Signs in; English lands on the main menu, Chinese on the DIY page, whose tile panel's Add product opens the manager.</summary>
-    AppSession SignIn(StandIn.User u, string platform = "WindowsPlayer")
-    {
-        bool chinese = u.Mobile != "";
-        var app = new AppSession(server, null, "--language", chinese ? "Chinese" : "English", "--platform", platform);
-        app.Run("type Login/" + (chinese ? "Phone " + u.Mobile : "Email " + u.Email));
-        app.Run("type Login/Password pw1234");
-        app.Run("click Login/LoginBtn");
-        app.Run("wait 2");
-        if (chinese)
-        {
-            app.Run("click Ground/TileBtn");
-            app.Run("wait 1");
-            app.Run("click StoneView(Clone)/AddProductBtn");
-            app.Run("wait 2");
-        }
-        return app;
     }
 
     /// <summary>The pay panel (issue 6's view) was offered: its load ran, shown or failing for want of the view.</summary>
@@ -81,7 +53,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         var u = Account(chinese: false);
         string[] names = { "Alpha", "Bravo", "Charlie", "Delta" };
         foreach (var n in names) Own(u, n, seed: 2);
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         app.Run("click ProductBtn");
         app.Run("wait 2");
         const string Cards = "ProductDisplay(Clone)/ProductBrowsing(Clone)/Cards/";
@@ -125,7 +97,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         // A sub-account of an account without products: no Manage button.
         var sub = Account(chinese: false);
         sub.MainId = Account(chinese: false).Id;
-        app = SignIn(sub);
+        app = AppSession.SignInToProducts(server, sub);
         app.Run("click ProductBtn");
         app.Run("wait 2");
         Assert.Contains("ProductDisplay(Clone)/NoInfo: label \"No products\"", app.Show());
@@ -147,7 +119,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         Own(u, "橡木地板", "3,31,1", 8);
         Own(u, "仿古砖", "2,21,2,2,22,1", 6);
         Own(u, "黑砖", "1,12,2");
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         const string Mine = Manager + "MyProduct/Grid/", Search = Manager + "Search/Input ";
         var screen = Lines(app.Show());
         Assert.Contains(Manager + "MyTab: label \"我的产品库(6)\"; clickable", screen);
@@ -210,7 +182,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         Assert.Empty(app.Errors);
 
         // English: the label names the first option chosen, and nothing once the options are back on Any.
-        app = SignIn(Account(chinese: false));
+        app = AppSession.SignInToProducts(server, Account(chinese: false));
         app.Run("click ProductBtn");
         app.Run("wait 2");
         app.Run("click ManagerBtn");
@@ -229,7 +201,7 @@ public class ProductTests : IClassFixture<ServerFixture>
     public void Built_in_products_are_added_from_their_tile_and_the_add_page_and_locked_ones_or_a_free_account_offer_to_pay()
     {
         var u = Account();
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         const string Sys = Manager + "SystemProduct/Grid/";
         app.Run("click SystemTab");
         app.Run("wait 1");
@@ -294,7 +266,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         // A paid account has no locked products and no upgrade strip.
         var paid = Account();
         paid.Level = 1;
-        app = SignIn(paid);
+        app = AppSession.SignInToProducts(server, paid);
         app.Run("click SystemTab");
         app.Run("wait 1");
         screen = Lines(app.Show());
@@ -311,7 +283,7 @@ public class ProductTests : IClassFixture<ServerFixture>
     {
         var u = Account();
         var a = Own(u, "甲"); var b = Own(u, "乙"); var c = Own(u, "丙"); Own(u, "丁"); Own(u, "戊");
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         const string Mine = Manager + "MyProduct/Grid/";
         app.Run("click " + TileOf(app, Mine, "戊") + "/DeleteBtn");
         Assert.Contains(Popup("确定要删除该产品?"), Lines(app.Show()));
@@ -367,7 +339,7 @@ public class ProductTests : IClassFixture<ServerFixture>
     {
         var u = Account();
         Own(u, "甲"); Own(u, "乙", seed: 2);
-        var app = SignIn(u, platform);
+        var app = AppSession.SignInToProducts(server, u, platform);
         app.Run("click MyProduct/ShareBtn");
         app.Run("wait 2");
         app.Run("click " + TileOf(app, "DeleteProductLibrary(Clone)/Grid/", "甲"));
@@ -450,7 +422,7 @@ public class ProductTests : IClassFixture<ServerFixture>
     {
         var u = Account();
         for (int i = 1; i <= 50; i++) Own(u, "P" + i.ToString("00"));
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         const string Grid = Manager + "MyProduct/Grid";
         string[] Range(int from, int to) => Enumerable.Range(to, from - to + 1).Reverse().Select(i => "P" + i.ToString("00")).ToArray();
         void Drag(int dy) { app.Run("drag " + Grid + " 0 " + dy); app.Run("wait 1"); }

@@ -2,6 +2,7 @@
 // pieces and cropped, published with its filters, edited (as it is, cropped again, or with another photo), and a puzzle of
 // several pictures joined by the server; then the crop frame's limits and the pieces of an upload.
 using Xunit;
+using static Client.Tests.ConsoleText;
 
 namespace Client.Tests;
 
@@ -10,40 +11,11 @@ public class PublishTests : IClassFixture<ServerFixture>
     readonly ServerFixture server;
     public PublishTests(ServerFixture server) { this.server = server; }
 
-    static int accounts;
     const string Crop = "CropPicture(Clone)/", Publish = "publishProduct(Clone)/", Grid = "ProductManager(Clone)/MyProduct/Grid/";
 
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-    static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
 
     /// <summary>An account with industries Stone, Tile and Floor: a phone (Chinese) or an e-mail (English).</summary>
-    StandIn.User Account(bool chinese = true)
-    {
-        int n = Interlocked.Increment(ref accounts);
-        var u = new StandIn.User { Id = server.Store.NewId(), Pwd = StandIn.Store.Hash("pw1234"), Name = "测试", CompanyName = "石博士", IndCategoryID = "1,2,3" };
-        if (chinese) u.Mobile = "1391234" + n.ToString("0000"); else u.Email = "pub" + n + "@example.com";
-        server.Store.Db.Users.Add(u);
-        return u;
-    }
-
-    /// <summary>Signs in; Chinese goes on from the DIY page's Add product to the product manager, English stays on the main menu.</summary>
-    AppSession SignIn(StandIn.User u, string platform = "WindowsPlayer")
-    {
-        bool chinese = u.Mobile != "";
-        var app = new AppSession(server, null, "--language", chinese ? "Chinese" : "English", "--platform", platform);
-        app.Run("type Login/" + (chinese ? "Phone " + u.Mobile : "Email " + u.Email));
-        app.Run("type Login/Password pw1234");
-        app.Run("click Login/LoginBtn");
-        app.Run("wait 2");
-        if (chinese)
-        {
-            app.Run("click Ground/TileBtn");
-            app.Run("wait 1");
-            app.Run("click StoneView(Clone)/AddProductBtn");
-            app.Run("wait 2");
-        }
-        return app;
-    }
+    StandIn.User Account(bool chinese = true) => server.Account(chinese, "1391234", "pub", "1,2,3");
 
     /// <summary>A photo made here: red and blue quarters on top, green and noise below (the noise makes it several pieces long).</summary>
     static string Photo(int w, int h, string ext = ".jpg")
@@ -66,6 +38,25 @@ public class PublishTests : IClassFixture<ServerFixture>
     byte[] Uploaded(string file, string folder = "Cropping") =>
         File.ReadAllBytes(server.Store.PathOf("Upload/" + folder + "/" + Convert.ToHexString(System.Security.Cryptography.MD5.HashData(File.ReadAllBytes(file))).ToLowerInvariant() + ".jpg"));
 
+    /// <summary>A photo picked through the manager's upload menu, sent and on the crop page: what the album button printed.</summary>
+    static string Upload(AppSession app, string photo)
+    {
+        app.Run("click MyProduct/UploadBtn");
+        app.Run("pick " + photo);
+        string said = app.Run("click Menu/album");
+        app.Run("wait 3");
+        return said;
+    }
+
+    /// <summary>The publish page's product published and the message it answered with (checked, where given) closed.</summary>
+    static void Published(AppSession app, string message = null)
+    {
+        app.Run("click " + Publish + "PublishBtn");
+        app.Run("wait 2");
+        if (message != null) Assert.Contains(Popup(message), Lines(app.Show()));
+        app.Run("click confirm");
+    }
+
     /// <summary>Picks a row of the publish page's open list by its text.</summary>
     static void Choose(AppSession app, string text)
     {
@@ -77,16 +68,13 @@ public class PublishTests : IClassFixture<ServerFixture>
     public void A_photo_picked_through_the_PC_dialog_is_cropped_published_and_shown_in_the_manager_and_the_display_with_the_servers_crop()
     {
         var u = Account(chinese: false);
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         app.Run("click ProductBtn");
         app.Run("wait 2");
         app.Run("click ProductDisplay(Clone)/ManagerBtn");
         app.Run("wait 2");
         string photo = Photo(800, 600);
-        app.Run("click MyProduct/UploadBtn");
-        app.Run("pick " + photo);
-        Assert.Contains("[Open Project] " + photo, app.Run("click Menu/album"));
-        app.Run("wait 3");
+        Assert.Contains("[Open Project] " + photo, Upload(app, photo));
         var screen = Lines(app.Show());
         Assert.Contains(Crop + "Panel/Image: texture 800x600", screen);
         Assert.Contains(Crop + "Panel/Width: input \"800\"", screen);
@@ -119,10 +107,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Contains(Publish + "Color/Label: label \"White\"", Lines(app.Show()));
         app.Run("type Price/Input 320");
         app.Run("type Place/Input Yunfu");
-        app.Run("click " + Publish + "PublishBtn");
-        app.Run("wait 2");
-        Assert.Contains(Popup("Product release success!"), Lines(app.Show()));
-        app.Run("click confirm");
+        Published(app, "Product release success!");
         var p = Assert.Single(server.Store.Db.Products, p => p.OwnerId == u.Id);
         Assert.Equal(("Jazz White", 400, 300, 320, "Yunfu", "1,11,2,1,12,1"), (p.Name, p.Width, p.Height, p.Price, p.Place, p.FilterInfo));
         var crop = Stored("CropImage/" + p.Img + "B.jpg");
@@ -133,7 +118,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Contains(Grid + p.ID + "/Image: texture 200x150", screen);
         Assert.Empty(app.Errors);
 
-        app = SignIn(u);
+        app = AppSession.SignInToProducts(server, u);
         app.Run("click ProductBtn");
         app.Run("wait 2");
         screen = Lines(app.Show());
@@ -146,7 +131,7 @@ public class PublishTests : IClassFixture<ServerFixture>
     [Fact]
     public void On_the_iPhone_the_album_picker_hands_its_photo_to_the_crop_page_and_Back_returns_to_the_manager()
     {
-        var app = SignIn(Account(), "IPhonePlayer");
+        var app = AppSession.SignInToProducts(server, Account(), "IPhonePlayer");
         app.Run("click MyProduct/UploadBtn");
         app.Run("pick cancel");
         app.Run("click Menu/album");
@@ -154,10 +139,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         // Exactly two pieces of 50 KB: the last piece ends on the file's last byte.
         string photo = Photo(600, 600);
         using (var f = new FileStream(photo, FileMode.Open)) f.SetLength(102400);
-        app.Run("click MyProduct/UploadBtn");
-        app.Run("pick " + photo);
-        Assert.Contains("[photo picker] " + photo, app.Run("click Menu/album"));
-        app.Run("wait 3");
+        Assert.Contains("[photo picker] " + photo, Upload(app, photo));
         var screen = Lines(app.Show());
         Assert.Contains(Crop + "Panel/Image: texture 600x600", screen);
         Assert.Equal(File.ReadAllBytes(photo), Uploaded(photo));
@@ -178,7 +160,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         var p = new StandIn.Prod { ID = server.Store.NewId(), OwnerId = u.Id, Name = "旧名", Width = 800, Height = 800, Price = 100, Place = "云浮",
             Img = "seed1", IsSdImage = 1, FilterInfo = "1,11,2,1,12,1" };
         server.Store.Db.Products.Add(p);
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         void Edit()
         {
             app.Run("click " + Grid + p.ID);
@@ -197,10 +179,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Contains(Publish + "Price/Input: input \"100\"", screen);
         app.Run("type Name/Input 新名");
         app.Run("type Price/Input 150");
-        app.Run("click " + Publish + "PublishBtn");
-        app.Run("wait 2");
-        Assert.Contains(Popup("产品发布成功"), Lines(app.Show()));
-        app.Run("click confirm");
+        Published(app, "产品发布成功");
         Assert.Equal(("新名", 150, "seed1", "1,11,2,1,12,1,1,13,2"), (p.Name, p.Price, p.Img, p.FilterInfo));
         Assert.Contains(Grid + p.ID + "/Name: label \"新名\"", Lines(app.Show()));
 
@@ -213,9 +192,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         app.Run("click " + Crop + "OKBtn");
         app.Run("wait 2");
         Assert.Contains(Publish + "Name/Input: input \"新名\"", Lines(app.Show()));
-        app.Run("click " + Publish + "PublishBtn");
-        app.Run("wait 2");
-        app.Run("click confirm");
+        Published(app);
         var crop = Stored("CropImage/" + p.Img + "B.jpg");
         Assert.Equal((256, 512, "新名"), (crop.W, crop.H, p.Name));
 
@@ -229,9 +206,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Contains(Crop + "Panel/Image: texture 800x600", Lines(app.Show()));
         app.Run("click " + Crop + "OKBtn");
         app.Run("wait 2");
-        app.Run("click " + Publish + "PublishBtn");
-        app.Run("wait 2");
-        app.Run("click confirm");
+        Published(app);
         Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(server.Store.PathOf("RealImage/" + p.Img + ".jpg")));
         Assert.Equal((800, 600, "新名"), (p.Width, p.Height, p.Name));
         Assert.Contains(Grid + p.ID + "/Image: texture 200x150", Lines(app.Show()));
@@ -242,7 +217,7 @@ public class PublishTests : IClassFixture<ServerFixture>
     public void A_puzzle_of_two_pictures_is_uploaded_in_pieces_reordered_joined_cropped_and_published()
     {
         var u = Account();
-        var app = SignIn(u);
+        var app = AppSession.SignInToProducts(server, u);
         string a = Photo(400, 300, ".png"), b = Photo(200, 100, ".png"), c = Photo(120, 100, ".png");
         app.Run("click MyProduct/UploadBtn");
         app.Run("click Menu/Puzzle");
@@ -291,10 +266,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         app.Run("click confirm");
         app.Run("click " + Publish + "Category");
         Choose(app, "仿古砖");
-        app.Run("click " + Publish + "PublishBtn");
-        app.Run("wait 2");
-        Assert.Contains(Popup("产品发布成功"), Lines(app.Show()));
-        app.Run("click confirm");
+        Published(app, "产品发布成功");
         var p = Assert.Single(server.Store.Db.Products, p => p.OwnerId == u.Id);
         Assert.Equal(("拼花", "2,21,2"), (p.Name, p.FilterInfo));
         var joined = Stored("RealImage/" + p.Img + ".jpg");
@@ -309,11 +281,8 @@ public class PublishTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_crop_frame_stops_at_the_picture_and_its_least_size_typed_sizes_are_clamped_and_the_square_lock_holds()
     {
-        var app = SignIn(Account());
-        app.Run("click MyProduct/UploadBtn");
-        app.Run("pick " + Photo(8, 8));
-        app.Run("click Menu/album");
-        app.Run("wait 3");
+        var app = AppSession.SignInToProducts(server, Account());
+        Upload(app, Photo(8, 8));
         var screen = Lines(app.Show());
         Assert.Contains(Popup("图片尺寸规格不符合！"), screen);
         Assert.Contains(Crop + "NoInfo: label \"暂无图片\"", screen);
@@ -322,10 +291,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         app.Run("click two/confirm");
         app.Run("wait 1");
 
-        app.Run("click MyProduct/UploadBtn");
-        app.Run("pick " + Photo(800, 600));
-        app.Run("click Menu/album");
-        app.Run("wait 3");
+        Upload(app, Photo(800, 600));
         (string, string) Size()
         {
             var lines = Lines(app.Show());

@@ -3,6 +3,7 @@
 // user does on accounts made here; then the rules they rest on.
 using System.Text.Json;
 using Xunit;
+using static Client.Tests.ConsoleText;
 
 namespace Client.Tests;
 
@@ -13,27 +14,12 @@ public class SettingsTests : IClassFixture<ServerFixture>
 
     const string Menu = "DIYMenu(Clone)/SetInfo(Clone)/";
     const string Page = Menu + "SubPanel/";
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-    static string Popup(string text) => "Message(Clone)/di/message: label \"" + text + "\"";
-
-    StandIn.User Account(string account, string pwd, string name = "测试", string company = "", string industries = "1", int main = 0)
-    {
-        var store = server.Store;
-        var u = new StandIn.User { Id = store.NewId(), MainId = main, Pwd = StandIn.Store.Hash(pwd), Name = name, CompanyName = company, IndCategoryID = industries };
-        if (account.Contains('@')) u.Email = account; else u.Mobile = account;
-        store.Db.Users.Add(u);
-        return u;
-    }
 
     /// <summary>Signs in (by phone in Chinese to the DIY page, by e-mail in English to the main menu) and opens the settings.</summary>
-    AppSession Settings(string account, string pwd, params string[] settings)
+    AppSession Settings(StandIn.User user, string pwd = "pw1234", params string[] settings)
     {
-        var app = new AppSession(server, null, account.Contains('@') ? settings.Concat(new[] { "--language", "English" }).ToArray() : settings);
-        app.Run(account.Contains('@') ? "type Login/Email " + account : "type Login/Phone " + account);
-        app.Run("type Login/Password " + pwd);
-        app.Run(account.Contains('@') ? "click Login/LoginBtn" : "click LoginBtn");
-        app.Run("wait 1");
-        app.Run(account.Contains('@') ? "click MainMenu(Clone)/SetBtn" : "click DIYMenu(Clone)/BackBtn");
+        var app = AppSession.SignIn(server, user, pwd, 1, settings);
+        app.Run(user.Email != "" ? "click MainMenu(Clone)/SetBtn" : "click DIYMenu(Clone)/BackBtn");
         return app;
     }
 
@@ -67,8 +53,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_panel_opens_from_the_DIY_page_and_closes_and_a_sub_account_has_no_sub_account_entry()
     {
-        var main = Account("13722220001", "pw1234");
-        var app = Settings("13722220001", "pw1234");
+        var main = server.Account("13722220001");
+        var app = Settings(main);
         var screen = Lines(app.Show());
         Assert.Contains(Menu + "Ground/SubUser: label \"子账号\"; button; clickable", screen);
         Assert.Contains(Menu + "Ground/Cache: label \"清除缓存(0MB)\"; button; clickable", screen);
@@ -79,8 +65,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
         Assert.DoesNotContain("SetInfo(Clone)", app.Show());
         Assert.Empty(app.Errors);
 
-        Account("13722220002", "pw1234", main: main.Id);
-        app = Settings("13722220002", "pw1234");
+        app = Settings(server.Account("13722220002", main: main.Id));
         screen = Lines(app.Show());
         Assert.Contains(Menu + "Ground/Account: label \"账号信息\"; button; clickable", screen);
         Assert.DoesNotContain(screen, l => l.Contains("Ground/SubUser"));
@@ -90,8 +75,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void Account_information_shows_and_edits_the_profile_changes_the_mobile_with_a_code_and_offers_the_upgrade()
     {
-        var user = Account("13722220003", "pw1234", "周一", "周记石材", "1,2");
-        var app = Settings("13722220003", "pw1234");
+        var user = server.Account("13722220003", "pw1234", "周一", "周记石材", "1,2");
+        var app = Settings(user);
         app.Run("click Ground/Account");
         const string p = Page + "0(Clone)/";
         var screen = Lines(app.Show());
@@ -142,8 +127,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
         Assert.Contains("PopPay/AlipayBtn: button; clickable", Lines(app.Show()));
         Assert.Empty(app.Errors);
 
-        Account("dora@example.com", "pw1234", "Dora", "", "2");
-        app = Settings("dora@example.com", "pw1234");
+        app = Settings(server.Account("dora@example.com", "pw1234", "Dora", "", "2"));
         app.Run("click Ground/Account");
         screen = Lines(app.Show());
         Assert.Contains("MainMenu(Clone)/SetInfo(Clone)/SubPanel/0(Clone)/Mobile/Value: label \"dora@example.com\"", screen);
@@ -157,14 +141,14 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void Sub_accounts_are_listed_or_the_text_on_getting_them_is_shown()
     {
-        var main = Account("13722220004", "pw1234");
-        var app = Settings("13722220004", "pw1234");
+        var main = server.Account("13722220004");
+        var app = Settings(main);
         app.Run("click Ground/SubUser");
         Assert.Contains(Lines(app.Show()), l => l.StartsWith(Page + "1(Clone)/NoInfo: label \"子账号是") && l.Contains("如需开通"));
 
         main.ServiceEndTime = "2031-05-06";
-        Account("13722220005", "pw1", "小李", main: main.Id);
-        Account("13722220006", "pw1", "小王", main: main.Id);
+        server.Account("13722220005", "pw1", "小李", main: main.Id);
+        server.Account("13722220006", "pw1", "小王", main: main.Id);
         app.Run("click Ground/Account");
         app.Run("click Ground/SubUser");
         var screen = Lines(app.Show());
@@ -179,8 +163,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_password_is_changed_by_phone_code_or_by_the_old_password_and_both_sign_out()
     {
-        var user = Account("13722220007", "pw1234");
-        var app = Settings("13722220007", "pw1234");
+        var user = server.Account("13722220007");
+        var app = Settings(user);
         app.Run("click Ground/Password");
         Assert.Contains(Popup("将给手机13722220007发送验证码"), Lines(app.Show()));
         app.Run("click two/confirm");
@@ -203,8 +187,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
         Assert.Equal(StandIn.Store.Hash("new456"), user.Pwd);
         Assert.Empty(app.Errors);
 
-        user = Account("erik@example.com", "old123");
-        app = Settings("erik@example.com", "old123");
+        user = server.Account("erik@example.com", "old123");
+        app = Settings(user, "old123");
         app.Run("click Ground/Password");
         app.Run("type 22(Clone)/Old wrong1");
         app.Run("type 22(Clone)/New new789");
@@ -223,8 +207,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void Feedback_sends_its_text_with_pictures_uploaded_in_pieces_retried_after_a_failure_and_one_removed()
     {
-        var user = Account("13722220008", "pw1234");
-        var app = Settings("13722220008", "pw1234");
+        var user = server.Account("13722220008");
+        var app = Settings(user);
         app.Run("click Ground/Feedback");
         const string p = Page + "4(Clone)/";
         string big = Picture(160, 1), small = Picture(8, 2), gone = Picture(8, 3);
@@ -266,8 +250,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_cache_is_measured_and_cleared_the_version_checked_the_app_rated_about_shown_and_the_account_signed_out()
     {
-        Account("13722220010", "pw1234");
-        var app = Settings("13722220010", "pw1234");
+        var app = Settings(server.Account("13722220010"));
         string cache = Path.Combine(app.DataFolder, "Documents", "Assets", "Texture");
         File.WriteAllBytes(Path.Combine(cache, "big.jpg"), new byte[2 << 20]);
         File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(cache, "sub")).FullName, "b.jpg"), new byte[2 << 20]);
@@ -326,8 +309,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_older_Set_drop_down_placed_by_hand_updates_missing_pictures_and_resets_and_ExitLogin_signs_out()
     {
-        var user = Account("13722220011", "pw1234");
-        var app = Settings("13722220011", "pw1234");
+        var user = server.Account("13722220011");
+        var app = Settings(user);
         app.Run("click SetInfo(Clone)/Bg");
         Place(app, SetView);
         app.Run("click Set(Clone)/SetBtn");
@@ -360,9 +343,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
         Assert.Contains("Login(Clone)/Login/LoginBtn: button", app.Show());
         Assert.Empty(Directory.GetFiles(Path.Combine(app.DataFolder, "persistent", "LocalFile"), "Acount*"));
 
-        app.Run("type Login/Phone 13722220011");
-        app.Run("type Login/Password pw1234");
-        app.Run("click LoginBtn");
+        app.LogIn("13722220011", "pw1234");
         Place(app, """{"name": "ExitLogin", "components": {"UIPanel": {}, "ExitLogin": {"OKButton": "ExitLogin/OKBtn"}}, "children": [{"name": "OKBtn", "components": {"UIButton": {}}}]}""");
         app.Run("click ExitLogin(Clone)/OKBtn");
         Assert.Contains("Login(Clone)/Login/LoginBtn: button", app.Show());
@@ -373,8 +354,8 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_pay_panel_opens_and_closes_and_no_pay_button_upgrades_on_PC_or_on_mobiles_whose_pay_SDK_answers_unpaid()
     {
-        var user = Account("13722220012", "pw1234");
-        var app = Settings("13722220012", "pw1234");
+        var user = server.Account("13722220012");
+        var app = Settings(user);
         app.Run("click Ground/Account");
         app.Run("click 0(Clone)/UpgradeBtn");
         Assert.Equal(0f, AppSession.Member(Position(app, "PopPay"), "y"));
@@ -390,7 +371,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
 
         foreach (string platform in new[] { "IPhonePlayer", "Android" })
         {
-            app = Settings("13722220012", "pw1234", "--platform", platform);
+            app = Settings(user, "pw1234", "--platform", platform);
             app.Run("click Ground/Account");
             foreach (string button in new[] { "AlipayBtn", "WeChatBtn" })
             {
@@ -418,8 +399,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void Up_to_eight_pictures_come_from_the_phone_picker_without_duplicates_and_removing_one_brings_back_the_add_button()
     {
-        Account("13722220013", "pw1234");
-        var app = Settings("13722220013", "pw1234", "--platform", "IPhonePlayer");
+        var app = Settings(server.Account("13722220013"), "pw1234", "--platform", "IPhonePlayer");
         app.Run("click Ground/Feedback");
         var pictures = Enumerable.Range(10, 8).Select(i => Picture(4, i)).ToList();
         foreach (string p in pictures.Take(3).Append(pictures[0])) app.Run("pick " + p);
@@ -439,8 +419,7 @@ public class SettingsTests : IClassFixture<ServerFixture>
     [Fact]
     public void The_version_check_of_the_settings_offers_minor_and_major_updates_and_refuses_a_malformed_number()
     {
-        Account("13722220014", "pw1234");
-        var app = Settings("13722220014", "pw1234");
+        var app = Settings(server.Account("13722220014"));
         var version = server.Store.Seed.Version;
         try
         {

@@ -3,6 +3,7 @@
 using System.Collections;
 using UnityEngine;
 using Xunit;
+using static Client.Tests.ConsoleText;
 using Object = UnityEngine.Object;
 
 namespace Client.Tests;
@@ -11,8 +12,6 @@ public class StartTests : IClassFixture<ServerFixture>
 {
     readonly ServerFixture server;
     public StartTests(ServerFixture server) { this.server = server; }
-
-    static string[] Lines(string shown) => shown.Split('\n', StringSplitOptions.RemoveEmptyEntries);
 
     [Fact]
     public void A_first_start_shows_the_Chinese_login_page()
@@ -47,7 +46,7 @@ public class StartTests : IClassFixture<ServerFixture>
         app.Run("click LoginBtn");
         var screen = Lines(app.Show());
         Assert.Contains("Message(Clone)/di/title: label \"提示\"", screen);
-        Assert.Contains("Message(Clone)/di/message: label \"请输入手机号码或密码\"", screen);
+        Assert.Contains(Popup("请输入手机号码或密码"), screen);
         Assert.Contains("Message(Clone)/one/confirm/Label: label \"确定\"", screen);
         app.Run("click confirm");
         Assert.DoesNotContain("Message(Clone)", app.Show());
