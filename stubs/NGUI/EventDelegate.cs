@@ -79,7 +79,6 @@ public class EventDelegate
 
     // ---- lists ----
 
-    public static bool IsValid(List<EventDelegate> list) => list != null && list.Exists(d => d != null && d.isValid);
 
     /// <summary>Runs every entry in order; a one-shot entry is removed once run. An exception is logged, and the rest still run.</summary>
     public static void Execute(List<EventDelegate> list)

@@ -149,7 +149,6 @@ public class UIInput : MonoBehaviour, IConsoleView, IConsoleInput
     }
 
     /// <summary>What the label shows while the field is empty (the label's text at start).</summary>
-    public string defaultText { get => mDefaultText; set { mDefaultText = value ?? ""; UpdateLabel(); } }
 
     void Awake() => Init();
 

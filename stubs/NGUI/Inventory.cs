@@ -59,7 +59,6 @@ public class InvEquipment : MonoBehaviour
 {
     InvGameItem[] mItems;
 
-    public InvGameItem[] equippedItems => mItems;
 
     /// <summary>Puts the item in the slot and returns what was there; an item made for another slot comes back unchanged.</summary>
     public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)

@@ -156,7 +156,6 @@ public class UIRoot : MonoBehaviour
 {
     public int manualHeight = 720;
     public int activeHeight => manualHeight;
-    public float pixelSizeAdjustment => Screen.height > 0 ? (float)activeHeight / Screen.height : 1f;
 }
 
 /// <summary>A sprite atlas (only passed around; there is no sprite data).</summary>

@@ -37,7 +37,6 @@ public class UIScrollView : MonoBehaviour
 
     public bool canMoveHorizontally => movement == Movement.Horizontal || movement == Movement.Unrestricted || movement == Movement.Custom && customMovement.x != 0f;
     public bool canMoveVertically => movement == Movement.Vertical || movement == Movement.Unrestricted || movement == Movement.Custom && customMovement.y != 0f;
-    public bool isDragging => mPressed && mDragStarted;
 
     /// <summary>Bounds of the content's widgets in this object's space.</summary>
     public Bounds bounds => NGUITools.CalculateRelativeWidgetBounds(transform, transform);

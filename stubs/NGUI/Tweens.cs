@@ -39,7 +39,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor { get => mFactor; set => mFactor = Mathf.Clamp01(value); }
 
     protected virtual void Start() => Update();
 
@@ -97,8 +96,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    public void PlayForward() => Play(true);
-    public void PlayReverse() => Play(false);
 
     public void Play(bool forward)
     {

@@ -80,14 +80,12 @@ public class UILabel : UIWidget
     [SerializeField] string mText = "";
     [SerializeField] int mFontSize = 16;
     [SerializeField] Effect mEffectStyle = Effect.None;
-    [SerializeField] Color mEffectColor = Color.black;
     [SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
     public int spacingY;
 
     public string text { get => mText; set { mText = value ?? ""; Fit(); } }
     public int fontSize { get => mFontSize; set { mFontSize = Mathf.Max(value, 1); Fit(); } }
     public Effect effectStyle { get => mEffectStyle; set => mEffectStyle = value; }
-    public Color effectColor { get => mEffectColor; set => mEffectColor = value; }
     public Overflow overflowMethod { get => mOverflow; set { mOverflow = value; Fit(); } }
 
     /// <summary>Estimated size of the printed text: a wide (CJK) character is one em, any other half an em.</summary>

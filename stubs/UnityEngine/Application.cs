@@ -52,8 +52,6 @@ namespace UnityEngine
                 return File.ReadAllText(file).Trim();
             }
         }
-        public static string deviceModel => "StandIn";
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class Screen
@@ -66,7 +64,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
         public int tapCount;
@@ -79,19 +76,13 @@ namespace UnityEngine
         static readonly List<Touch> touches = new List<Touch>();
         static float wheel;
         public static Vector3 mousePosition;
-        public static bool multiTouchEnabled = true;
 
         public static bool GetMouseButton(int button) => held[button];
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
-        public static bool touchSupported => Application.isMobilePlatform;
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? wheel : 0f;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool anyKey => false;
 
         /// <summary>The host's pointer for the next frame: pressed or not, at a position; on a mobile platform as a touch.</summary>
         public static void SetPointer(bool pressed, Vector3 position)
@@ -116,7 +107,6 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Mouse0 = 323 }
     public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
 
     public class Event
@@ -138,7 +128,6 @@ namespace UnityEngine
         static StreamWriter log;
         static StreamWriter Log_ => log ?? (log = new StreamWriter(Path.Combine(Application.DataFolder, "player.log"), true) { AutoFlush = true });
         public static void Log(object message) => Log_.WriteLine(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Log("Warning: " + message);
         public static void LogError(object message)
         {

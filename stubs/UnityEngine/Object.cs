@@ -19,7 +19,6 @@ namespace UnityEngine
         public HideFlags hideFlags;
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
-        public int GetInstanceID() => id;
         internal virtual Object CloneAsset() { Object copy = (Object)MemberwiseClone(); copy.id = ++nextId; return copy; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -84,7 +83,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && !isAsset && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -168,7 +166,6 @@ namespace UnityEngine
             }
             return Scene.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => Scene.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -222,7 +219,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => PlayerLoop.StopCoroutines(this, c => c.Routine == routine);
         public void StopCoroutine(Coroutine routine) => PlayerLoop.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => PlayerLoop.StopCoroutines(this, c => c.MethodName == methodName);
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => PlayerLoop.CancelInvoke(this, null);

@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Texture : Object
@@ -19,7 +18,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode;
-        public FilterMode filterMode = FilterMode.Bilinear;
         public int anisoLevel = 1;
     }
 
@@ -64,7 +62,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) => pixels[Index(x, y)];
         public void SetPixel(int x, int y, Color c) => pixels[Index(x, y)] = c;
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * w), (int)(v * h));
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -83,8 +80,6 @@ namespace UnityEngine
                     if (x + i >= 0 && x + i < w && y + j >= 0 && y + j < h)
                         pixels[(y + j) * w + x + i] = colors[j * blockWidth + i];
         }
-        public Color32[] GetPixels32() => Array.ConvertAll(pixels, c => (Color32)c);
-        public void SetPixels32(Color32[] colors) => SetPixels(Array.ConvertAll(colors, c => (Color)c));
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -179,7 +174,6 @@ namespace UnityEngine
         public void SetTexture(string propertyName, Texture texture) => textures[propertyName] = texture;
         public Texture GetTexture(string propertyName) => textures.TryGetValue(propertyName, out Texture t) ? t : null;
         public void SetColor(string propertyName, Color c) { if (propertyName == "_Color") color = c; }
-        public void SetFloat(string propertyName, float value) { }
     }
 
     public class Renderer : Component
@@ -187,9 +181,7 @@ namespace UnityEngine
         [SerializeField] Material[] sharedMats = new Material[0];
         public bool enabled = true;
         public Material[] materials { get => sharedMats; set => sharedMats = value; }
-        public Material[] sharedMaterials { get => sharedMats; set => sharedMats = value; }
         public Material material { get => sharedMats.Length > 0 ? sharedMats[0] : null; set => sharedMats = new[] { value }; }
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -214,13 +206,11 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
 
         public static Camera main => FindObjectOfType<Camera>();
         public void Render() { }
         public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 }

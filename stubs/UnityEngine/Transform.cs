@@ -70,8 +70,6 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
         }
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-        public void Translate(Vector3 translation) => localPosition += translation;
 
         /// <summary>A descendant by name path ("a/b"), active or not.</summary>
         public Transform Find(string path)
@@ -90,10 +88,6 @@ namespace UnityEngine
             for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true;
             return false;
         }
-        public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Insert(0, this); } }
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 
         internal string Path => parentTransform == null ? name : parentTransform.Path + "/" + name;
     }

@@ -106,7 +106,6 @@ namespace UnityEngine
 
         public bool isDone => task.IsCompleted;
         public float progress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
         public byte[] bytes => isDone ? result : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public Texture2D texture
@@ -166,7 +165,6 @@ namespace UnityEngine
         public Object[] LoadAllAssets(Type type) => assets.Values.Where(type.IsInstanceOfType).ToArray();
         public T[] LoadAllAssets<T>() where T : Object => assets.Values.OfType<T>().ToArray();
         public bool Contains(string name) => assets.ContainsKey(name);
-        public string[] GetAllAssetNames() => assets.Keys.ToArray();
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects) foreach (Object o in assets.Values) o.destroyed = true;
