@@ -175,6 +175,7 @@ public static class DiyParameter
         if (_sceneInfo != App.lastSceneInfo) {
 
             LocalFile.SaveLastSceneInfo (_sceneInfo);
+            App.lastSceneInfo = _sceneInfo;
         }
         if (reNew) {
             MonoBehave.Instance.StartCoroutine (SetOriginal ());

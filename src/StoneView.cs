@@ -302,7 +302,7 @@ public class StoneView : UCView
         Debug.Log("我的产品收索");
         if (SearchInput.value == string.Empty)
         {
-            if (_containData != null && _containData.Count != 0)
+            if (_containData != null)
             {
                 ReInit(pList);
                 _containData = null;

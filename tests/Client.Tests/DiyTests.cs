@@ -165,6 +165,7 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Contains(Popup("没有找到关键字为“大理石”的产品！"), app.Show());
         app.Run("click confirm");
         app.Run("type Search/Input");
+        Assert.Equal(8, Tiles(app.Show()).Length);  // an empty search after one without a match: the whole list again
 
         app.Run("click SelectBtn");
         screen = app.Show();
@@ -254,6 +255,67 @@ public class DiyTests : IClassFixture<ServerFixture>
         app.Run("click Wujian/Item(Clone)/Sprite#2");
         Assert.DoesNotContain("History/0", app.Show());
         Assert.Empty(app.Errors);
+    }
+
+    /// <summary>Opens the scene list, downloads the kitchen and opens it.</summary>
+    static void ToKitchen(AppSession app)
+    {
+        app.Run("click SceneBtn");
+        app.Run("click DownBtn");
+        app.Run("click SceneItem(Clone)/Thumb#2");
+        app.Run("wait 1");
+    }
+
+    [Fact]
+    public void After_mixed_paving_a_scene_switch_empties_both_slots_and_the_next_picked_tile_goes_to_the_first_and_opens_the_paving_menu()
+    {
+        var app = InLivingRoom("13800110009", 1, 6);
+        app.Run("click TileBtn");
+        app.Run("click " + Tile(app, "Jazz"));
+        app.Run("click DoubleBtn");
+        app.Run("click SecondImgBtn");
+        app.Run("click " + Tile(app, "Terracotta"));
+        ToKitchen(app);
+        app.Run("click TileBtn");
+        app.Run("click " + Tile(app, "Terracotta"));
+        Assert.Contains("putieMenu(Clone)/FirstImgBtn/Texture: texture 200x200", app.Show());
+        Assert.Equal("陶红仿古砖 Terracotta Rustic", (string)Get(app, "DiyParameter", "products")[0].Name);
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
+    public void The_scene_loaded_last_stays_when_My_cases_is_closed_and_a_case_opened_from_it_stays_in_its_own_scene()
+    {
+        var app = InLivingRoom("13800110010", 1);
+        app.Run("click TileBtn");
+        app.Run("click Tile(Clone)/Button");
+        app.Run("click AplayBtn");
+        app.Run("click SaveCaseBtn");
+        app.Run("click cancel");
+
+        // Next start, in the living room: the kitchen opened and paved stays when My cases is closed.
+        app = new AppSession(server, app.DataFolder);
+        ToKitchen(app);
+        app.Run("click TileBtn");
+        app.Run("click Tile(Clone)/Button");
+        app.Run("click AplayBtn");
+        dynamic paved = Plane(app, 0).mainTexture;
+        app.Run("click Ground/CaseBtn");
+        app.Run("wait 2");
+        app.Run("click CaseViewEx(Clone)/BackBtn");
+        app.Run("wait 2");
+        Assert.Equal("厨房 Kitchen", (string)Get(app, "DiyParameter", "sceneInfo").Name);
+        Assert.Same(paved, Plane(app, 0).mainTexture);
+
+        // Next start, in the kitchen: the case opened from My cases stays in the living room it was saved in.
+        var again = new AppSession(server, app.DataFolder);
+        again.Run("click Ground/CaseBtn");
+        again.Run("wait 2");
+        again.Run("click Cards/0/bg");
+        again.Run("wait 2");
+        Assert.Equal("客厅 Living Room", (string)Get(again, "DiyParameter", "sceneInfo").Name);
+        Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"背景墙\"", again.Show());
+        Assert.Empty(again.Errors);
     }
 
     [Fact]
