@@ -79,7 +79,6 @@ public class EventDelegate
 
     // ---- lists ----
 
-
     /// <summary>Runs every entry in order; a one-shot entry is removed once run. An exception is logged, and the rest still run.</summary>
     public static void Execute(List<EventDelegate> list)
     {

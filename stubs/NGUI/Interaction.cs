@@ -6,15 +6,13 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour, IConsoleView, IClickable
 {
-    public enum State { Normal, Hover, Pressed, Disabled }
+    public enum State { Normal, Pressed, Disabled }
 
     public static UIButton current;
 
     /// <summary>The object whose widget takes the state colours (none unless set, as NGUI at run time).</summary>
     public GameObject tweenTarget;
-    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
-    public Color disabledColor = Color.gray;
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     Color mDefaultColor = Color.white;
@@ -37,15 +35,13 @@ public class UIButton : MonoBehaviour, IConsoleView, IClickable
         set { if (!mInitDone) OnInit(); mDefaultColor = value; SetState(mState, true); }
     }
 
-    public State state { get => mState; set => SetState(value, false); }
-
     public void SetState(State s, bool force)
     {
         if (!mInitDone) OnInit();
         if (mState == s && !force) return;
         mState = s;
         if (mWidget != null)
-            mWidget.color = s == State.Pressed ? pressed : s == State.Hover ? hover : s == State.Disabled ? disabledColor : mDefaultColor;
+            mWidget.color = s == State.Pressed ? pressed : mDefaultColor;
     }
 
     /// <summary>Enabled, and its collider (if any) on; setting it switches the collider (else the component).</summary>
@@ -112,8 +108,8 @@ public class UIEventListener : MonoBehaviour, IConsoleView, IClickable
 /// <summary>A text field. The console's `type` selects it, sets the text (filtered by its validation) and deselects it two frames later.</summary>
 public class UIInput : MonoBehaviour, IConsoleView, IConsoleInput
 {
-    public enum InputType { Standard, AutoCorrect, Password }
-    public enum Validation { None, Integer, Float, Alphanumeric, Username, Name, Filename }
+    public enum InputType { Standard, Password }
+    public enum Validation { None, Integer }
 
     public static UIInput current;
     public static UIInput selection;
@@ -121,7 +117,6 @@ public class UIInput : MonoBehaviour, IConsoleView, IConsoleInput
     public UILabel label;
     public InputType inputType = InputType.Standard;
     public Validation validation = Validation.None;
-    public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] protected string mValue = "";
 
@@ -147,8 +142,6 @@ public class UIInput : MonoBehaviour, IConsoleView, IConsoleInput
             UpdateLabel();
         }
     }
-
-    /// <summary>What the label shows while the field is empty (the label's text at start).</summary>
 
     void Awake() => Init();
 
@@ -189,14 +182,11 @@ public class UIInput : MonoBehaviour, IConsoleView, IConsoleInput
             switch (validation)
             {
                 case Validation.Integer: ok = char.IsDigit(c) || c == '-' && kept.Length == 0; break;
-                case Validation.Float: ok = char.IsDigit(c) || c == '-' && kept.Length == 0 || c == '.' && !kept.ToString().Contains("."); break;
-                case Validation.Alphanumeric: ok = char.IsLetterOrDigit(c); break;
                 default: ok = !char.IsControl(c); break;
             }
             if (ok) kept.Append(c);
         }
-        string result = kept.ToString();
-        return characterLimit > 0 && result.Length > characterLimit ? result.Substring(0, characterLimit) : result;
+        return kept.ToString();
     }
 
     public void Type(string text)
@@ -233,9 +223,7 @@ public class UIToggle : MonoBehaviour, IConsoleView
     public static UIToggle current;
 
     public int group;
-    public UIWidget activeSprite;
     public bool startsActive;
-    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     bool mIsActive = true;
@@ -247,7 +235,7 @@ public class UIToggle : MonoBehaviour, IConsoleView
         set
         {
             if (!mStarted) startsActive = value;
-            else if (group == 0 || value || optionCanBeNone) Set(value, true);
+            else if (group == 0 || value) Set(value, true);
         }
     }
 
@@ -270,7 +258,6 @@ public class UIToggle : MonoBehaviour, IConsoleView
         {
             mIsActive = state;
             startsActive = state;
-            if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
             return;
         }
         if (mIsActive == state) return;
@@ -278,7 +265,6 @@ public class UIToggle : MonoBehaviour, IConsoleView
             foreach (UIToggle other in list.ToArray())
                 if (other != this && other.group == group) other.Set(false, true);
         mIsActive = state;
-        if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
         if (notify && current == null)
         {
             current = this;
@@ -326,43 +312,22 @@ public class UIPopupList : MonoBehaviour, IConsoleView, IConsoleInput
     public string Describe() => NGUITools.Shown(gameObject, "popup \"" + mSelectedItem + "\"" + (items.Count > 0 ? " of " + string.Join("|", items) : ""));
 }
 
-namespace AnimationOrTween
-{
-    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-    public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
-}
-
 /// <summary>Plays the tweens on its target (or on itself) when clicked.</summary>
 public class UIPlayTween : MonoBehaviour
 {
     public GameObject tweenTarget;
     public int tweenGroup;
-    public AnimationOrTween.Direction playDirection = AnimationOrTween.Direction.Forward;
-    public bool resetOnPlay;
-    public bool includeChildren;
-    public AnimationOrTween.EnableCondition ifDisabledOnPlay = AnimationOrTween.EnableCondition.DoNothing;
 
     public void OnClick() { if (enabled) Play(true); }
 
     public void Play(bool forward)
     {
         GameObject go = tweenTarget == null ? gameObject : tweenTarget;
-        if (!NGUITools.GetActive(go))
-        {
-            if (ifDisabledOnPlay != AnimationOrTween.EnableCondition.EnableThenPlay) return;
-            NGUITools.SetActive(go, true);
-        }
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
-        if (playDirection == AnimationOrTween.Direction.Reverse) forward = !forward;
-        foreach (UITweener tw in tweens)
+        if (!NGUITools.GetActive(go)) return;
+        foreach (UITweener tw in go.GetComponents<UITweener>())
         {
             if (tw.tweenGroup != tweenGroup) continue;
-            if (playDirection == AnimationOrTween.Direction.Toggle) tw.Toggle();
-            else
-            {
-                if (resetOnPlay) { tw.Play(forward); tw.ResetToBeginning(); }
-                tw.Play(forward);
-            }
+            tw.Play(forward);
         }
     }
 }

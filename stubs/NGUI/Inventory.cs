@@ -1,35 +1,32 @@
 // Stands in for NGUI's inventory example classes used by EquipItems, EquipRandomItem and UIEquipmentSlot:
 // InvBaseItem (an item kind in a database), InvGameItem (one generated item), InvDatabase (the item databases in
 // the scene), InvEquipment (what a character wears, one item per slot) and UIItemSlot (a slot on screen: it shows
-// its item's name and icon, and a click picks the item up or puts the held item in, swapping them).
+// its item's name, and a click picks the item up or puts the held item in, swapping them).
 using System.Collections.Generic;
 using UnityEngine;
 
 [System.Serializable]
 public class InvBaseItem
 {
-    public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket, _LastDoNotUse }
+    public enum Slot { None, Weapon, _LastDoNotUse }
 
     public int id16;
     public string name;
     public Slot slot = Slot.None;
     public int minItemLevel = 1;
     public int maxItemLevel = 50;
-    public string iconName = "";
 }
 
 [System.Serializable]
 public class InvGameItem
 {
-    public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary, _LastDoNotUse }
+    public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
 
     [SerializeField] int mBaseItemID;
     public Quality quality = Quality.Sturdy;
     public int itemLevel = 1;
     InvBaseItem mBaseItem;
 
-    InvGameItem() { }
-    public InvGameItem(int id) { mBaseItemID = id; }
     public InvGameItem(int id, InvBaseItem bi) { mBaseItemID = id; mBaseItem = bi; }
 
     public int baseItemID => mBaseItemID;
@@ -58,7 +55,6 @@ public class InvDatabase : MonoBehaviour
 public class InvEquipment : MonoBehaviour
 {
     InvGameItem[] mItems;
-
 
     /// <summary>Puts the item in the slot and returns what was there; an item made for another slot comes back unchanged.</summary>
     public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
@@ -94,8 +90,6 @@ public class InvEquipment : MonoBehaviour
 
 public abstract class UIItemSlot : MonoBehaviour
 {
-    public UISprite icon;
-    public UIWidget background;
     public UILabel label;
 
     /// <summary>The item picked up from a slot and not yet put down (NGUI shows it on the cursor).</summary>
@@ -133,12 +127,5 @@ public abstract class UIItemSlot : MonoBehaviour
             if (mText == null) mText = label.text;
             label.text = i != null ? i.name : mText;
         }
-        if (icon != null)
-        {
-            string iconName = i?.baseItem?.iconName;
-            icon.enabled = !string.IsNullOrEmpty(iconName);
-            if (icon.enabled) { icon.spriteName = iconName; icon.MakePixelPerfect(); }
-        }
-        if (background != null) background.color = Color.white;
     }
 }

@@ -7,17 +7,11 @@ using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
-    public enum DragEffect { None, Momentum, MomentumAndSpring }
+    public enum Movement { Horizontal, Vertical }
     public delegate void OnDragNotification();
 
     public Movement movement = Movement.Horizontal;
-    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-    public bool restrictWithinPanel = true;
-    public bool iOSDragEmulation = true;
-    public Vector2 customMovement = new Vector2(1f, 0f);
 
-    public OnDragNotification onDragStarted;
     public OnDragNotification onDragFinished;
 
     UIPanel mPanel;
@@ -35,8 +29,8 @@ public class UIScrollView : MonoBehaviour
         }
     }
 
-    public bool canMoveHorizontally => movement == Movement.Horizontal || movement == Movement.Unrestricted || movement == Movement.Custom && customMovement.x != 0f;
-    public bool canMoveVertically => movement == Movement.Vertical || movement == Movement.Unrestricted || movement == Movement.Custom && customMovement.y != 0f;
+    public bool canMoveHorizontally => movement == Movement.Horizontal;
+    public bool canMoveVertically => movement == Movement.Vertical;
 
     /// <summary>Bounds of the content's widgets in this object's space.</summary>
     public Bounds bounds => NGUITools.CalculateRelativeWidgetBounds(transform, transform);
@@ -81,7 +75,7 @@ public class UIScrollView : MonoBehaviour
         if (!horizontal) constraint.x = 0f;
         if (!vertical) constraint.y = 0f;
         if (constraint.sqrMagnitude <= 0.1f) return false;
-        if (!instant && dragEffect == DragEffect.MomentumAndSpring)
+        if (!instant)
         {
             Vector3 pos = transform.localPosition + constraint;
             mSpringTarget = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), pos.z);
@@ -108,8 +102,8 @@ public class UIScrollView : MonoBehaviour
         }
         if (!mPressed) return;
         mPressed = false;
-        if (restrictWithinPanel && panel != null && panel.clipping != UIPanel.Clipping.None)
-            RestrictWithinBounds(dragEffect == DragEffect.None, canMoveHorizontally, canMoveVertically);
+        if (panel != null && panel.clipping != UIPanel.Clipping.None)
+            RestrictWithinBounds(false, canMoveHorizontally, canMoveVertically);
         if (mDragStarted)
         {
             mDragStarted = false;
@@ -120,21 +114,11 @@ public class UIScrollView : MonoBehaviour
     public void Drag(Vector2 delta)
     {
         if (!mPressed || !NGUITools.GetActive(this) || panel == null) return;
-        if (!mDragStarted)
-        {
-            mDragStarted = true;
-            if (onDragStarted != null) onDragStarted();
-        }
-        Vector3 offset = movement == Movement.Custom ? new Vector3(delta.x * customMovement.x, delta.y * customMovement.y, 0f)
-            : new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f);
-        if (iOSDragEmulation && dragEffect == DragEffect.MomentumAndSpring)
-        {
-            Bounds b = bounds;
-            if (panel.CalculateConstrainOffset(b.min, b.max).magnitude > 1f) offset *= 0.5f;
-        }
+        mDragStarted = true;
+        Vector3 offset = new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f);
+        Bounds b = bounds;
+        if (panel.CalculateConstrainOffset(b.min, b.max).magnitude > 1f) offset *= 0.5f;
         MoveRelative(offset);
-        if (restrictWithinPanel && panel.clipping != UIPanel.Clipping.None && dragEffect != DragEffect.MomentumAndSpring)
-            RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);
     }
 
     void OnPress(bool pressed)

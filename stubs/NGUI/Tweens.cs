@@ -39,7 +39,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-
     protected virtual void Start() => Update();
 
     void Update()
@@ -96,27 +95,12 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-
     public void Play(bool forward)
     {
         mAmountPerDelta = Mathf.Abs(amountPerDelta);
         if (!forward) mAmountPerDelta = -mAmountPerDelta;
         if (!enabled) { enabled = true; mStarted = false; }
         Update();
-    }
-
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = amountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor, false);
-    }
-
-    public void Toggle()
-    {
-        if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-        else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        enabled = true;
     }
 
     /// <summary>The object's tween of type T (added if missing), reset to play once forward over duration from now.</summary>
@@ -144,13 +128,8 @@ public class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool worldSpace;
 
-    public Vector3 value
-    {
-        get => worldSpace ? transform.position : transform.localPosition;
-        set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-    }
+    public Vector3 value { get => transform.localPosition; set => transform.localPosition = value; }
 
     protected override void OnUpdate(float factor, bool isFinished) => value = from * (1f - factor) + to * factor;
 
@@ -168,13 +147,11 @@ public class TweenRotation : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool quaternionLerp;
 
     public Quaternion value { get => transform.localRotation; set => transform.localRotation = value; }
 
     protected override void OnUpdate(float factor, bool isFinished) =>
-        value = quaternionLerp ? Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor)
-            : Quaternion.Euler(new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
+        value = Quaternion.Euler(new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
 }
 
 public class TweenScale : UITweener
@@ -192,7 +169,6 @@ public class TweenTransform : UITweener
 {
     public Transform from;
     public Transform to;
-    public bool parentWhenFinished;
 
     bool mCached;
     Vector3 mPos, mScale;
@@ -208,7 +184,6 @@ public class TweenTransform : UITweener
         t.position = pos * (1f - factor) + to.position * factor;
         t.localScale = scale * (1f - factor) + to.localScale * factor;
         t.rotation = Quaternion.Slerp(rot, to.rotation, factor);
-        if (parentWhenFinished && isFinished) t.parent = to;
     }
 }
 

@@ -7,16 +7,10 @@ using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
 {
-    public enum Restriction { None, Horizontal, Vertical, PressAndHold }
-
-    public Restriction restriction = Restriction.None;
-    public bool interactable = true;
-
     protected Transform mTrans;
     protected Collider mCollider;
     protected UIButton mButton;
     protected UIDragScrollView mDragScrollView;
-    protected bool mPressed;
     protected bool mDragging;
 
     protected virtual void Awake()
@@ -27,56 +21,28 @@ public class UIDragDropItem : MonoBehaviour
         mDragScrollView = GetComponent<UIDragScrollView>();
     }
 
-    protected virtual void OnPress(bool isPressed)
-    {
-        UICamera.Notify(gameObject, isPressed);
-        if (interactable) mPressed = isPressed;
-    }
+    void OnPress(bool isPressed) => UICamera.Notify(gameObject, isPressed);
 
-    protected virtual void OnDragStart()
+    void OnDragStart()
     {
-        if (!interactable || !enabled || mDragging) return;
-        if (restriction == Restriction.None || restriction == Restriction.PressAndHold) StartDragging();
-    }
-
-    protected virtual void OnDrag(Vector2 delta)
-    {
-        if (!interactable || !enabled) return;
-        if (!mDragging)
-        {
-            bool horizontal = Mathf.Abs(delta.x) > Mathf.Abs(delta.y);
-            if (restriction == Restriction.Horizontal && horizontal || restriction == Restriction.Vertical && !horizontal) StartDragging();
-            else return;
-        }
-        OnDragDropMove(delta);
-    }
-
-    protected virtual void OnDragEnd()
-    {
-        if (!interactable || !enabled || !mDragging) return;
-        StopDragging(NGUITools.HitTest(mTrans.position, mTrans));
-    }
-
-    protected virtual void StartDragging()
-    {
+        if (!enabled || mDragging) return;
         mDragging = true;
-        OnDragDropStart();
-    }
-
-    protected virtual void StopDragging(GameObject surface)
-    {
-        mDragging = false;
-        OnDragDropRelease(surface);
-    }
-
-    protected virtual void OnDragDropStart()
-    {
         if (mDragScrollView != null) mDragScrollView.enabled = false;
         if (mButton != null) mButton.isEnabled = false;
         else if (mCollider != null) mCollider.enabled = false;
     }
 
-    protected virtual void OnDragDropMove(Vector2 delta) => mTrans.localPosition += (Vector3)delta;
+    void OnDrag(Vector2 delta)
+    {
+        if (enabled && mDragging) mTrans.localPosition += (Vector3)delta;
+    }
+
+    void OnDragEnd()
+    {
+        if (!enabled || !mDragging) return;
+        mDragging = false;
+        OnDragDropRelease(NGUITools.HitTest(mTrans.position, mTrans));
+    }
 
     /// <summary>The item was dropped on surface (the object under it, or null).</summary>
     protected virtual void OnDragDropRelease(GameObject surface)
@@ -84,10 +50,7 @@ public class UIDragDropItem : MonoBehaviour
         if (mButton != null) mButton.isEnabled = true;
         else if (mCollider != null) mCollider.enabled = true;
         if (mDragScrollView != null) StartCoroutine(EnableDragScrollView());
-        OnDragDropEnd();
     }
-
-    protected virtual void OnDragDropEnd() { }
 
     IEnumerator EnableDragScrollView()
     {

@@ -26,41 +26,20 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect, IConsoleView, IClickable
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-
     [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected Pivot mPivot = Pivot.Center;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
     [SerializeField] protected int mDepth;
 
     public Color color { get => mColor; set => mColor = value; }
     public override float alpha { get => mColor.a; set => mColor.a = value; }
-    public Pivot pivot { get => mPivot; set => mPivot = value; }
     public virtual int width { get => mWidth; set => mWidth = Mathf.Max(value, 2); }
     public virtual int height { get => mHeight; set => mHeight = Mathf.Max(value, 2); }
     public int depth { get => mDepth; set => mDepth = value; }
     public Vector2 localSize => new Vector2(mWidth, mHeight);
 
-    /// <summary>Where the pivot sits in the rectangle: (0,0) bottom left, (1,1) top right.</summary>
-    public Vector2 pivotOffset
-    {
-        get
-        {
-            int p = (int)mPivot;
-            return new Vector2(p % 3 * 0.5f, 1f - p / 3 * 0.5f);
-        }
-    }
-
-    /// <summary>The rectangle in this object's own space: x, y of the bottom-left corner, width, height.</summary>
-    public Rect localRect
-    {
-        get
-        {
-            Vector2 po = pivotOffset;
-            return new Rect(-po.x * mWidth, -po.y * mHeight, mWidth, mHeight);
-        }
-    }
+    /// <summary>The rectangle in this object's own space (pivot at the centre): x, y of the bottom-left corner, width, height.</summary>
+    public Rect localRect => new Rect(-0.5f * mWidth, -0.5f * mHeight, mWidth, mHeight);
 
     public bool isVisible => enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f;
     public bool CanClick => NGUITools.IsHittable(gameObject);
@@ -74,14 +53,13 @@ public class UIWidget : UIRect, IConsoleView, IClickable
 
 public class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline, Outline8 }
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Effect { None, Shadow }
+    public enum Overflow { ShrinkContent, ResizeFreely }
 
     [SerializeField] string mText = "";
     [SerializeField] int mFontSize = 16;
     [SerializeField] Effect mEffectStyle = Effect.None;
     [SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
-    public int spacingY;
 
     public string text { get => mText; set { mText = value ?? ""; Fit(); } }
     public int fontSize { get => mFontSize; set { mFontSize = Mathf.Max(value, 1); Fit(); } }
@@ -101,7 +79,7 @@ public class UILabel : UIWidget
                 foreach (char c in line) lw += c >= 0x2E80 ? mFontSize : mFontSize * 0.5f;
                 w = Mathf.Max(w, lw);
             }
-            return new Vector2(w, lines.Length * mFontSize + (lines.Length - 1) * spacingY);
+            return new Vector2(w, lines.Length * mFontSize);
         }
     }
 
@@ -109,11 +87,6 @@ public class UILabel : UIWidget
     {
         Vector2 size = printedSize;
         if (mOverflow == Overflow.ResizeFreely) { width = Mathf.CeilToInt(size.x); height = Mathf.CeilToInt(size.y); }
-        else if (mOverflow == Overflow.ResizeHeight)
-        {
-            int lines = Mathf.Max(1, Mathf.CeilToInt(size.x / Mathf.Max(mWidth, 1)));
-            height = Mathf.CeilToInt(size.y * lines);
-        }
     }
 
     public override void MakePixelPerfect()
@@ -160,7 +133,7 @@ public class UITexture : UIWidget
 
 public class UIPanel : UIRect
 {
-    public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
+    public enum Clipping { None, SoftClip }
 
     [SerializeField] float mAlpha = 1f;
     [SerializeField] int mDepth;

@@ -8,8 +8,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>Mouse, wheel and touches, set by the console host for the frames of a drag or a scroll.</summary>
@@ -94,7 +93,7 @@ namespace UnityEngine
             mousePosition = position;
             touches.Clear();
             if (Application.isMobilePlatform && (pressed || up[0]))
-                touches.Add(new Touch { position = position, deltaPosition = position - last, tapCount = 1,
+                touches.Add(new Touch { position = position, deltaPosition = position - last,
                     phase = down[0] ? TouchPhase.Began : up[0] ? TouchPhase.Ended : position == last ? TouchPhase.Stationary : TouchPhase.Moved });
         }
         public static void SetScroll(float delta) => wheel = delta;
@@ -107,7 +106,7 @@ namespace UnityEngine
         }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+    public enum EventType { MouseUp = 1, ScrollWheel = 6, Repaint = 7, Layout = 8 }
 
     public class Event
     {

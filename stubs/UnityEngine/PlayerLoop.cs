@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: lifecycle messages found by name (Awake, OnEnable, Start,
-// FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines and their yields, Invoke and
+// FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines and their yields,
 // InvokeRepeating, end-of-frame destruction, Time, and messages sent from native plug-ins (UnitySendMessage).
 using System;
 using System.Collections;
@@ -18,20 +18,11 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
         internal IEnumerator Routine;
-        internal string MethodName;
         internal object wait;
         internal float resumeTime;
         internal int waitFrame, waitTick;
@@ -179,7 +170,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner, Routine = routine, MethodName = routine?.GetType().Name.Split('>')[0].TrimStart('<') };
+            Coroutine co = new Coroutine { owner = owner, Routine = routine };
             if (routine == null) { co.done = true; return co; }
             co.stack.Push(routine);
             coroutines.Add(co);
@@ -250,9 +241,7 @@ namespace UnityEngine
             invocations.Add(new Invocation { owner = owner, method = method, next = Time.time + time, repeat = repeat });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invocations.Any(i => i.owner == owner && i.method == method);
+            invocations.RemoveAll(i => i.owner == owner && i.method == method);
 
         static void RunInvokes()
         {
@@ -260,8 +249,7 @@ namespace UnityEngine
             {
                 if (i.owner.destroyed) { invocations.Remove(i); continue; }
                 if (Time.time < i.next) continue;
-                if (i.repeat < 0) invocations.Remove(i);
-                else i.next += Math.Max(i.repeat, Time.deltaTime);
+                i.next += Math.Max(i.repeat, Time.deltaTime);
                 Invoke(i.owner, i.method, null);
             }
         }

@@ -9,9 +9,9 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3 }
 
     public class Texture : Object
     {
