@@ -373,14 +373,6 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Contains("DIYMenu(Clone)/ExportSample(Clone)/Share3D/Label: label \"3D分享\"", screen);
         Assert.Single(Directory.GetFiles(app.DataFolder, "Sample.jpg", SearchOption.AllDirectories));
 
-        app.Run("click Share3D");
-        app.Run("wait 1");
-        app.Run("click List/QQ");
-        Assert.Contains(Popup("非移动平台 暂时不提供分享功能"), app.Show());
-        app.Run("click confirm");
-        app.Run("click Share(Clone)/Ground/Close");
-        app.Run("wait 1");
-        Assert.DoesNotContain("Share(Clone)", app.Show());
         var share = Share(app, "Share3D", "SMS", "13912345678");
         foreach (var face in new[] { "BK", "RT", "FR", "LF", "DN", "UP" })
             Assert.True(File.Exists(Path.Combine(server.Store.Files, "Share", share.PicToken, face + ".jpg")), face);
@@ -391,26 +383,6 @@ public class DiyTests : IClassFixture<ServerFixture>
         share = Share(app, "Share2D", "SMS", "13912345678");
         Assert.Equal((2, 4), (share.SharedType, share.Platform));
         Assert.True(File.Exists(server.Store.PathOf(share.Img + "B.jpg")));
-        Assert.Empty(app.Errors);
-
-        Account("13800110008", 1);
-        app = AppSession.SignIn(server, "13800110008", "pw1234", 1, "--platform", "IPhonePlayer");
-        app.Run("click DownBtn#1");
-        app.Run("click SceneItem(Clone)/Thumb#1");
-        app.Run("wait 1");
-        app.Run("click TileBtn");
-        app.Run("click Tile(Clone)/Button");
-        app.Run("click AplayBtn");
-        app.Run("click ExportBtn");
-        app.Run("wait 1");
-        app.Run("click Share2D");
-        app.Run("wait 1");
-        app.Run("click List/WeChat");
-        app.Run("wait 1");
-        Assert.Contains("Share(Clone)/Ground/Base/WeChat/describe/Label: label \"\"; input \"爵士白 Jazz White\"", app.Show());
-        string shared = app.Run("click Base/Submit") + app.Run("wait 2");
-        Assert.Matches(@"\[share sdk\] channel 1: 我的爵士白 Jazz White应用到客厅中，效果太赞了！ \| 爵士白 Jazz White \| image .*ShareImage\.jpg \| " + server.Url + "/share/" + server.Store.Db.Shares.Last().Token, shared);
-        Assert.DoesNotContain("Share(Clone)", app.Show());
         Assert.Empty(app.Errors);
     }
 

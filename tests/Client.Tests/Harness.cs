@@ -145,8 +145,6 @@ public sealed class AppSession
         return t.GetField(member, flags)?.GetValue(null) ?? t.GetProperty(member, flags)?.GetValue(null);
     }
 
-    public static void Set(object target, string field, object value) => target.GetType().GetField(field).SetValue(target, value);
-
     /// <summary>A field or property of an object of the client, by name.</summary>
     public static object Member(object target, string member)
     {

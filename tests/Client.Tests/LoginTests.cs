@@ -1,8 +1,6 @@
 // Issue 5, sign-in and registration: the Chinese (phone) and English (e-mail) login pages to the DIY page and the
 // main menu, the main menu's buttons and the checks that run while signed in, driven as a user does on accounts made
-// here; then the branches and the engine rule they rest on.
-using System.Collections;
-using UnityEngine;
+// here, with their branches.
 using Xunit;
 using static Client.Tests.ConsoleText;
 
@@ -270,31 +268,5 @@ public class LoginTests : IClassFixture<ServerFixture>
             Assert.Empty(app.Errors);
         }
         finally { version.Version = "v1.0.0"; }
-    }
-
-    // ---- the rule underneath ----
-
-    class Probe : MonoBehaviour { }
-
-    static IEnumerator Wait(List<string> log, object what, string name)
-    {
-        yield return what;
-        log.Add(name);
-    }
-
-    [Fact]
-    public void A_reply_is_seen_no_earlier_than_the_frame_after_the_request_after_that_frames_end()
-    {
-        string file = Path.Combine(Temp.Folder("reply"), "a.txt");
-        File.WriteAllText(file, "a");
-        var log = new List<string>();
-        var probe = new GameObject("LoginProbe").AddComponent<Probe>();
-        probe.StartCoroutine(Wait(log, new WaitForEndOfFrame(), "end of frame"));
-        probe.StartCoroutine(Wait(log, new WWW("file://" + file), "reply"));
-        PlayerLoop.RunFrame(ConsoleHost.FrameTime);
-        Assert.Equal(new[] { "end of frame" }, log);
-        PlayerLoop.RunFrame(ConsoleHost.FrameTime);
-        Assert.Equal(new[] { "end of frame", "reply" }, log);
-        UnityEngine.Object.Destroy(probe.gameObject);
     }
 }

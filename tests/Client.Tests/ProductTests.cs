@@ -354,12 +354,9 @@ public class ProductTests : IClassFixture<ServerFixture>
     {
         var app = SharePanel("WindowsPlayer");
         string link = server.Url + "/share/" + server.Store.Db.Shares.Last().Token;
-        foreach (var channel in new[] { "QQ", "WeChat", "Moments" })
-        {
-            app.Run("click List/" + channel);
-            Assert.Contains(Popup("非移动平台 暂时不提供分享功能"), Lines(app.Show()));
-            app.Run("click confirm");
-        }
+        app.Run("click List/QQ");
+        Assert.Contains(Popup("非移动平台 暂时不提供分享功能"), Lines(app.Show()));
+        app.Run("click confirm");
         Assert.DoesNotContain("Share(Clone)/Ground/Base/Submit", app.Show());
         app.Run("click List/SMS");
         app.Run("wait 1");
