@@ -24,7 +24,10 @@ public class App : MonoBehaviour
         deviceId = SystemInfo.deviceUniqueIdentifier;
         ClientId = Guid.NewGuid().ToString();
         WebLoadManage.Instance.LoadResEvent += WebLoadManage_LoadResEvent;
-        Server.IndCategories((result) => { Server.categories = result.data; PageManage.instance.LoadLogin (PanelDisplayType.Show, false); }, (fail) => { });
+        Action<string> categoriesFail = null;
+        Action loadCategories = () => Server.IndCategories((result) => { Server.categories = result.data; PageManage.instance.LoadLogin (PanelDisplayType.Show, false); }, categoriesFail);
+        categoriesFail = (fail) => { MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", loadCategories); };
+        loadCategories();
         lastSceneInfo = LocalFile.GetLastSceneInfo();
         if (lastSceneInfo != null)
         {
@@ -169,7 +172,7 @@ public class App : MonoBehaviour
                 int appBigInt = 0; int.TryParse(appVersions[0], out appBigInt);
                 int appMediumInt = 0; int.TryParse(appVersions[1], out appMediumInt);
                 int appSmallInt = 0; int.TryParse(appVersions[2], out appSmallInt);
-                if (serverBigInt * 100 + serverMediumInt * 10 + serverSmallInt < appBigInt * 100 + appMediumInt * 10 + appSmallInt)
+                if (serverBigInt < appBigInt || (serverBigInt == appBigInt && (serverMediumInt < appMediumInt || (serverMediumInt == appMediumInt && serverSmallInt < appSmallInt))))
                 {
                     Debug.Log("服务端版本号比客户端版本号小");
                     return;
@@ -370,12 +373,14 @@ public class App : MonoBehaviour
 			string text = Language.GetText("serverAddCase");
 			MNP.ShowPreloader(headText, text);
             Server.UploadSample(result.data.UrlToken, byData, (_result) => {
+                MNP.HidePreloader();
                 CaseViewEx page = FindObjectOfType(typeof(CaseViewEx)) as CaseViewEx;
                 if (page != null)
                 {
                     page.IsUpadteProductList();
                 }
             }, (_fail) => {
+				MNP.HidePreloader();
 				MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
             });
         }, (fail) =>

@@ -24,6 +24,7 @@ public class SubUserView : SetInfoBase {
         Server.SubUsers(delegate(ResultInfo<List<SubUsersInfo>> result) {
             Init(result.data);
         }, delegate(string fail) {
+            MNP.ShowRadioMessage(isChana ? "提示" : "Notice", fail, "确定", null);
         });
     }
 
@@ -71,7 +72,7 @@ public class SubUserView : SetInfoBase {
             UCSubUser ucSub=go.GetComponent<UCSubUser>();
             System.DateTime time=System.DateTime.Now;
             Debug.Log(users[i].ServiceEndTime);
-            System.DateTime.TryParse(users[i].ServiceEndTime, out time);
+            if (!System.DateTime.TryParse(users[i].ServiceEndTime, out time)) time=System.DateTime.Now;
             ucSub.Init(users[i].Account, users[i].UserName, string.Format("{0}-{1}-{2}", time.Year, time.Month, time.Day));
             subUserList.Add(ucSub);
         }

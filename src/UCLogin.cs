@@ -27,6 +27,8 @@ public class UCLogin : UCLoginBase {
 
 	private bool IsChinese = false;
 
+	private IEnumerator codeTime;
+
 	enum State
 	{
 		Login,
@@ -133,7 +135,9 @@ public class UCLogin : UCLoginBase {
 				}
 
 			}, delegate(string _fail) {
-
+				MNP.ShowRadioMessage(_title, _fail,"确定",null);
+				views[(int)State.Login].AlphaTo(0f,1f);
+				currentView = views [(int)State.Login];
 			},false);
 		}, delegate(string fail) {
 			MNP.ShowRadioMessage(_title, fail,"确定",null);
@@ -295,12 +299,12 @@ public class UCLogin : UCLoginBase {
 				if (_result.data.Registered) {
 					MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _result.message,"确定",null);
 				}else {
-					StopCoroutine(CalculateCodeTime());
+					if (codeTime != null) StopCoroutine(codeTime);
 					canValit = false;
 					Server.SecurityCode(uiRegister.phoneInput.value.Trim(), 1, delegate(ResultInfo<string> _code) {
 						uiVerCode.codeTip.text = (IsChinese ? "验证码已发送到" : "Verification code has been sent to") + uiRegister.phoneInput.value;
 						MoveView((int)State.VerCode);
-						StartCoroutine(CalculateCodeTime());
+						StartCoroutine(codeTime = CalculateCodeTime());
 					}, delegate(string _fail) {
 						canValit = true;
 						MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _fail,"确定",null);
@@ -340,7 +344,7 @@ public class UCLogin : UCLoginBase {
 			canValit = false;
 			Server.SecurityCode(uiRegister.phoneInput.value.Trim(), 1, delegate(ResultInfo<string> _code) {
 				uiVerCode.codeTip.text = (IsChinese ? "验证码已发送到" : "Verification code has been sent to" )+ uiRegister.phoneInput.value;
-				StartCoroutine(CalculateCodeTime());
+				StartCoroutine(codeTime = CalculateCodeTime());
 			}, delegate(string _fail) {
 				canValit = true;
 				MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _fail,"确定",null);

@@ -119,7 +119,12 @@ public class UCLoginEng : UCLoginBase
                     uiRegister.phoneInput.value = email;
                     MoveView((int)State.Perfect);
                 }
-            }, _fail => { }, false);
+            }, _fail =>
+            {
+                MNP.ShowRadioMessage(title, _fail, "确定", null);
+                views[0].AlphaTo(0, 1f);
+                currentView = views[0];
+            }, false);
         }, (fail) =>
         {
             Debug.Log(fail);

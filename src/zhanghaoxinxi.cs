@@ -187,7 +187,7 @@ public class zhanghaoxinxi : SetInfoBase
                 UCCategorie item = editHangye.categories.Find(delegate (UCCategorie c) { return c.categories.IndCategoryID.ToString() == hangyes[i]; });
                 item.Selected = true;
             }
-            label = label.Remove(label.Length - 1);
+            label = label.TrimEnd('、');
         }
 
         hangyeLabel.text = label;
@@ -289,8 +289,8 @@ public class zhanghaoxinxi : SetInfoBase
               {
 					Mobile = _mobile,
 					  Name = Server.userInfo.Name,
-					  CompanyName = Server.userInfo.CompanyName.Trim(),
-					  Email = Server.userInfo.Email.Trim()
+					  CompanyName = (Server.userInfo.CompanyName ?? string.Empty).Trim(),
+					  Email = (Server.userInfo.Email ?? string.Empty).Trim()
               });
                 ResetUserInfoValue();
                 if (currentView != null) currentView.Close_OnClick();
@@ -359,7 +359,7 @@ public class zhanghaoxinxi : SetInfoBase
                    Mobile = Server.userInfo.Mobile,
                    Name = Server.userInfo.Name,
                    CompanyName = _name,
-					Email = Server.userInfo.Email.Trim()
+					Email = (Server.userInfo.Email ?? string.Empty).Trim()
 				  });
                 ResetUserInfoValue();
                 if (currentView != null) currentView.Close_OnClick();

@@ -265,8 +265,36 @@ public class LoginTests : IClassFixture<ServerFixture>
             Assert.Contains(Popup("发现新版本，请更新后继续使用！"), Lines(app.Show()));
             Assert.Contains("[open url] " + server.Url + "/download", app.Run("click two/confirm"));
             Assert.DoesNotContain("Message(Clone)", Check("v0.9.9"));
+            App.GetType().GetField("versionNo").SetValue(App, "v1.11.0");
+            Assert.Contains(Popup("发现新版本，请更新后继续使用！"), Check("v2.0.0"));
             Assert.Empty(app.Errors);
         }
         finally { version.Version = "v1.0.0"; }
+    }
+
+    [Fact]
+    public void A_sign_in_whose_user_info_is_refused_shows_the_reason_on_the_login_page()
+    {
+        const string phone = "13712345675", email = "dan@example.com";
+        server.Account(phone);
+        server.Account(email);
+        var cn = AppSession.SignIn(server, phone);
+        var en = AppSession.SignIn(server, email);
+        var tokens = server.Store.Db.Tokens;
+        server.Store.Db.Tokens = new(EqualityComparer<string>.Create((a, b) => false, a => 0));
+        try
+        {
+            foreach (var (data, settings, field) in new[] { (cn.DataFolder, new string[0], "Login(Clone)/Login/Phone: input \"" + phone), (en.DataFolder, new[] { "--language", "English" }, "LoginE(Clone)/Login/Email: input \"" + email) })
+            {
+                var app = new AppSession(server, data, settings);
+                app.Run("wait 1");
+                var screen = Lines(app.Show());
+                Assert.Contains(Popup("登录已失效，请重新登录 / Login expired, please log in again"), screen);
+                Assert.Contains(field + "\"", screen);
+                Assert.DoesNotContain(screen, l => l.StartsWith("DIYMenu(Clone)") || l.StartsWith("MainMenu(Clone)"));
+                Assert.Empty(app.Errors);
+            }
+        }
+        finally { server.Store.Db.Tokens = tokens; }
     }
 }

@@ -139,6 +139,33 @@ public class SettingsTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void An_account_with_unknown_industries_and_without_email_or_company_changes_its_mobile_and_company()
+    {
+        var app = Settings(server.Account("13722220020", industries: "9"));
+        app.Run("click Ground/Account");
+        const string p = Page + "0(Clone)/";
+        var screen = Lines(app.Show());
+        Assert.Contains(p + "Hangye/Value: label \"\"", screen);
+        Assert.Contains(p + "Name/Value: label \"测试\"", screen);
+        // The web service leaves out what an account lacks: the user info then holds no e-mail and no company.
+        void Lacking() { object info = app.Static("Server", "userInfo"); foreach (var f in new[] { "Email", "CompanyName" }) info.GetType().GetField(f).SetValue(info, null); }
+        Lacking();
+        app.Run("click 0(Clone)/Mobile");
+        app.Run("type EditMobile/Mobile 13722220021");
+        app.Run("click EditMobile/NextBtn");
+        app.Run("type EditVerCode/Code " + server.CodeFor("13722220021"));
+        app.Run("click EditVerCode/NextBtn");
+        Assert.Contains(p + "Mobile/Value: label \"13722220021\"", Lines(app.Show()));
+        app.Run("click confirm");
+        Lacking();
+        app.Run("click 0(Clone)/Company");
+        app.Run("type EditCompany/Company 新石材");
+        app.Run("click EditCompany/CommitBtn");
+        Assert.Contains(p + "Company/Value: label \"新石材\"", Lines(app.Show()));
+        Assert.Empty(app.Errors);
+    }
+
+    [Fact]
     public void Sub_accounts_are_listed_or_the_text_on_getting_them_is_shown()
     {
         var main = server.Account("13722220004");

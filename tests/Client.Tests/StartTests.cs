@@ -48,4 +48,19 @@ public class StartTests : IClassFixture<ServerFixture>
         Assert.DoesNotContain("Message(Clone)", app.Show());
         Assert.Empty(app.Errors);
     }
+
+    [Fact]
+    public void With_the_web_service_down_the_start_says_so_and_its_confirm_asks_again()
+    {
+        var down = new ServerFixture();
+        down.Dispose();
+        var app = new AppSession(down);
+        var screen = Lines(app.Show());
+        Assert.Contains("Message(Clone)/di/title: label \"提示\"", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("Login(Clone)"));
+        app.Run("click confirm");
+        app.Run("wait 1");
+        Assert.Contains("Message(Clone)/di/title: label \"提示\"", Lines(app.Show()));
+        Assert.Empty(app.Errors);
+    }
 }
