@@ -8,7 +8,7 @@ public class AssetsManager : FileHandle
 {
 	private WWW www;
 	private AssetBundle assetBundle;
-	private string cacheDirectory;
+	private string cacheDirectory = CachePath.TexturesCacheFile;
 
 	public event IsDoneEventHandler isDoneEvent;
 	
@@ -31,8 +31,8 @@ public class AssetsManager : FileHandle
 	/// <param name="unloadAllLoadedObjects">Passed to AssetBundle.Unload when the previous bundle is released.</param>
 	public IEnumerator DownLoadAsset(string url, string key, bool unloadAllLoadedObjects = true)
 	{	
-			string name = string.Empty;
-			bool fileExists = true;
+			string name = url.Substring(url.LastIndexOf('/') + 1);
+			bool fileExists = Exists(cacheDirectory + name);
 			//为了条执行完 UCAccessResources 的 Enable 函数 并 onRefresh.
 			yield return new WaitForEndOfFrame ();
 

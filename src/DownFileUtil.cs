@@ -6,8 +6,8 @@ using System.IO;
 
 public class DownFileUtil : FileHandle
 {
-        string cacheDirectory;
-        List<string> loaderList;
+        string cacheDirectory = CachePath.TexturesCacheFile;
+        List<string> loaderList = new List<string>();
         public Action CompleteEvent;
         public Action<string,string> TipEvent;
         string fileTip;
@@ -102,6 +102,8 @@ public class DownFileUtil : FileHandle
             bool fileExists = Exists(cacheDirectory + name);
             if (!fileExists)
             {
+                // www 正在下载别的文件时（如批量下载中），等它空出再下载，不覆盖它
+                while (www != null) yield return null;
                 www = new WWW(url);
                 while (www != null && !www.isDone)
                 {
@@ -118,8 +120,7 @@ public class DownFileUtil : FileHandle
                         string error = www.error;
                         www.Dispose();
                         www = null;
-                        if (loaderList.Count > 0)
-                            loaderList.RemoveAt(0);
+                        loaderList.Remove(url);
                         if (fail != null) fail(error);
                         DownloadFile();
                         yield break;
@@ -131,8 +132,8 @@ public class DownFileUtil : FileHandle
                 }
 		
             }
-            if (loaderList.Count > 0)
-                loaderList.RemoveAt(0);
+            else if (success != null) success();
+            loaderList.Remove(url);
             DownloadFile();
         }
 

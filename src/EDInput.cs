@@ -251,7 +251,7 @@ public class EDInput : MonoBehaviour {
 	public static Vector2 MousePosition
 	{
 		get{
-			if(Helper.PlatformJudge())
+			if(Helper.PlatformJudge() || Input.touchCount == 0)
 			{
 				return Input.mousePosition;
 			}

@@ -28,9 +28,9 @@ public class FileHelper
 		List<string> fi = new List<string> ();
 		for(int i = 0; i < p.Length; i++)
 		{
-			// Only the part after the last '/' is kept, so the keep list must hold bare file
-			// names, and a path using '\' is not split.
-			fi.Add(p[i].Substring(p[i].LastIndexOf('/')+1));
+			// Only the file name is kept ('/' or, on Windows, '\' ends the folder part), so the
+			// keep list must hold bare file names.
+			fi.Add(Path.GetFileName(p[i]));
 		}
 		// Names in files survive; every other file directly in the folder is deleted, and
 		// subfolders are not visited.

@@ -44,6 +44,8 @@ public class FileLoader : FileHandle
         if (loaderQueue.Contains(url))
         {
             loaderQueue.Remove(url);
+            // Taken out of the queue, it is no longer loading, so it can be asked for again.
+            myFile[url].state = "None";
         }
     }
 
@@ -76,12 +78,17 @@ public class FileLoader : FileHandle
             myFile.Add(url, new WebFile(url, fileExists ? "Down" : "None"));
         }
 
-        myFile[url].state = "Loading";
+        myFile[url].state = fileExists ? "Down" : "Loading";
         if (!fileExists)
         {
             // Only files not yet cached are queued. The head of loaderQueue is the URL being
             // downloaded, and LoadFile removes it when it finishes.
             loaderQueue.Add(url);
+        }
+        else if (null != myFile[url].successEvent)
+        {
+            // A cached file is already there, so its success callback runs at once.
+            myFile[url].successEvent();
         }
 
         CheckLoaderQueue();
@@ -126,13 +133,13 @@ public class FileLoader : FileHandle
             yield break;
         }
 
-        // On error the queue head is dropped and the state goes back to "None", so the URL can be
-        // requested again later.
+        // On error the URL is dropped from the queue and the state goes back to "None", so the URL
+        // can be requested again later.
         if (www.error != null)
         {
             //加载失败要移出队列
-            if (loaderQueue.Count > 0)
-                loaderQueue.RemoveAt(0);
+            if (loaderQueue.Contains(url))
+                loaderQueue.Remove(url);
 
             myFile[url].state = "None";
             if (null != myFile[url].failEvent)

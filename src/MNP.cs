@@ -18,12 +18,19 @@ public class MNP
     private static UCProgress progress;
 
     /// <summary>
+    /// Set by ShowPreloader and cleared by HidePreloader, so a hide in the same frame as the show
+    /// stops the deferred coroutine from building the bar.
+    /// </summary>
+    private static bool showing;
+
+    /// <summary>
     /// 加载进度条
     /// </summary>
     public static void ShowPreloader(string title, string message)
     {
         // The coroutine runs on the shared MonoBehave instance because this class is not a
         // MonoBehaviour and cannot start coroutines itself.
+        showing = true;
         MonoBehave.Instance.StartCoroutine(LoadProgress(title,message));
     }
 
@@ -37,9 +44,9 @@ public class MNP
         yield return new WaitForEndOfFrame();
 
         // Two calls in one frame both wait here: the first builds the bar and the second finds it
-        // and stops. SetProgress calls made before this point are dropped because progress is
-        // still null.
-        if (progress != null)
+        // and stops; after a HidePreloader since the call, none builds it. SetProgress calls made
+        // before this point are dropped because progress is still null.
+        if (progress != null || !showing)
         {
             yield break;
         }
@@ -62,6 +69,7 @@ public class MNP
     /// </summary>
     public static void HidePreloader()
     {
+        showing = false;
         if (progress == null)
         {
             return;

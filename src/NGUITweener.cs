@@ -11,9 +11,8 @@ using System;
 public class NGUITweener : NGUIElement {
 	/// <summary>
 	/// One cached component per tween kind. Each field stays null until its Start method first
-	/// runs, and the finish handler destroys the component again. Unity's overloaded equality makes
-	/// a destroyed component compare equal to null, so the next call builds a fresh one even though
-	/// the field is never cleared.
+	/// runs, and the finish handler destroys the component again and clears the field, so the next
+	/// call, one from the caller's Complete callback included, builds a fresh one.
 	/// </summary>
 	private TweenPosition tweenPosition = null;
 	private TweenRotation tweenRotation = null;
@@ -72,6 +71,7 @@ public class NGUITweener : NGUIElement {
 		// the end of the frame, so Complete runs while the component still exists.
 		EventDelegate.Add(tweenPosition.onFinished,delegate() {
 			Destroy(tweenPosition);
+			tweenPosition = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -106,6 +106,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenRotation.onFinished,delegate() {
 			Destroy(tweenRotation);
+			tweenRotation = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -138,6 +139,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenScale.onFinished,delegate() {
 			Destroy(tweenScale);
+			tweenScale = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -170,6 +172,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenTransform.onFinished,delegate() {
 			Destroy(tweenTransform);
+			tweenTransform = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -201,6 +204,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenFOV.onFinished,delegate() {
 			Destroy(tweenFOV);
+			tweenFOV = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -233,6 +237,7 @@ public class NGUITweener : NGUIElement {
 		
 		EventDelegate.Add(tweenOrthoSize.onFinished,delegate() {
 			Destroy(tweenOrthoSize);
+			tweenOrthoSize = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -266,6 +271,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenColor.onFinished,delegate() {
 			Destroy(tweenColor);
+			tweenColor = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -298,6 +304,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenAlpha.onFinished,delegate() {
 			Destroy(tweenAlpha);
+			tweenAlpha = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -327,6 +334,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenWidth.onFinished,delegate() {
 			Destroy(tweenWidth);
+			tweenWidth = null;
 			if(Complete != null){
 				Complete();				
 			}
@@ -356,6 +364,7 @@ public class NGUITweener : NGUIElement {
 		}
 		EventDelegate.Add(tweenHeight.onFinished,delegate() {
 			Destroy(tweenHeight);
+			tweenHeight = null;
 			if(Complete != null){
 				Complete();				
 			}

@@ -47,7 +47,9 @@ public class ResourceWeb : ResourceBase
     }
     public override T Load<T>()
     {
-        Object obj = assetBundle.LoadAsset(string.Empty, typeof(T));
+        // The bundle takes no empty asset name, so this is its first asset of that type.
+        T[] list = assetBundle.LoadAllAssets<T>();
+        Object obj = list.Length > 0 ? list[0] : null;
         if (obj)
             return (obj as T);
         Debug.Log("资源 [-] 不存在...请查看路径是否正确！！！");

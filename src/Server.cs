@@ -847,6 +847,7 @@ public class Server
         form.AddField("sharedTarget", sharedTarget);
         form.AddField("isAutoSaved", isAutoSaved);
         form.AddField("clientInfo", clientInfo);
+        form.AddField("sceneId", sceneId);
         form.AddField("fileName", fileName);
         form.AddField("sceneName", sceneName);
         form.AddField("horizontalRange", horizontalRange);
@@ -990,6 +991,7 @@ public class Server
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
         {
+            MNP.HidePreloader();
             ResultInfo<string> resultInfo = JsonToObject<string>(result);
             if (!resultInfo.success)
             {
@@ -2740,6 +2742,7 @@ public class Server
         };
         NetWorkControl.Instance.Send(URL.Filters.Replace("{token}", loginInfo.Token).Replace("{0}", App.instance.versionNo), form, null, successAction, error =>
         {
+            MNP.HidePreloader();
             if (fail != null)
             {
                 fail(error);

@@ -99,6 +99,10 @@ public class TextureLoader : FileHandle
         if (loaderQueue.Contains(url))
         {
             loaderQueue.Remove(url);
+            // The pending entry goes too, as in RemoveUrl, so a later request queues the URL again
+            // and a waiting CheckIsLoaded hands back the default texture.
+            if (!string.Equals(currentUrl, url))
+                myTexture.Remove(url);
         }
     }
 
@@ -243,13 +247,13 @@ public class TextureLoader : FileHandle
 
         www = new WWW(fileExists ? "file://" + cacheDirectory + name : url);;
 
-        //progress delegate
-        if (null != OnProgress)
-            OnProgress(url, www.progress);
-
-        myTexture[url].progress = www.progress;
         while (www != null && !www.isDone)
         {
+            //progress delegate
+            if (null != OnProgress)
+                OnProgress(url, www.progress);
+
+            myTexture[url].progress = www.progress;
             yield return null;
         }
         loading--;
@@ -265,8 +269,8 @@ public class TextureLoader : FileHandle
             www.Dispose();
             www = null;
             //失败要移出队列
-            if (loaderQueue.Count > 0)
-                loaderQueue.RemoveAt(0);
+            if (loaderQueue.Contains(url))
+                loaderQueue.Remove(url);
 
             myTexture[url].loaded = false;
             myTexture.Remove(url);

@@ -16,28 +16,30 @@ public class WebConnect {
 
 		yield return www;
 
-		if(www.error != null) {
+		try {
+			if(www.error != null) {
 
-			Debug.Log (url + "----错误:" + www.error);
+				Debug.Log (url + "----错误:" + www.error);
 			
-			if(fail != null) {
-				fail (www.error);
+				if(fail != null) {
+					fail (www.error);
+				}
+
+			}else {
+
+				JsonData data = JsonMapper.ToObject (www.text);
+
+				if(complete != null) {
+					complete (data);
+				}
 			}
-
-		}else {
-
-			JsonData data = JsonMapper.ToObject (www.text);
-
-			if(complete != null) {
-				complete (data);
-			}
+		} finally {
+			www.Dispose ();
 		}
-		
-		www.Dispose ();
 	}
 
 	public IEnumerator Send(string url, WWWForm form, Dictionary<string, string> headers, CompleteConnect complete) {
-		NetWorkControl.Instance.StartCoroutine (Send(url, form, null, complete, null));
+		NetWorkControl.Instance.StartCoroutine (Send(url, form, headers, complete, null));
 		yield return 0;
 	}
 

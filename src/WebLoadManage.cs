@@ -45,8 +45,8 @@ public class WebLoadManage : MonoBehaviour
             bundleUrl = newScene.UrlPc;
         }
 
-        // Requesting the same URL twice in a row does nothing; ClearHistory resets lastUrl so that
-        // URL loads again.
+        // Requesting the same URL twice in a row does nothing; ClearHistory, or a load that brought
+        // no bundle, resets lastUrl so that URL loads again.
         if(lastUrl != bundleUrl)
         {
             // The bundle name is the text after the last '/', so "a/b/scene.bundle" gives
@@ -84,6 +84,10 @@ public class WebLoadManage : MonoBehaviour
     {
         //hide loading
         MNP.HidePreloader();
+        if (e.assetBundle == null)
+        {
+            lastUrl = string.Empty;
+        }
         // The preloader is hidden on every completion, but the event is raised only when a bundle
         // actually arrived.
         if (e.assetBundle != null && LoadResEvent != null)

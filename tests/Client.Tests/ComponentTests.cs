@@ -400,4 +400,118 @@ public class ComponentTests : IDisposable
         foreach (byte b in new byte[] { 0xFF, 0xD8, 0x00 }) bytes.writeByte(b);
         Assert.Equal(new byte[] { 0xFF, 0xD8, 0x00 }, bytes.GetAllBytes());
     }
+
+    /// <summary>A new file the server serves (by default holding its own path); its URL.</summary>
+    static string Served(string name, byte[] bytes = null)
+    {
+        var store = SharedApp.Server.Store;
+        string rel = "dl/" + Guid.NewGuid().ToString("N")[..8] + name;
+        File.WriteAllBytes(store.PathOf(rel), bytes ?? System.Text.Encoding.UTF8.GetBytes(rel));
+        return store.Url(SharedApp.Server.Url, rel);
+    }
+
+    static string Cached(string url) => File.ReadAllText(CachePath.TexturesCacheFile + url.Substring(url.LastIndexOf('/') + 1));
+
+    [Fact]
+    public void Downloaders_answer_for_cached_files_keep_their_queues_and_save_each_file_whole()
+    {
+        var errors = Host.Errors;
+        int seen = errors.Count;
+        var util = new DownFileUtil();
+        string single = Served("a.bin"), result = null;
+        util.DownSingleFile(single, () => result = "ok", e => result = e);
+        SharedApp.Until(() => result != null);
+        util.DownSingleFile(single, () => result = "cached", null);
+        Assert.Equal("cached", result);
+
+        // A single file asked for while a batch downloads: each file is saved whole under its own name.
+        var batch = new List<string> { Served("b.bin"), Served("c.bin") };
+        bool complete = false;
+        util.CompleteEvent = () => complete = true;
+        util.BeginDownloading(batch);
+        string other = Served("d.bin");
+        result = null;
+        util.DownSingleFile(other, () => result = "ok", e => result = e);
+        SharedApp.Until(() => complete && result != null);
+        foreach (string url in batch.Append(other).Append(single)) Assert.Equal(url.Substring(url.IndexOf("dl/")), Cached(url));
+        Assert.Equal(seen, errors.Count);
+
+        var loader = new FileLoader(CachePath.TexturesCacheFile);
+        WebFile file = loader.InitFile(single);
+        bool loaded = false;
+        file.successEvent = () => loaded = true;
+        loader.DownFile(single);
+        Assert.Equal(("Down", true), (file.state, loaded));
+        string running = Served("g.bin"), queued = Served("h.bin");
+        loader.DownFile(running);
+        loader.DownFile(queued);
+        loader.StopLoadFile(queued);
+        Assert.Equal("None", loader.IsLoaded(queued));
+
+        // A texture taken out of the queue before its turn hands back the default one, and loads when asked again.
+        var textures = new TextureLoader(CachePath.TexturesCacheFile);
+        byte[] png = new Texture2D(3, 2).EncodeToPNG();
+        string first = Served("e.png", png), second = Served("f.png", png);
+        Texture2D got = null;
+        textures.DownTexture(first, t => { });
+        textures.DownTexture(second, t => got = t);
+        textures.StopLoadTexture(second);
+        SharedApp.Until(() => got != null);
+        Assert.Same(textures.defaultTex, got);
+        got = null;
+        textures.DownTexture(second, t => got = t);
+        SharedApp.Until(() => got != null);
+        Assert.Equal((3, 2), (got.width, got.height));
+    }
+
+    [Fact]
+    public void A_menu_bundle_loads_with_its_main_object_and_a_scene_that_failed_loads_when_asked_again()
+    {
+        string url = SharedApp.Server.Url + "/files/scenes/scene1_pc.unity3d";
+        var bundles = new AssetsManager();
+        IsDoneEventArgs done = null;
+        bundles.isDoneEvent += e => done = e;
+        MonoBehave.Instance.StartCoroutine(bundles.DownLoadAsset(url, "Menu"));
+        SharedApp.Until(() => done != null);
+        Assert.Equal("main", new ResourceWeb(done.assetBundle).Load<GameObject>().name);
+        Assert.True(File.Exists(CachePath.TexturesCacheFile + "scene1_pc.unity3d"));
+
+        string name = Guid.NewGuid().ToString("N")[..8] + "_pc.unity3d";
+        var scene = new SceneInfo { UrlPc = "http://s/scenes/" + name };
+        var manager = WebLoadManage.Instance;
+        var handler = manager.LoadResEvent;
+        SceneInfo loaded = null;
+        try
+        {
+            manager.LoadResEvent = (res, s) => loaded = s;
+            manager.ReceiveMessage(scene);
+            Host.RunFor(0.5f);
+            Assert.Null(loaded);
+            File.Copy(SharedApp.Server.Store.PathOf("scenes/scene1_pc.unity3d"), CachePath.TexturesCacheFile + name);
+            manager.ReceiveMessage(scene);
+            SharedApp.Until(() => loaded != null);
+            Assert.Same(scene, loaded);
+        }
+        finally { manager.LoadResEvent = handler; }
+    }
+
+    [Fact]
+    public void A_tween_started_when_one_of_its_kind_finishes_plays_and_the_pointer_of_a_phone_with_no_finger_down_stays()
+    {
+        var tweener = Make("Chained").AddComponent<NGUITweener>();
+        bool second = false;
+        tweener.StartTweenerPosition(UITweener.Style.Once, Vector3.zero, new Vector3(10, 0, 0), 0.2f, 0f, () =>
+            tweener.StartTweenerPosition(UITweener.Style.Once, new Vector3(10, 0, 0), new Vector3(10, 20, 0), 0.2f, 0f, () => second = true));
+        Frames(30);
+        Assert.Equal((true, new Vector3(10, 20, 0)), (second, tweener.transform.localPosition));
+
+        RuntimePlatform platform = Application.platform;
+        try
+        {
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            Input.SetPointer(false, new Vector3(120, 80, 0));
+            Assert.Equal(new Vector2(120, 80), EDInput.MousePosition);
+        }
+        finally { Application.platform = platform; }
+    }
 }

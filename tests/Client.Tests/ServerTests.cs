@@ -60,4 +60,29 @@ public class ServerTests
         Ok<string>((ok, fail) => Server.DeleteSubUser(ok, fail));
         Assert.Null(Call<LoginInfo>((ok, fail) => Server.Login(sub, "subpwd1", App.deviceId, ok, fail, false)).ok);
     }
+
+    [Fact]
+    public void The_loading_bar_goes_once_a_case_is_deleted_and_after_calls_made_offline()
+    {
+        var host = SharedApp.Start();
+        MNP.HidePreloader();
+        string phone = NewPhone();
+        Ok<string>((ok, fail) => Server.SecurityCode(phone, 1, ok, fail));
+        Server.loginInfo = Ok<LoginInfo>((ok, fail) => Server.Register(phone, "secret1", Code(phone), App.deviceId, ok, fail)).data;
+        Ok<ShareProduct>((ok, fail) => Server.AddSampleScene(-1, "{}", Jpg(20, 20), ok, fail));
+        int id = SharedApp.Server.Store.Db.Samples.Last(c => c.UserId == Server.loginInfo.UserId).ID;
+        Ok<string>((ok, fail) => Server.DeleteSamples(id.ToString(), ok, fail));
+        host.RunFor(0.2f);
+        Assert.DoesNotContain("ProgressBar", host.Execute("show"));
+
+        UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+        try
+        {
+            Assert.NotNull(Call<List<SampleEx>>((ok, fail) => Server.Samples(ok, fail)).fail);
+            Assert.NotNull(Call<List<TileClassifyInfo>>((ok, fail) => Server.Filters("1", ok, fail)).fail);
+        }
+        finally { UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork; }
+        host.RunFor(0.2f);
+        Assert.DoesNotContain("ProgressBar", host.Execute("show"));
+    }
 }
