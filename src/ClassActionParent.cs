@@ -55,7 +55,7 @@ public class ClassActionParent : MonoBehaviour {
 		this.gameObject.SetActive(true);
 
 		// The close button only hides the menu, so the cloned rows survive until Claer.
-		UIEventListener.Get(close).onClick += (GameObject go)=>
+		UIEventListener.Get(close).onClick = (GameObject go)=>
 		{
 			this.gameObject.SetActive(false);
 		};
@@ -357,7 +357,7 @@ public class ClassActionParent : MonoBehaviour {
 				{
 					// Unlike the product label, the English stone label keeps the industry's
 					// English name before the selection, and it uses the 10-to-6 cut.
-					stri = "（" + tile.CategoryNameEn + str;	
+					stri = "（" + tile.CategoryNameEn + str + "）";
 					if(tileFirstList.Count == 2)
 					{
 						stri = "（" + str + "）";
@@ -365,8 +365,10 @@ public class ClassActionParent : MonoBehaviour {
 							stri = string.Empty;
 					}
 					if(stri.Length >= 10)
+					{
 						stri = stri.Remove(6,stri.Length - 6);
-					stri += "...）";
+						stri += "...）";
+					}
 				}
 				
 				parentStoneView.SetScreenText(stri);
@@ -439,7 +441,7 @@ public class ClassActionParent : MonoBehaviour {
 			new TileClassifyInfo{CategoryId = 10,CategoryNameCn = "玉石",CategoryNameEn = "示例微晶石",level = 2,ParentId = 0},
 			new TileClassifyInfo{CategoryId = 11,CategoryNameCn = "雪花石膏",CategoryNameEn = "示例微晶石",level = 2,ParentId = 0},
 			new TileClassifyInfo{CategoryId = 12,CategoryNameCn = "青石",CategoryNameEn = "示例微晶石",level = 2,ParentId = 0},
-			new TileClassifyInfo{CategoryId = 12,CategoryNameCn = "其他",CategoryNameEn = "示例微晶石",level = 2,ParentId = 0},
+			new TileClassifyInfo{CategoryId = 13,CategoryNameCn = "其他",CategoryNameEn = "示例微晶石",level = 2,ParentId = 0},
 			//颜色
 			new TileClassifyInfo{CategoryId = 0,CategoryNameCn = "不限",CategoryNameEn = "示例微晶石",level = 2,ParentId = 1},
 			new TileClassifyInfo{CategoryId = 1,CategoryNameCn = "浅褐色",CategoryNameEn = "示例微晶石",level = 2,ParentId = 1},

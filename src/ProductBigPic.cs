@@ -69,9 +69,9 @@ public class ProductBigPic : MonoBehaviour
 		Helper.AdaptiveImageWH(texture, tex as Texture2D, 2048, 1536); 
 
 		textureLoader.DownTexture(near, delegate(Texture2D t) { 
-			Helper.AdaptiveImageWH(texture, t, 2048, 1536);
 			if (this)
 			{
+				Helper.AdaptiveImageWH(texture, t, 2048, 1536);
 				loadingTip.enabled = false;
 			}
 
@@ -140,9 +140,9 @@ public class ProductBigPic : MonoBehaviour
 		loadingTip.enabled = true;
 		
 		textureLoader.DownTexture(near, delegate(Texture2D t) { 
-			Helper.AdaptiveImageWH(texture, t, 2048, 1536);
 			if (this)
 			{
+				Helper.AdaptiveImageWH(texture, t, 2048, 1536);
 				loadingTip.enabled = false;
 			}
 		}); 

@@ -48,12 +48,14 @@ public class ProductBrowsing : MonoBehaviour
 		else
 		{
 			index = 1;
+			moving = true;
 			for (int i = 0; i < (counts >= 3 ? 3 : counts); i++)
 			{
 				objs[i] = InitGameObject(i.ToString(), i);  
 				ObjScalTo(i, index == i ? 1.0f : 0.58f);
 				yield return new WaitForSeconds(0.2f);
 			}
+			moving = false;
 		}
 	}
 

@@ -93,7 +93,7 @@ public class ProductManagerView : UCView
         {
             sprite.color = new Color((float)myvalue, (float)myvalue, (float)myvalue, 1);
         };
-        FMAnimation.Motion_Update(sprite.color.a, (object)(isTrue ? 0 : 255), 0.3f, EaseType.Linear, ColorAnimation);
+        FMAnimation.Motion_Update(sprite.color.r, (object)(isTrue ? 0 : 1), 0.3f, EaseType.Linear, ColorAnimation);
     }
 
     IEnumerator WaitSearch()
@@ -105,11 +105,11 @@ public class ProductManagerView : UCView
     void RegisterEvent()
     {
         EventDelegate.Set(BackButton.onClick, OnClickBackButton);
-        UIEventListener.Get(MyProductButton).onClick += delegate (GameObject go)
+        UIEventListener.Get(MyProductButton).onClick = delegate (GameObject go)
         {
             OnClickMyProductButton();
         };
-        UIEventListener.Get(SystemProductButton).onClick += delegate (GameObject go)
+        UIEventListener.Get(SystemProductButton).onClick = delegate (GameObject go)
         {
             OnClickSystemProductButton();
         };
@@ -250,7 +250,7 @@ public class ProductManagerView : UCView
         string[] str = p.FilterInfo.Split(',');
         int length = str.Length / 3;
         FilterInfo[] info = new FilterInfo[length];
-        for (int i = 0; i < str.Length; i++)
+        for (int i = 0; i < length * 3; i++)
         {
             if (info[i / 3] == null)
                 info[i / 3] = new FilterInfo();

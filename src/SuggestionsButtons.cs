@@ -64,6 +64,7 @@ public class SuggestionsButtons : MonoBehaviour
             case UploadState.Waiting:
                 break;
             case UploadState.Breaking:
+                state = UploadState.Uploading;
                 UploadFile(length, md5, 0);
                 
                 break;
@@ -176,10 +177,10 @@ public class SuggestionsButtons : MonoBehaviour
                                 if (this)
                                 {
                                     Helper.AdaptiveImageWH(transform.FindChild("Texture").GetComponent<UITexture>(), t, 170, 160);
+                                    ChuangeState();
+                                    loading.SetActive(false);
+                                    progressText.gameObject.SetActive(false);
                                 }
-                                ChuangeState();
-                                loading.SetActive(false);
-                                progressText.gameObject.SetActive(false);
                             });
                         }
 

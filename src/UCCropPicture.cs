@@ -663,7 +663,8 @@ public class UCCropPicture : UCView
         else if (isWidth)
         {
             widthShow.value = widthText.value;
-            if (widthText.value == string.Empty || float.Parse(widthText.value) <= minValue)
+            float width;
+            if (widthText.value == string.Empty || !float.TryParse(widthText.value, out width) || width <= minValue)
             {
                 widthText.value = minValue.ToString();
                 widthShow.value = widthText.value;
@@ -689,7 +690,8 @@ public class UCCropPicture : UCView
         else if(isHeight)
         {
             heightShow.value = heightText.value;
-            if (heightText.value == string.Empty || float.Parse(heightText.value) <= minValue)
+            float height;
+            if (heightText.value == string.Empty || !float.TryParse(heightText.value, out height) || height <= minValue)
             {
                 heightText.value = minValue.ToString();
                 heightShow.value = heightText.value;

@@ -198,7 +198,7 @@ public class UCMyProduct : MonoBehaviour
             item.transform.parent = ProductItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(-768 + i % 4 * 512, 350 - i / 4 * 590, 0);
-            item.name = productList[productList.Count - 1 - i].ID.ToString();
+            item.name = productList[i].ID.ToString();
             _productObjList.Add(item);
 
             if (i == 0)
@@ -234,7 +234,7 @@ public class UCMyProduct : MonoBehaviour
             item.transform.parent = ProductItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(-768 + i % 4 * 512, 350 - i / 4 * 590, 0);
-            item.name = productList[productList.Count - 1 - i].ID.ToString();
+            item.name = productList[i].ID.ToString();
             _productObjList.Add(item);
             int index = i;
             UIEventListener.Get(item).onClick += delegate (GameObject go) {
@@ -290,7 +290,7 @@ public class UCMyProduct : MonoBehaviour
         if (isMoving) return;
         isMoving = true;
 
-        if (currUpIndex <= maxlength * 2)
+        if (currUpIndex <= maxlength)
         {
             upBtn.gameObject.SetActive(false);
         }
@@ -355,7 +355,7 @@ public class UCMyProduct : MonoBehaviour
             isMoving = false;
             return;
         }
-        if (currDownIndexEx >= productList.Count)
+        if (currDownIndexEx >= productList.Count - 1)
         {
             isMoving = false;
             return;

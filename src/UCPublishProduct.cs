@@ -91,7 +91,7 @@ public class UCPublishProduct : UCView
                 string[] temp = product.FilterInfo.Split(',');
                 int length = temp.Length / 3;
                 FilterInfo[] infoArray = new FilterInfo[length];
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < length * 3; i++)
                 {
                     if (infoArray[i / 3] == null)
                     {
@@ -121,7 +121,7 @@ public class UCPublishProduct : UCView
                     //如果存在这个产品
                     if (product != null)
                     {
-                        if (info.CategoryId == _product[0].LevelFirstId)
+                        if (_product.Count > 0 && info.CategoryId == _product[0].LevelFirstId)
                         {
                             indCategoryId = _product[0].LevelFirstId;
                             if (indCategoryId != 0)
@@ -710,7 +710,8 @@ public class UCPublishProduct : UCView
         }
         else if (isWidth)
         {
-            if (InputWidth.value == string.Empty || float.Parse(InputWidth.value) <= 0)
+            float width;
+            if (InputWidth.value == string.Empty || !float.TryParse(InputWidth.value, out width) || width <= 0)
             {
                 InputWidth.value = "1";
             }
@@ -724,7 +725,8 @@ public class UCPublishProduct : UCView
         }
         else if (isHeight)
         {
-            if (InputHeight.value == string.Empty || float.Parse(InputHeight.value) <= 0)
+            float height;
+            if (InputHeight.value == string.Empty || !float.TryParse(InputHeight.value, out height) || height <= 0)
             {
                 InputHeight.value = "1";
             }
@@ -840,7 +842,7 @@ public class UCPublishProduct : UCView
             rect.x = 0;
         }
 
-        Server.SaveProduct(type, id, _name, path, int.Parse(_width), int.Parse(_height), price, _address, (int)rect.x, (int)rect.y,
+        Server.SaveProduct(type, id, _name, path, (int)float.Parse(_width), (int)float.Parse(_height), price, _address, (int)rect.x, (int)rect.y,
             width, height, "1", isSDImage ? 1 : 0,
              indCategoryId,
             color,
@@ -896,7 +898,7 @@ public class UCPublishProduct : UCView
             {
                 product.Price = 0;
             }
-            else product.Price = int.Parse(InputPrice.value);
+            else if (!int.TryParse(InputPrice.value, out product.Price)) product.Price = 0;
             product.Place = InputAddress.value;
         }
         PageManage.instance.LoadCropPicture(PanelDisplayType.BackShow);

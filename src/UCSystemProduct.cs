@@ -47,7 +47,7 @@ public class UCSystemProduct : MonoBehaviour
     int currDownIndex;
     /// <summary>
     /// Page-aligned end of the loaded range, which may pass the product count on the last page;
-    /// InitListDown stops once it reaches productList.Count.
+    /// InitListDown stops once it reaches the last product.
     /// </summary>
     int currDownIndexEx;
     /// <summary>
@@ -368,9 +368,9 @@ public class UCSystemProduct : MonoBehaviour
             return;
         }
         isMoving = true;
-        // Mirrors InitListDown's rule: when the window starts at index 32 or less before this
-        // step, the jump button is hidden.
-        if (currUpIndex <= maxlength * 2)
+        // Mirrors InitListDown's rule: when the window starts at index 16 or less before this
+        // step, the first page comes back, so the jump button is hidden.
+        if (currUpIndex <= maxlength)
         {
             upBtn.gameObject.SetActive(false);
         }
@@ -452,7 +452,7 @@ public class UCSystemProduct : MonoBehaviour
         float topY = isNeedUpgrade ? 280 : 410;
 
         // Reaching the list end means the last page is already loaded.
-        if (currDownIndexEx >= productList.Count)
+        if (currDownIndexEx >= productList.Count - 1)
         {
             isMoving = false;
             return;

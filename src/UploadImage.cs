@@ -151,6 +151,8 @@ public class UploadImage : MonoBehaviour
                 break;
             //当失败的时候可以进行重新上传
             case UploadState.Breaking:
+                state = UploadState.Uploading;
+                stateButton.enabled = false;
                 UploadFile(length, md5, 0);
                 break;
             default:
@@ -197,10 +199,10 @@ public class UploadImage : MonoBehaviour
                         if (this)
                         {
                             Helper.AdaptiveImageWH(transform.FindChild("Texture").GetComponent<UITexture>(), t, 350f, 900f);
+                            ChuangeState();
+                            loading.SetActive(false);
+                            loadingtext.SetActive(false);
                         }
-                        ChuangeState();
-                        loading.SetActive(false);
-                        loadingtext.SetActive(false);
                     }));
             }
         }), (_fail =>

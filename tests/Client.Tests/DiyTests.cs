@@ -187,6 +187,21 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Contains("putieMenu(Clone)/Zhengpu/Texture: texture 402x402", screen);
         Assert.Equal("陶红仿古砖 Terracotta Rustic", (string)Get(app, "DiyParameter", "products")[0].Name);
         Assert.Empty(app.Errors);
+
+        // English with one industry: the label names the option, and nothing once the option is back on Any.
+        app = AppSession.SignIn(server, server.Account("diy3@example.com", industries: "1", token: true));
+        app.Run("click MainMenu(Clone)/DIYBtn");
+        app.Run("click DownBtn#1");
+        app.Run("click SceneItem(Clone)/Thumb#1");
+        app.Run("wait 1");
+        app.Run("click TileBtn");
+        app.Run("click SelectBtn");
+        app.Run("click ClassAction(Clone)/1");
+        app.Run("click ClassAction(Clone)/1#2");
+        Assert.Contains("StoneView(Clone)/SelectBtn: label \"Screen（ Gran...）\"; button", app.Show());
+        app.Run("click ClassAction(Clone)/0#2");
+        Assert.Contains("StoneView(Clone)/SelectBtn: label \"Screen\"; button", app.Show());
+        Assert.Empty(app.Errors);
     }
 
     [Fact]

@@ -181,8 +181,12 @@ public class ProductTests : IClassFixture<ServerFixture>
         Assert.Equal(new[] { "橡木纹砖 Oak-look Tile", "橡木实木地板 Oak Plank" }, Names(app.Show(), Manager + "SystemProduct/Grid/"));
         Assert.Empty(app.Errors);
 
-        // English: the label names the first option chosen, and nothing once the options are back on Any.
-        app = AppSession.SignInToProducts(server, Account(chinese: false));
+        // English: the label names the first option chosen, and nothing once the options are back on Any. An industry
+        // keeps the products with a whole triple of it: none for no filters, the first for filters that end short of a triple.
+        var e = Account(chinese: false);
+        Own(e, "Odd", "1,12,2,1");
+        Own(e, "Plain", "");
+        app = AppSession.SignInToProducts(server, e);
         app.Run("click ProductBtn");
         app.Run("wait 2");
         app.Run("click ManagerBtn");
@@ -190,6 +194,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         app.Run("click SelectBtn");
         app.Run("click ClassAction(Clone)/1#1");
         Assert.Contains(Manager + "SelectBtn: label \"Screen（Stone）\"; button", Lines(app.Show()));
+        Assert.Equal(new[] { "Odd" }, Names(app.Show(), Mine));
         app.Run("click ClassAction(Clone)/1#3");
         Assert.Contains(Manager + "SelectBtn: label \"Screen（ White...）\"; button", Lines(app.Show()));
         app.Run("click ClassAction(Clone)/0#3");

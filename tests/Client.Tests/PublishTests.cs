@@ -57,6 +57,15 @@ public class PublishTests : IClassFixture<ServerFixture>
         app.Run("click confirm");
     }
 
+    /// <summary>A tap on an object and what `show` prints right after it, before the frames that follow (a request still going).</summary>
+    static string Tap(AppSession app, string path)
+    {
+        Type host = app.Client.GetType("UnityEngine.ConsoleHost");
+        host.GetMethod("Click", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .Invoke(null, new[] { host.GetMethod("Target").Invoke(null, new object[] { path }) });
+        return app.Show();
+    }
+
     /// <summary>Picks a row of the publish page's open list by its text.</summary>
     static void Choose(AppSession app, string text)
     {
@@ -92,6 +101,9 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Contains(Publish + "Title: label \"Complete Data\"", screen);
         Assert.Contains(Publish + "Size/Width: input \"400\"", screen);
         Assert.DoesNotContain(screen, l => l.StartsWith(Crop));
+        app.Run("type Size/Width -");
+        Assert.Contains(Publish + "Size/Width: input \"1\"", Lines(app.Show()));
+        app.Run("type Size/Width 400");
         app.Run("click " + Publish + "PublishBtn");
         Assert.Contains(Popup("Please enter the name of the material"), Lines(app.Show()));
         app.Run("click confirm");
@@ -183,8 +195,9 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Equal(("新名", 150, "seed1", "1,11,2,1,12,1,1,13,2"), (p.Name, p.Price, p.Img, p.FilterInfo));
         Assert.Contains(Grid + p.ID + "/Name: label \"新名\"", Lines(app.Show()));
 
-        // Cropped again from the original picture (512 px square, shown 1200 high): its right half.
+        // Cropped again from the original picture (512 px square, shown 1200 high): its right half; a price that is no number is dropped.
         Edit();
+        app.Run("type Price/Input -");
         app.Run("click " + Publish + "EditBtn");
         app.Run("wait 3");
         Assert.Contains(Crop + "Panel/Image: texture 512x512", Lines(app.Show()));
@@ -210,6 +223,24 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(server.Store.PathOf("RealImage/" + p.Img + ".jpg")));
         Assert.Equal((800, 600, "新名"), (p.Width, p.Height, p.Name));
         Assert.Contains(Grid + p.ID + "/Image: texture 200x150", Lines(app.Show()));
+
+        // Filters that end short of a triple, or none: the page shows the whole triples' names, or offers every industry.
+        void Refetch(string filters)
+        {
+            p.FilterInfo = filters;
+            app.Run("click SystemTab");
+            app.Run("click MyTab");
+            app.Run("wait 1");
+        }
+        Refetch("1,11,2,1");
+        Edit();
+        Assert.Contains(Publish + "Category/Label: label \"大理石\"", Lines(app.Show()));
+        app.Run("click " + Publish + "BackBtn");
+        app.Run("wait 1");
+        Refetch("");
+        Edit();
+        app.Run("click " + Publish + "Industry");
+        Assert.Contains(Publish + "List/Row(Clone): label \"石材\"; clickable", Lines(app.Show()));
         Assert.Empty(app.Errors);
     }
 
@@ -238,7 +269,7 @@ public class PublishTests : IClassFixture<ServerFixture>
         Assert.Contains(Crop + "Upload/1/State: label \"重新上传\"; button", Lines(app.Show()));
         app.Run("click confirm");
         foreach (var t in tokens) server.Store.Db.Tokens[t.Key] = t.Value;
-        app.Run("click Upload/1/State");
+        Assert.Contains(Crop + "Upload/1/State: label \"上传中...\"; button (disabled)", Tap(app, "Upload/1/State"));
         app.Run("pick " + c);
         app.Run("click " + Crop + "AddPicBtn");
         screen = Lines(app.Show());
