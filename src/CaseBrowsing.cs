@@ -218,12 +218,9 @@ public class CaseBrowsing : MonoBehaviour
                 {
                     exampleScene.id = id;
                 }
-                if (exampleScene != null)
+                if (exampleScene != null && data[inde].SceneId != -1)
                 {
-                    if (data[inde].SceneId != -1)
-                    {
-                        EnterScene(exampleScene);
-                    }
+                    EnterScene(exampleScene);
                 }else{
                     PageManage.instance.LoadCaseBigPic(objs[index].GetComponent<UITexture>().mainTexture, data[index]);
                 }

@@ -50,6 +50,8 @@ public class CaseView : UCView
     [SerializeField]
     public GameObject Loading;
     int maxlength = 16;
+    // 正在显示列表的协程
+    IEnumerator showing;
     public override void Start()
     {
         base.Start();
@@ -119,6 +121,9 @@ public class CaseView : UCView
                         UnityEngine.Object.Destroy(_caseObjList[i]);
                     }
                     _caseObjList = null;
+                    if (showing != null) StopCoroutine(showing);
+                    showing = null;
+                    Loading.SetActive(false);
                 }
                 NoInfo.SetActive(true);
                 CaseParent.ResetPosition();
@@ -178,7 +183,9 @@ public class CaseView : UCView
             };
         }
 
-        StartCoroutine(ShowCaseList(0));
+        if (showing != null) StopCoroutine(showing);
+        showing = ShowCaseList(0);
+        StartCoroutine(showing);
     }
 
 
@@ -211,7 +218,11 @@ public class CaseView : UCView
             };
         }
 
-        StartCoroutine(ShowCaseList(index));
+        if (showing == null)
+        {
+            showing = ShowCaseList(index);
+            StartCoroutine(showing);
+        }
     }
 
     void OnEnable()
@@ -222,6 +233,7 @@ public class CaseView : UCView
     void OnDisable()
     {
         CaseParent.onDragFinished -= OnDragFinished;
+        showing = null;
     }
 
     void OnDragFinished()
@@ -245,6 +257,7 @@ public class CaseView : UCView
             yield return new WaitForSeconds(0.05f);
         }
         Loading.SetActive(false);
+        showing = null;
     }
 
     void OnClickCase(int id)

@@ -413,7 +413,7 @@ public static class DiyParameter
             FileHandle.Save (_bytes, CachePath.TexturesCacheFile + "Tile/" + md5 + ".jpg");
 
             TitlePlane _titlePlane = new TitlePlane {
-                color = string.Format ("{0},{1},{2},{3}", color.r, color.g, color.b, color.a),
+                color = string.Format (System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", color.r, color.g, color.b, color.a),
                 horNum = horNum,
                 hunpuIndex = hunpuIndex,
                 planeId = curPlaneAttribute.id,
@@ -434,7 +434,7 @@ public static class DiyParameter
             titlePlaneInfos.Add (_titlePlane);
             //DIY预览
             TitlePlaneEx _titlePlaneEx = new TitlePlaneEx {
-                color = string.Format ("{0},{1},{2},{3}", color.r, color.g, color.b, color.a),
+                color = string.Format (System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", color.r, color.g, color.b, color.a),
                 horNum = horNum,
                 hunpuIndex = hunpuIndex,
                 planeId = curPlaneAttribute.id,
@@ -735,7 +735,7 @@ public static class DiyParameter
                 exampleScene = new ExampleScene {
                     id = _data.id,
                     sceneInfo = _data.sceneInfo,
-                    titlePlanes = _data.titlePlanes
+                    titlePlanes = new List<TitlePlane> (_data.titlePlanes)
                 };
                 MNP.ShowMultiMessage (Language.instance.laguage == 0 ? "提示" : "Notice",
                     Language.instance.laguage == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",

@@ -121,7 +121,7 @@ public class ExportSampleView : UCView
 
         ShareControl share = _share.GetComponent<ShareControl>();
         share.senceData = new ShareSampleData();
-        share.picToken = System.DateTime.Now.ToString("yyyy_MM_dd_mm_ss_fff");
+        share.picToken = System.DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_fff");
         if (type == ShareSource.Scene3D)
         {
             DiyParameter.UploadShareScene(share.picToken);

@@ -81,7 +81,7 @@ public class History : MonoBehaviour
             List<Product> prlist = new List<Product>();
             for (int i = 0; i < tiledata.Length; i++)
             {
-                if (tiledata[i] != null)
+                if (tiledata[i] != null && prlist.Find(m => m.ImageData == tiledata[i].ImageData) == null)
                 {
                     prlist.Add(tiledata[i]);
                 }

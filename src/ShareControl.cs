@@ -199,7 +199,7 @@ public class ShareControl : MonoBehaviour
                         {
                             id = _data.id,
                             sceneInfo = _data.sceneInfo,
-                            titlePlanes = _data.titlePlanes
+                            titlePlanes = new System.Collections.Generic.List<TitlePlane>(_data.titlePlanes)
                         };
                     }
                     // The server link replaces url, so the channel share and the SMS or e-mail
@@ -476,24 +476,24 @@ public class ShareControl : MonoBehaviour
         /********电信号段**
      　　133,149,153,173,177,180,181,189
      　 ****/
-        string dianxin = @"^1[3578][01379]\d{8}$";
+        string dianxin = @"^1[356789][01379]\d{8}$";
 
         // Each pattern is anchored to exactly 11 digits starting with 1. Example: "13312345678"
-        // matches the first pattern because its second digit, 3, is in [3578] and its third, 3, is
+        // matches the first pattern because its second digit, 3, is in [356789] and its third, 3, is
         // in [01379], followed by eight digits.
         Regex re1 = new Regex(dianxin);
 
         /********联通号段**
      *        130,131,132,145,155,156,166,175,176,185,186
      * ****/
-        string liantong = @"^1[34578][01256]\d{8}$";
+        string liantong = @"^1[3456789][01256]\d{8}$";
 
         Regex re2 = new Regex(liantong);
 
         /********移动号段**
      *        134,135,136,137,138,139,147,150,151,152,157,158,159,178,182,183,184,187,188
      * ****/
-        string yidong = @"^(134[012345678]\d{7}|1[34578][012356789]\d{8})$";
+        string yidong = @"^(134[012345678]\d{7}|1[3456789][012356789]\d{8})$";
 
         Regex re3 = new Regex(yidong);
 
@@ -516,7 +516,7 @@ public class ShareControl : MonoBehaviour
     public bool IsEmail(string _input)
     {
 
-        Regex re = new Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@(\w+\.)+\w{2,5})\s*$");
+        Regex re = new Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@([\w-]+\.)+\w{2,5})\s*$");
         if (re.IsMatch(_input))
         {
             return true;

@@ -181,6 +181,7 @@ public class StoneView : UCView
                 }
                 return b;
             });
+        pList = products;
 
         _containData = new List<Product>();
         for (int i = 0; i < products.Count; i++)
@@ -222,7 +223,7 @@ public class StoneView : UCView
                 _containData.Add(pList[i]);
             }
         }
-        ReInit(pList);
+        ReInit(_containData);
     }
 
     /// <summary>
@@ -361,7 +362,7 @@ public class StoneView : UCView
         {
             tSprite.color = new Color((float)myvalue, (float)myvalue, (float)myvalue, 1);
         };
-        FMAnimation.Motion_Update(tSprite.color.a, isTrue ? 0 : 255, 0.3f, EaseType.Linear, change3);
+        FMAnimation.Motion_Update(tSprite.color.r, isTrue ? 0 : 1, 0.3f, EaseType.Linear, change3);
     }
 
     public void SetScreenText(string _text)

@@ -1094,7 +1094,7 @@ public class TextureExExUtil
             {
                 for (int j = 0; j < h; j++)
                 {
-                    result.SetPixel(i, j, image.GetPixel(h - j, i));
+                    result.SetPixel(i, j, image.GetPixel(h - 1 - j, i));
                 }
             }
             result.Apply();
@@ -1109,7 +1109,7 @@ public class TextureExExUtil
             {
                 for (int j = 0; j < h; j++)
                 {
-                    result.SetPixel(i, j, image.GetPixel(w - i, h - j));
+                    result.SetPixel(i, j, image.GetPixel(w - 1 - i, h - 1 - j));
                 }
             }
             result.Apply();
@@ -1124,7 +1124,7 @@ public class TextureExExUtil
             {
                 for (int j = 0; j < h; j++)
                 {
-                    result.SetPixel(i, j, image.GetPixel(j, w - i));
+                    result.SetPixel(i, j, image.GetPixel(j, w - 1 - i));
                 }
             }
             result.Apply();
@@ -1243,7 +1243,7 @@ public class TextureExExUtil
             splitImages[i] = new Texture2D[x];
             for (int j = 0; j < x; j++)
             {
-                rectOffsets[j] = new RectOffset(0, j * width, imageWidth, width);
+                rectOffsets[j] = new RectOffset(j / (images[0].height / width) * imageWidth, j % (images[0].height / width) * width, imageWidth, width);
                 Texture2D result = new Texture2D(rectOffsets[j].top, rectOffsets[j].bottom);
                 result.SetPixels(images[i].GetPixels(rectOffsets[j].left, rectOffsets[j].right, rectOffsets[j].top, rectOffsets[j].bottom));
                 result.Apply();

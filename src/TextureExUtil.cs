@@ -46,7 +46,7 @@ public class TextureExUtil
             {
                 for (int j = 0; j < imageH; j++)
                 {
-                    newImage.SetPixel(i, j, image.GetPixel(imageH - j, i));
+                    newImage.SetPixel(i, j, image.GetPixel(imageH - 1 - j, i));
                 }
             }
             newImage.Apply();
@@ -61,7 +61,7 @@ public class TextureExUtil
             {
                 for (int j = 0; j < imageH; j++)
                 {
-                    newImage.SetPixel(i, j, image.GetPixel(imageW - i, imageH - j));
+                    newImage.SetPixel(i, j, image.GetPixel(imageW - 1 - i, imageH - 1 - j));
                 }
             }
             newImage.Apply();
@@ -76,7 +76,7 @@ public class TextureExUtil
             {
                 for (int j = 0; j < imageH; j++)
                 {
-                    newImage.SetPixel(i, j, image.GetPixel(j, imageW - i));
+                    newImage.SetPixel(i, j, image.GetPixel(j, imageW - 1 - i));
                 }
             }
             newImage.Apply();
@@ -947,7 +947,7 @@ public class TextureExUtil
         RectOffset[] recOffsets = new RectOffset[newInt];
         for (int i = 0; i < newInt; i++)
         {
-            recOffsets[i] = new RectOffset(0, i * getside, longside, getside);
+            recOffsets[i] = new RectOffset(i / (image.height / getside) * longside, i % (image.height / getside) * getside, longside, getside);
             newTexture[i] = new Texture2D(recOffsets[i].top, recOffsets[i].bottom);
             newTexture[i].SetPixels(image.GetPixels(recOffsets[i].left, recOffsets[i].right, recOffsets[i].top, recOffsets[i].bottom));
             newTexture[i].Apply();

@@ -95,6 +95,7 @@ public class UCDIYMenu : UCView
             go.transform.localScale = new Vector3(1, 1, 1);
             go.transform.localPosition = new Vector3(0, 0, 0);
             menuViews[4] = go.GetComponent<UCView>();
+            menuViews[4].CloseEvent += Submenu_OnClose;
             // 没有场景时不能返回到场景。
             if (DiyParameter.sceneObj == null)
             {

@@ -49,7 +49,8 @@ public class UCGoufeng:UCExpand {
         string[] strs=args.Split('|');
         int space=int.Parse(strs[0]);
         string[] colorStrs=strs[1].Split(',');
-        Color color=new Color(float.Parse(colorStrs[0]), float.Parse(colorStrs[1]), float.Parse(colorStrs[2]), float.Parse(colorStrs[3]));
+        System.Globalization.CultureInfo invariant=System.Globalization.CultureInfo.InvariantCulture;
+        Color color=new Color(float.Parse(colorStrs[0], invariant), float.Parse(colorStrs[1], invariant), float.Parse(colorStrs[2], invariant), float.Parse(colorStrs[3], invariant));
 
         for (int i=0; i < spaces.Length; i++) {
             if (spaces[i] == space) {

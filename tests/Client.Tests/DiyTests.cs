@@ -56,6 +56,13 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Contains("SceneMenuEx(Clone)/Top/Drop/Table/DropItem(Clone)/Header: label \"家装\"", screen);
         Assert.Equal(new[] { "客厅 Living Room", "厨房 Kitchen" }, Lines(screen).Where(l => l.Contains("SceneItem(Clone)/Name")).Select(l => l.Split('"')[1]));
         Assert.DoesNotContain("SceneMenuEx(Clone)/Close: sprite", screen);
+        // Its menu button closes it, and the next press opens it again.
+        app.Run("click SceneBtn");
+        app.Run("wait 1");
+        Assert.Contains("SceneMenuEx(Clone)/List/SceneItem(Clone)/Thumb: texture 240x180 (hidden)", app.Show());
+        app.Run("click SceneBtn");
+        app.Run("wait 1");
+        Assert.Contains("SceneMenuEx(Clone)/List/SceneItem(Clone)/Thumb: texture 240x180; clickable", app.Show());
 
         app.Run("click ItemBtn(Clone)#5");
         screen = app.Show();
@@ -176,10 +183,21 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Contains("StoneView(Clone)/SelectBtn: label \"筛选（瓷砖）\"; button", screen);
         Assert.Equal(new[] { "橡木纹砖 Oak-look Tile(200*1000)", "陶红仿古砖 Terracotta Rustic(600*600)", "米黄抛光砖 Beige Polished(800*800)" }, Tiles(screen));
         Assert.Contains("StoneView(Clone)/Screen/ClassAction(Clone)/Title: label \"类别：\"", screen);
+        // A search then keeps to the industry chosen; emptied, it shows that industry again.
+        app.Run("type Search/Input oak");
+        Assert.Equal(new[] { "橡木纹砖 Oak-look Tile(200*1000)" }, Tiles(app.Show()));
+        app.Run("type Search/Input");
+        Assert.Equal(3, Tiles(app.Show()).Length);
         app.Run("click ClassAction(Clone)/2#2");
         screen = app.Show();
         Assert.Equal(new[] { "陶红仿古砖 Terracotta Rustic(600*600)" }, Tiles(screen));
         Assert.Contains("StoneView(Clone)/SelectBtn: label \"筛选（瓷砖 仿古砖...）\"; button", screen);
+        // A search text keeps to the option chosen next: no wood-look tile is called Terracotta.
+        app.Run("type Search/Input terracotta");
+        app.Run("click ClassAction(Clone)/3");
+        Assert.Empty(Tiles(app.Show()));
+        app.Run("click ClassAction(Clone)/2#2");
+        Assert.Equal(new[] { "陶红仿古砖 Terracotta Rustic(600*600)" }, Tiles(app.Show()));
 
         app.Run("click Tile(Clone)/Button");
         screen = app.Show();
@@ -316,6 +334,28 @@ public class DiyTests : IClassFixture<ServerFixture>
         Assert.Equal("客厅 Living Room", (string)Get(again, "DiyParameter", "sceneInfo").Name);
         Assert.Contains("DIYMenu(Clone)/Wujian/Item(Clone)/Label: label \"背景墙\"", again.Show());
         Assert.Empty(again.Errors);
+    }
+
+    [Fact]
+    public void A_saved_case_changed_and_saved_again_is_uploaded_again()
+    {
+        var app = InLivingRoom("13800110011", 1);
+        int Saved() => server.Store.Db.Samples.Count(c => c.UserId == server.Store.UserByAccount("13800110011").Id);
+        app.Run("click TileBtn");
+        app.Run("click Tile(Clone)/Button");
+        app.Run("click AplayBtn");
+        app.Run("click SaveCaseBtn");
+        app.Run("click cancel");
+        app.Run("click SaveCaseBtn");
+        app.Run("click cancel");
+        Assert.Equal(1, Saved());
+        app.Run("click Goufeng");
+        app.Run("click Goufeng/Plane/Width/3");
+        app.Run("click AplayBtn");
+        app.Run("click SaveCaseBtn");
+        app.Run("click cancel");
+        Assert.Equal(2, Saved());
+        Assert.Empty(app.Errors);
     }
 
     [Fact]
@@ -473,6 +513,16 @@ public class DiyTests : IClassFixture<ServerFixture>
         for (int n = 0; n < 3; n++)
             foreach (var c in TextureExExUtil.CuttingCrossVerStairs(new[] { Ramp(8, 4, true), Ramp(8, 4, true) }, 1, 2, 0, white, 0).GetPixels()) rows.Add(c.r);
         Assert.Equal(new[] { 0f, 0.01f, 0.02f, 0.03f }, rows.OrderBy(r => r));
+    }
+
+    [Fact]
+    public void Basket_layout_takes_the_strips_of_a_wide_image_side_by_side()
+    {
+        var white = UnityEngine.Color.white;
+        // Layout 9, two tiles a side from an image four tiles wide: the second strip is the image's next two tiles.
+        var one = TextureExUtil.CuttingSquare(Ramp(8, 2, false), 2, 1, 0, white);
+        var two = TextureExExUtil.CuttingSquare(new[] { Ramp(8, 2, false), Ramp(8, 2, false) }, 2, 1, 0, white, 0);
+        Assert.Equal((0.04f, 0.04f), (one.GetPixel(4, 2).r, two.GetPixel(4, 2).r));
     }
 
     [Fact]

@@ -389,6 +389,19 @@ public class ProductTests : IClassFixture<ServerFixture>
         app.Run("click Base/Submit");
         app.Run("wait 1");
         Assert.Contains("[Mail] to bob@example.com: 石博士的产品库新增了2个产品，赶紧来看看！: 石博士的产品库新增了2个产品，请点击链接查看" + link, server.Store.Outbox);
+        // A 166 number and a mail domain with a hyphen are valid too.
+        foreach (var (channel, target) in new[] { ("SMS", "16612345678"), ("Email", "amy@mail-box.example.com") })
+        {
+            app.Run("click confirm");
+            app.Run("click DeleteProductLibrary(Clone)/ShareBtn");
+            app.Run("wait 1");
+            app.Run("click List/" + channel);
+            app.Run("wait 1");
+            app.Run("type " + channel + "/company/Label " + target);
+            app.Run("click Base/Submit");
+            app.Run("wait 1");
+            Assert.Contains(server.Store.Outbox, l => l.Contains("] to " + target + ": 石博士的产品库新增了2个产品"));
+        }
         Assert.Empty(app.Errors);
 
         app = SharePanel("IPhonePlayer");
