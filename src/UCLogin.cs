@@ -580,13 +580,13 @@ public class UCLogin : UCLoginBase {
 	/// <returns>验证通过返回true</returns>
 	public static bool IsMobilePhone(string _input)
 	{
-		string strRegex1 = @"^1[3578][01379]\d{8}$";
+		string strRegex1 = @"^1[356789][01379]\d{8}$";
 		Regex re1 = new Regex(strRegex1);
 
-		string strRegex2 = @"^1[34578][01256]\d{8}$";
+		string strRegex2 = @"^1[3456789][01256]\d{8}$";
 		Regex re2 = new Regex(strRegex2);
 		
-		string strRegex3 = @"^(134[012345678]\d{7}|1[34578][012356789]\d{8})$";
+		string strRegex3 = @"^(134[012345678]\d{7}|1[3456789][012356789]\d{8})$";
 		Regex re3 = new Regex(strRegex3);
 
 		if (re1.IsMatch(_input) || re2.IsMatch(_input) || re3.IsMatch(_input)) {
@@ -601,7 +601,7 @@ public class UCLogin : UCLoginBase {
 	/// <returns>验证通过返回true</returns>
 	public static bool IsEmail(string _input)
 	{
-		Regex regex1 = new Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@(\w+\.)+\w{2,5})\s*$");
+		Regex regex1 = new Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@([\w-]+\.)+\w{2,5})\s*$");
 		if (regex1.IsMatch(_input)) {
 			return true;
 		}

@@ -37,7 +37,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void Chinese_registration_opens_the_DIY_page_in_the_default_scene_and_the_next_start_signs_in_by_itself()
     {
-        const string phone = "13912345678";
+        const string phone = "16612345678";
         var app = new AppSession(server);
         Register(app, phone, "abc123");
         Assert.Contains("Login(Clone)/VerCode/CodeTip: label \"验证码已发送到" + phone + "\"", Lines(app.Show()));
@@ -147,7 +147,7 @@ public class LoginTests : IClassFixture<ServerFixture>
     [Fact]
     public void English_registration_by_email_with_a_country_opens_the_DIY_page_and_the_next_start_shows_the_main_menu()
     {
-        const string email = "anna@example.com";
+        const string email = "anna@mail-box.example.com";
         var app = new AppSession(server, null, "--language", "English");
         Register(app, email, "secret1", "secret2");
         Assert.Contains(Popup("Passwords do not match!"), Lines(app.Show()));
