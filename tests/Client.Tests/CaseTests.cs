@@ -64,7 +64,7 @@ public class CaseTests : IClassFixture<ServerFixture>
     }
 
     /// <summary>From that share button, a share through that channel to that target.</summary>
-    static void Share(AppSession app, string button, string channel, string target)
+    internal static void Share(AppSession app, string button, string channel, string target)
     {
         app.Run("click " + button);
         app.Run("wait 1");

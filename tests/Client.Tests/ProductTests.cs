@@ -398,13 +398,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         foreach (var (channel, target) in new[] { ("SMS", "16612345678"), ("Email", "amy@mail-box.example.com") })
         {
             app.Run("click confirm");
-            app.Run("click DeleteProductLibrary(Clone)/ShareBtn");
-            app.Run("wait 1");
-            app.Run("click List/" + channel);
-            app.Run("wait 1");
-            app.Run("type " + channel + "/company/Label " + target);
-            app.Run("click Base/Submit");
-            app.Run("wait 1");
+            CaseTests.Share(app, "DeleteProductLibrary(Clone)/ShareBtn", channel, target);
             Assert.Contains(server.Store.Outbox, l => l.Contains("] to " + target + ": 石博士的产品库新增了2个产品"));
         }
         Assert.Empty(app.Errors);
