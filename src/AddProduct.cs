@@ -158,7 +158,7 @@ public class AddProduct : UCView {
 	private void SetTitle ()
 	{
 		if (_checkIDList.Count == 0) {
-			if(Language.instance.laguage==LanguageType.Chinese){
+			if(Language.instance.language==LanguageType.Chinese){
 				titleMessage.text = "未选中任何产品！";
 			}else{
 				titleMessage.text = "No products selected!";
@@ -189,8 +189,8 @@ public class AddProduct : UCView {
 	
 	private void OnClickCancelButton ()
 	{
-		string _title=(Language.instance.laguage == LanguageType.Chinese) ? "提示" : "Notice";
-		string _message=(Language.instance.laguage == LanguageType.Chinese) ? "确定要添加这些产品？" : "Be sure to add these products?";
+		string _title=(Language.instance.language == LanguageType.Chinese) ? "提示" : "Notice";
+		string _message=(Language.instance.language == LanguageType.Chinese) ? "确定要添加这些产品？" : "Be sure to add these products?";
 		MNP.ShowMultiMessage(_title,_message,() => {
 			ConfirmDelete();
 		},null,"确定","取消");
@@ -230,7 +230,7 @@ public class AddProduct : UCView {
 			}
 			),
 			new Action< string> ( (fail) => {
-				string _title=(Language.instance.laguage == LanguageType.Chinese) ? "提示" : "Notice";
+				string _title=(Language.instance.language == LanguageType.Chinese) ? "提示" : "Notice";
 				MNP.ShowRadioMessage(_title,fail,"确定",null);;
 			})
 		);
@@ -259,7 +259,7 @@ public class AddProduct : UCView {
 		if (operationData.Count == 0) {
 			payTips.SetActive (true);
 			
-			if (Server.loginInfo.UserLevel == 0 && Language.instance.laguage == LanguageType.Chinese) {
+			if (Server.loginInfo.UserLevel == 0 && Language.instance.language == LanguageType.Chinese) {
 				PopPayView.lastPay = "AddProduct";
 				PopPayView.LoadPayMenu ();
 			} 

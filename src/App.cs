@@ -26,7 +26,7 @@ public class App : MonoBehaviour
         WebLoadManage.Instance.LoadResEvent += WebLoadManage_LoadResEvent;
         Action<string> categoriesFail = null;
         Action loadCategories = () => Server.IndCategories((result) => { Server.categories = result.data; PageManage.instance.LoadLogin (PanelDisplayType.Show, false); }, categoriesFail);
-        categoriesFail = (fail) => { MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", loadCategories); };
+        categoriesFail = (fail) => { MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", loadCategories); };
         loadCategories();
         lastSceneInfo = LocalFile.GetLastSceneInfo();
         if (lastSceneInfo != null)
@@ -78,7 +78,7 @@ public class App : MonoBehaviour
 
     public void CheckVersionEx()
     {
-        string tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+        string tip = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
         string text = string.Empty;
         Server.CurVersion((result) =>
         {
@@ -129,7 +129,7 @@ public class App : MonoBehaviour
                 }
                 else
                 {
-                    MNP.ShowRadioMessage(tip, Language.instance.laguage == LanguageType.Chinese ? "当前为最新版本，敬请期待！" : "Currently for the latest version, please look forward to!", "确定", ()=> {
+                    MNP.ShowRadioMessage(tip, Language.instance.language == LanguageType.Chinese ? "当前为最新版本，敬请期待！" : "Currently for the latest version, please look forward to!", "确定", ()=> {
                         CancleSelect();
                     });
                 }
@@ -152,7 +152,7 @@ public class App : MonoBehaviour
 
     public void CheckVersion()
     {
-        string tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+        string tip = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
         string text = string.Empty;
         Server.CurVersion((result) =>
         {
@@ -215,8 +215,8 @@ public class App : MonoBehaviour
 
     void CheckeDevice()
     {
-        string tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-        string text = Language.instance.laguage == LanguageType.Chinese ? "您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露" : "Your account has been logged into a different device, please warn privacy protection.";
+        string tip = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+        string text = Language.instance.language == LanguageType.Chinese ? "您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露" : "Your account has been logged into a different device, please warn privacy protection.";
         AcountInfo info = Server.acountInfo;
         if (info == null)
         {
@@ -246,7 +246,7 @@ public class App : MonoBehaviour
 
     public void DownDefaultScene(SceneInfo sceneInfo)
     {
-        bool Ischinses = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool Ischinses = Language.instance.language == LanguageType.Chinese ? true : false;
         string SceneUrl;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -381,11 +381,11 @@ public class App : MonoBehaviour
                 }
             }, (_fail) => {
 				MNP.HidePreloader();
-				MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
+				MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
             });
         }, (fail) =>
         {
-			MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
+			MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "添加案例失败" : "Add case failed", "确定", null);
         });
     }
 

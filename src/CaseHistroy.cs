@@ -45,7 +45,7 @@ public class CaseHistroy : MonoBehaviour {
         }, (fail) =>
         {
             noinfo.SetActive(true);
-            var _title = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+            var _title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
             MNP.ShowRadioMessage(_title, fail, "确定", null);
         });
     }

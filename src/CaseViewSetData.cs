@@ -48,12 +48,12 @@ public class CaseViewSetData : MonoBehaviour {
 
 		void DeleteProduct (SampleEx data)
 		{
-				MNP.ShowMultiMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", Language.instance.laguage==LanguageType.Chinese?"确定要删除该案例?":"Are you sure to delete this case?", () => {
+				MNP.ShowMultiMessage (Language.instance.language==LanguageType.Chinese?"提示":"Notice", Language.instance.language==LanguageType.Chinese?"确定要删除该案例?":"Are you sure to delete this case?", () => {
 						Server.DeleteSamples (data.ID.ToString (), (ResultInfo<string> result) => {
 								CaseViewEx cv = GameObject.FindObjectOfType<CaseViewEx>();
 								cv.IsUpadteProductList();
 						}, (string fail) => {
-								MNP.ShowRadioMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", Language.instance.laguage==LanguageType.Chinese?"删除案例失败!":"Delete case failed!", "确定", null);
+								MNP.ShowRadioMessage (Language.instance.language==LanguageType.Chinese?"提示":"Notice", Language.instance.language==LanguageType.Chinese?"删除案例失败!":"Delete case failed!", "确定", null);
 						});
 				}, null, "确定", "取消");
 		}

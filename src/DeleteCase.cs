@@ -137,7 +137,7 @@ public class DeleteCase: UCView {
 	void SetTitle ()
 	{
 		if (_checkIDList.Count == 0) {
-						if (Language.instance.laguage == LanguageType.Chinese)
+						if (Language.instance.language == LanguageType.Chinese)
 								titleMessage.text = "未选中任何案例！";
 						else
 								titleMessage.text = "Select Items";
@@ -169,7 +169,7 @@ public class DeleteCase: UCView {
 
 	void OnClickCancelButton()
 	{
-				MNP.ShowMultiMessage (Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "确定要删除这些案例?" : "Are you sure to delete these cases?", () => {
+				MNP.ShowMultiMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "确定要删除这些案例?" : "Are you sure to delete these cases?", () => {
 						ConfirmDelete();
 				}, null, "确定", "取消");
 	}
@@ -193,7 +193,7 @@ public class DeleteCase: UCView {
 						Init ();
 		}, (string fail) => {
 						MNP.HidePreloader();
-						MNP.ShowRadioMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", fail, "确定", null);
+						MNP.ShowRadioMessage (Language.instance.language==LanguageType.Chinese?"提示":"Notice", fail, "确定", null);
                    
 		});
 	}

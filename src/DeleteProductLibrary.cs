@@ -146,7 +146,7 @@ public class DeleteProductLibrary : UCView {
 	void SetTitle ()
 	{
 		if (_checkIDList.Count == 0) {
-						if (Language.instance.laguage == LanguageType.Chinese)
+						if (Language.instance.language == LanguageType.Chinese)
 								titleMessage.text = "未选中任何产品！";
 						else
 								titleMessage.text = "No products selected!";
@@ -183,7 +183,7 @@ public class DeleteProductLibrary : UCView {
 						sc.Init(ShareSource.product, title, content, _productObjList[_checkIDList[0]].GetComponent<ProductDataAdd>().image.mainTexture,result.data.Url);
 						sc.productCount = _checkIDList.Count;
 				}, (string fail) => {
-						MNP.ShowRadioMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", fail, "确定", null);
+						MNP.ShowRadioMessage (Language.instance.language==LanguageType.Chinese?"提示":"Notice", fail, "确定", null);
 				});
 	}
 
@@ -207,7 +207,7 @@ public class DeleteProductLibrary : UCView {
 
 	void OnClickCancelButton()
 	{
-				MNP.ShowMultiMessage (Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "确定要删除这些产品?" : "Are you sure to delete these  product?", () => {
+				MNP.ShowMultiMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "确定要删除这些产品?" : "Are you sure to delete these  product?", () => {
 						ConfirmDelete();
 				}, null, "确定", "取消");
 	}
@@ -233,7 +233,7 @@ public class DeleteProductLibrary : UCView {
 						UpdataServer ();
 						Init ();
 		}, (string fail) => {
-						MNP.ShowRadioMessage (Language.instance.laguage==LanguageType.Chinese?"提示":"Notice", fail, "确定", null);
+						MNP.ShowRadioMessage (Language.instance.language==LanguageType.Chinese?"提示":"Notice", fail, "确定", null);
                    
 		});
 	}

@@ -381,7 +381,7 @@ public static class DiyParameter
         }
         if (mixed) {
             if (images [0] == null || images [1] == null) {
-                MNP.ShowRadioMessage (Language.instance.laguage == 0 ? "提示" : "Notice", Language.instance.laguage == 0 ? "请设置混铺瓷砖！" : "Please set the mix shop！", "确定", null);
+                MNP.ShowRadioMessage (Language.instance.language == 0 ? "提示" : "Notice", Language.instance.language == 0 ? "请设置混铺瓷砖！" : "Please set the mix shop！", "确定", null);
                 return;
             }
         }
@@ -518,7 +518,7 @@ public static class DiyParameter
         if (titlePlaneExInfos.Count == 0) {
             return string.Empty;
         }
-        int laguage = (int)Language.instance.laguage;
+        int language = (int)Language.instance.language;
         int _count = titlePlaneExInfos.Count;
         for (int i = 0; i < _count; i++) {
             string _str0 = string.Empty;
@@ -527,7 +527,7 @@ public static class DiyParameter
             if (_titlePlaneExInfo.products [0] != null || _titlePlaneExInfo.products [1] != null) {
                 for (int j = 0; j < planeAttributes.Length; j++) {            
                     if (planeAttributes [j].id == _titlePlaneExInfo.planeId) {
-                        _str0 = planeAttributes [j].names [laguage];
+                        _str0 = planeAttributes [j].names [language];
                         if (_titlePlaneExInfo.products [0] != null)
                             _str1 = _str1 + _titlePlaneExInfo.products [0].Name;
                         if (_titlePlaneExInfo.products [1] != null)
@@ -721,8 +721,8 @@ public static class DiyParameter
         ExampleScene _data = ExportExampleScene();
         bool _compareSuccess = CompareCurrentSample (_data);
         if (_compareSuccess) {
-            MNP.ShowMultiMessage (Language.instance.laguage == 0 ? "提示" : "Notice",
-                Language.instance.laguage == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
+            MNP.ShowMultiMessage (Language.instance.language == 0 ? "提示" : "Notice",
+                Language.instance.language == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
                 () => {
                     PageManage.instance.LoadCaseView (PanelDisplayType.BackShow);
                     PageManage.instance.LoadSceneMenu (PanelDisplayType.BackHide);
@@ -737,8 +737,8 @@ public static class DiyParameter
                     sceneInfo = _data.sceneInfo,
                     titlePlanes = new List<TitlePlane> (_data.titlePlanes)
                 };
-                MNP.ShowMultiMessage (Language.instance.laguage == 0 ? "提示" : "Notice",
-                    Language.instance.laguage == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
+                MNP.ShowMultiMessage (Language.instance.language == 0 ? "提示" : "Notice",
+                    Language.instance.language == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
                     () => {
                         PageManage.instance.LoadCaseView (PanelDisplayType.BackShow);
                         PageManage.instance.LoadSceneMenu (PanelDisplayType.BackHide);
@@ -746,13 +746,13 @@ public static class DiyParameter
                     }, "确定", "取消");
                                 Server.UploadSample (_result.data.UrlToken, _bytes, (ResultInfo<string> result) => {
                                 }, (string fail) => {
-                                    MNP.ShowRadioMessage (Language.instance.laguage == 0 ? "提示" : "Notice", Language.instance.laguage == 0 ? "导出案例失败！" : "Export case failed!",
+                                    MNP.ShowRadioMessage (Language.instance.language == 0 ? "提示" : "Notice", Language.instance.language == 0 ? "导出案例失败！" : "Export case failed!",
                                         "确定", null);
 
                                 });
                             }, (string _fail) => {
                                 Debug.Log (_fail);
-                                MNP.ShowRadioMessage (Language.instance.laguage == 0 ? "提示" : "Notice", Language.instance.laguage == 0 ? "导出案例失败！" : "Export case failed!", "确定", null);
+                                MNP.ShowRadioMessage (Language.instance.language == 0 ? "提示" : "Notice", Language.instance.language == 0 ? "导出案例失败！" : "Export case failed!", "确定", null);
                             });
         }
 

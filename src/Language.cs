@@ -1,5 +1,5 @@
 /*
- * The app's language and its text table. The start chooses laguage from a setting. GetText and
+ * The app's language and its text table. The start chooses language from a setting. GetText and
  * GetFontSize read Resources/Language/Text: a header line, then one line a key, tab-separated:
  * key, Chinese text, English text, and optionally a Chinese and an English font size.
  */
@@ -23,12 +23,12 @@ public class Language : MonoBehaviour
     /// <summary>
     /// 当前语言
     /// </summary>
-    public LanguageType laguage;
+    public LanguageType language;
 
     /// <summary>
     /// 语言改变事件
     /// </summary>
-    public event Action ChuangelaguageEvent;
+    public event Action ChangeLanguageEvent;
 
     private static Dictionary<string, int> rows;
     private static OOFormArray table;
@@ -68,7 +68,7 @@ public class Language : MonoBehaviour
         {
             return key;
         }
-        return table.GetString(1 + (int)instance.laguage, row);
+        return table.GetString(1 + (int)instance.language, row);
     }
 
     /// <summary>
@@ -81,6 +81,6 @@ public class Language : MonoBehaviour
         {
             return 0;
         }
-        return (int)table.GetFloat(3 + (int)instance.laguage, row);
+        return (int)table.GetFloat(3 + (int)instance.language, row);
     }
 }

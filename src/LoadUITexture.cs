@@ -1,6 +1,6 @@
 /*
  * Sets this object's UITexture from the Common/UI resources by textureName, adding an E suffix
- * when Language.instance.laguage is not 0.
+ * when Language.instance.language is not 0.
  */
 using UnityEngine;
 
@@ -12,7 +12,7 @@ public class LoadUITexture : MonoBehaviour {
 	void Start () {
 		_UItexture = gameObject.GetComponent<UITexture>();
 
-		if ((int)Language.instance.laguage == 0) {
+		if ((int)Language.instance.language == 0) {
 			_UItexture.mainTexture = new ResourceLocal("Common/UI").Load<Texture>(textureName);
 		}
 		else {

@@ -100,7 +100,7 @@ public class MNP
     {
         // For any language other than Chinese, the button text becomes "Yes", replacing the caller's
         // text.
-        ok = Language.instance.laguage == LanguageType.Chinese ? ok : "Yes";
+        ok = Language.instance.language == LanguageType.Chinese ? ok : "Yes";
         ShowMessage(0, title, content, ok, string.Empty, confirmEvent);
     }
 
@@ -111,9 +111,9 @@ public class MNP
     /// <param name="content">内容</param>
     public static void ShowMultiMessage(string title, string content, Action confirmEvent, Action cancelEvent = null, string ok = "确定", string cancel = "取消")
     {
-        ok = Language.instance.laguage == LanguageType.Chinese ? ok : "Yes";
+        ok = Language.instance.language == LanguageType.Chinese ? ok : "Yes";
         // Likewise, the cancel text becomes "cancel" for any language other than Chinese.
-        cancel = Language.instance.laguage == LanguageType.Chinese ? cancel : "cancel";
+        cancel = Language.instance.language == LanguageType.Chinese ? cancel : "cancel";
         ShowMessage(1, title, content, ok, cancel, confirmEvent, cancelEvent);
     }
 

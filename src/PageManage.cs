@@ -93,7 +93,7 @@ public class PageManage : MonoBehaviour
 	{
 		if (login == null)
 		{
-			string LoginStr = Language.instance.laguage == LanguageType.Chinese ? "Login" : "LoginE";
+			string LoginStr = Language.instance.language == LanguageType.Chinese ? "Login" : "LoginE";
 			login = UIManager.LoadLargeView("SignIn/" + LoginStr, isAnim?InitPos(type) : Vector3.zero).GetComponent<UCLoginBase>();
 		}
 		return login;

@@ -29,14 +29,14 @@ public class PopPayView : MonoBehaviour
                     HideMenu();
                 }, delegate (string fail)
                 {
-                    bool iszh = Language.instance.laguage == LanguageType.Chinese;
+                    bool iszh = Language.instance.language == LanguageType.Chinese;
                     string tipStr = iszh ? "提示" : "Notice";
                     MNP.ShowRadioMessage(tipStr, fail, "确定", null);
                 });
             }
             else
             {
-                bool iszh = Language.instance.laguage == LanguageType.Chinese;
+                bool iszh = Language.instance.language == LanguageType.Chinese;
                 string tipStr = iszh ? "提示" : "Notice";
                 MNP.ShowRadioMessage(tipStr, iszh ? "暂时不支持此功能！" : "This function is not supported for the time being ", "确定", null);
             }
@@ -53,14 +53,14 @@ public class PopPayView : MonoBehaviour
                     HideMenu();
                 }, delegate (string fail)
                 {
-                    bool iszh = Language.instance.laguage == LanguageType.Chinese;
+                    bool iszh = Language.instance.language == LanguageType.Chinese;
                     string tipStr = iszh ? "提示" : "Notice";
                     MNP.ShowRadioMessage(tipStr, fail, "确定", null);
                 });
             }
             else
             {
-                bool iszh = Language.instance.laguage == LanguageType.Chinese;
+                bool iszh = Language.instance.language == LanguageType.Chinese;
                 string tipStr = iszh ? "提示" : "Notice";
                 MNP.ShowRadioMessage(tipStr, iszh ?
                     "暂时不支持此功能！" : "This function is not supported for the time being ", "确定", null);
@@ -76,7 +76,7 @@ public class PopPayView : MonoBehaviour
 
     private void ReceivePay(string msg)
     {
-        bool iszh = Language.instance.laguage == LanguageType.Chinese;
+        bool iszh = Language.instance.language == LanguageType.Chinese;
         string tipStr = iszh ? "提示" : "Notice";
         string[] message = msg.Split(new char[] { ',' });
 
@@ -92,7 +92,7 @@ public class PopPayView : MonoBehaviour
 
     private void Upgrade()
     {
-        bool iszh = Language.instance.laguage == LanguageType.Chinese;
+        bool iszh = Language.instance.language == LanguageType.Chinese;
         string tipStr = iszh ? "提示" : "Notice";
         Server.Upgrade(delegate (ResultInfo<string> result)
         {

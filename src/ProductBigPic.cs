@@ -25,7 +25,7 @@ public class ProductBigPic : MonoBehaviour
 	{
 		textureLoader = new TextureLoader(CachePath.TexturesCacheFile);
 		
-		bool isChinese = Language.instance.laguage == LanguageType.Chinese ? true : false;
+		bool isChinese = Language.instance.language == LanguageType.Chinese ? true : false;
 
 		string lableStr;
 		if (isChinese)
@@ -116,7 +116,7 @@ public class ProductBigPic : MonoBehaviour
 				upgradeButton.gameObject.SetActive(true);
 				EventDelegate.Add(upgradeButton.onClick, delegate
 				    {
-						if (Language.instance.laguage == LanguageType.Chinese)
+						if (Language.instance.language == LanguageType.Chinese)
 						{
 							PopPayView.LoadPayMenu();
 						}
@@ -155,7 +155,7 @@ public class ProductBigPic : MonoBehaviour
 
 
 		histroyButton.gameObject.SetActive(true);
-		bool isChinese = Language.instance.laguage == LanguageType.Chinese ? true : false;
+		bool isChinese = Language.instance.language == LanguageType.Chinese ? true : false;
 		if (isChinese)
 		{
 			shareButton.gameObject.SetActive(true);
@@ -205,7 +205,7 @@ public class ProductBigPic : MonoBehaviour
 
 	private void DeleteCase(SampleEx data)
 	{
-		MNP.ShowMultiMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "确定要删除该案例?" : "Are you sure to delete this case?", delegate
+		MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "确定要删除该案例?" : "Are you sure to delete this case?", delegate
 		{
 			Server.DeleteSamples(data.ID.ToString(), delegate(ResultInfo<string> result)
 				{
@@ -218,14 +218,14 @@ public class ProductBigPic : MonoBehaviour
 					}
 				}, delegate (string fail)
 				{
-					MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
+					MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
 				});
 		}, null, "确定", "取消");
 	}
 	
 	private void DeleteProduct(Product data)
 	{
-		MNP.ShowMultiMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "确定要删除该产品?" : "Are you sure to delete this product?", delegate
+		MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "确定要删除该产品?" : "Are you sure to delete this product?", delegate
 			{
 				Server.DeleteProducts(data.ID.ToString(), delegate(ResultInfo<string> result) {
 					UCMyProduct mPro = FindObjectOfType<UCMyProduct>();
@@ -236,7 +236,7 @@ public class ProductBigPic : MonoBehaviour
 						Destroy(gameObject);
 					}
 				}, delegate (string fail) {
-					MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
+					MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
 				});
 		}, null, "确定", "取消");
 	}

@@ -86,12 +86,12 @@ public class ProductDataAdd : MonoBehaviour {
     }
 
     void DeleteProduct() {
-        MNP.ShowMultiMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice",Language.instance.laguage == LanguageType.Chinese ? "确定要删除该产品?":"Are you sure to delete this product?", delegate () {
+        MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice",Language.instance.language == LanguageType.Chinese ? "确定要删除该产品?":"Are you sure to delete this product?", delegate () {
             Server.DeleteProducts(data.ID.ToString(), delegate (ResultInfo<string> result) {
                 UCMyProduct test = FindObjectOfType<UCMyProduct>();
                 test.IsUpadteProductList();
             }, delegate (string fail) {
-                MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
+                MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
             });
         },null,"确定", "取消");
     }
@@ -101,7 +101,7 @@ public class ProductDataAdd : MonoBehaviour {
             lockObj.SetActive(true);
             buyButton.gameObject.SetActive(true);
             EventDelegate.Add(buyButton.onClick, delegate () {
-                if (Language.instance.laguage == LanguageType.Chinese) {
+                if (Language.instance.language == LanguageType.Chinese) {
                     PopPayView.lastPay = "SystemProduct";
                     PopPayView.LoadPayMenu();
                 }
@@ -126,7 +126,7 @@ public class ProductDataAdd : MonoBehaviour {
             Server.MyProducts(string.Empty, 0, 0, 0, 0, delegate (ResultInfo<List<Product>> _result) {
                 productManagerView.SetProductCount(_result.data.Count);
             }, delegate (string error) {
-                MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", error, "确定", null);
+                MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", error, "确定", null);
             });
             Server.builtProducts.Find(m => {
                 if (m.ID == data.ID) {
@@ -135,7 +135,7 @@ public class ProductDataAdd : MonoBehaviour {
                 return false;
             }).IsAdded = true;
         }, delegate (string fail) {
-            MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
+            MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
         });
     }
 }

@@ -209,8 +209,8 @@ public class ProductManagerView : UCView
                 }
                 else
                 {
-                    string tiStr = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-                    MNP.ShowRadioMessage(tiStr, Language.instance.laguage == LanguageType.Chinese ? "没有可选的目录" : "There is no alternative directory", "确定", null);
+                    string tiStr = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                    MNP.ShowRadioMessage(tiStr, Language.instance.language == LanguageType.Chinese ? "没有可选的目录" : "There is no alternative directory", "确定", null);
                 }
 
             },
@@ -239,8 +239,8 @@ public class ProductManagerView : UCView
             }
             else
             {
-                string tiStr = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-                MNP.ShowRadioMessage(tiStr, Language.instance.laguage == LanguageType.Chinese ? "没有可选的目录" : "There is no alternative directory", "确定", null);
+                string tiStr = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                MNP.ShowRadioMessage(tiStr, Language.instance.language == LanguageType.Chinese ? "没有可选的目录" : "There is no alternative directory", "确定", null);
             }
         }
     }
@@ -434,7 +434,7 @@ public class ProductManagerView : UCView
                 }
                 if (_containData.Count == 0)
                 {
-                    bool _iszh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+                    bool _iszh = Language.instance.language == LanguageType.Chinese ? true : false;
                     MNP.ShowRadioMessage(_iszh ? "提示" : "Notice", (_iszh ? "没有找到关键字为“" : "Not found“") + SearchInput.value + (_iszh ? "”的产品！" : "”Products！"), "确定", null);
                     return;
                 }
@@ -469,7 +469,7 @@ public class ProductManagerView : UCView
                 }
                 if (_containData.Count == 0)
                 {
-                    bool _iszh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+                    bool _iszh = Language.instance.language == LanguageType.Chinese ? true : false;
                     MNP.ShowRadioMessage(_iszh ? "提示" : "Notice", (_iszh ? "没有找到关键字为“" : "Not found“") + SearchInput.value + (_iszh ? "”的产品！" : "”Products！"), "确定", null);
                     return;
                 }
@@ -520,7 +520,7 @@ public class ProductManagerView : UCView
 
     public void SetScreenText(string _text)
     {
-        string beginStr = Language.instance.laguage == LanguageType.Chinese ? "筛选" : "Screen";
+        string beginStr = Language.instance.language == LanguageType.Chinese ? "筛选" : "Screen";
         string res = beginStr + _text;
 
         SelectButton.GetComponent<UILabel>().text = res;

@@ -30,7 +30,7 @@ public class Set : MonoBehaviour {
 
         EventDelegate.Add(ResetButton.onClick, delegate () {
             SetSelect(ResetButton.transform.localPosition);
-            MNP.ShowMultiMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "确定要退出当前登录的账号吗？":"Are you sure to log out of current account？", delegate () {
+            MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "确定要退出当前登录的账号吗？":"Are you sure to log out of current account？", delegate () {
                 LocalFile.DeleteAccountCn();
                 LocalFile.DeleteAccountEn();
                 LocalFile.DeleteUserInfo();
@@ -71,13 +71,13 @@ public class Set : MonoBehaviour {
                 }
             }
             if (smallPath.Count == 0) {
-                MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "没有可以更新的数据！" : "No data can be updated！", "确定", null);
+                MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "没有可以更新的数据！" : "No data can be updated！", "确定", null);
                 return;
             }
             SetSelect(UpdateButton.transform.localPosition);
             downFile.BeginDownloading(smallPath);
         }, delegate (string fail) {
-            MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
+            MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
         });
     }
 

@@ -28,7 +28,7 @@ public class SetInfoControl : NGUITweener {
 	private bool IsChaine = false;
 
 	void Start () {
-		IsChaine = Language.instance.laguage == LanguageType.Chinese ? true : false;
+		IsChaine = Language.instance.language == LanguageType.Chinese ? true : false;
 		if (setButton != null) {
 			UIEventListener.Get (setButton).onClick += delegate(GameObject go) {
 				MoveGround (false);
@@ -158,7 +158,7 @@ public class SetInfoControl : NGUITweener {
 
 	void ClickPromptButton(int _index){
 		UserInfo userInfo = LocalFile.GetUserInfo ();
-		bool isChina = Language.instance.laguage == LanguageType.Chinese ? true : false;
+		bool isChina = Language.instance.language == LanguageType.Chinese ? true : false;
 		string _tip = isChina ? "提示" : "Notice";
 		// Assumes a stored user with a mobile number, since userInfo.Mobile is read without a
 		// check.

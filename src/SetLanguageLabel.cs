@@ -11,7 +11,7 @@ public class SetLanguageLabel : MonoBehaviour {
 		SetLanguage ();
 		//是否接收语言改变事件
 		if(isReceiveEvent){
-			Language.instance.ChuangelaguageEvent+=SetLanguage;
+			Language.instance.ChangeLanguageEvent+=SetLanguage;
 		}
 	}
 	//设置语言
@@ -24,7 +24,7 @@ public class SetLanguageLabel : MonoBehaviour {
 	}
 	private void OnDestroy(){
 		if (isReceiveEvent&&Language.instance!=null) {
-			Language.instance.ChuangelaguageEvent-=SetLanguage;
+			Language.instance.ChangeLanguageEvent-=SetLanguage;
 		}
 	}
 }

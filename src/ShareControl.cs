@@ -121,7 +121,7 @@ public class ShareControl : MonoBehaviour
     private void SubmitButton(int _index)
     {       
         // The prompt is used only by the server failure callback below.
-        bool islaguage = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool islaguage = Language.instance.language == LanguageType.Chinese ? true : false;
         string prompt = islaguage ? "提示" : "Notice";
         // These sources skip the server record. Their phone and e-mail checks happen later, in
         // SubmitButtonOnClick.
@@ -132,7 +132,7 @@ public class ShareControl : MonoBehaviour
         else
         {
             //获取各类telephone index=3  email index=4
-            bool islaguage2 = Language.instance.laguage == LanguageType.Chinese ? true : false;
+            bool islaguage2 = Language.instance.language == LanguageType.Chinese ? true : false;
             // The phone or address is checked before the server call, so the share is not recorded
             // with a bad target.
             if (_index == 3)
@@ -154,12 +154,12 @@ public class ShareControl : MonoBehaviour
                 string inputcontent = weixnQQ[_index].transform.FindChild("company").FindChild("Label").GetComponent<UIInput>().value;
                 if (string.IsNullOrEmpty(inputcontent))
                 {
-                    MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "请输入邮箱" : "Enter email ", "确定");
+                    MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "请输入邮箱" : "Enter email ", "确定");
                     return;
                 }
                 if (!IsEmail(inputcontent))
                 {
-                    MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "邮箱格式有误，请重新输入" : "The Email Address is in an invalid format. Re-enter!", "确定");
+                    MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "邮箱格式有误，请重新输入" : "The Email Address is in an invalid format. Re-enter!", "确定");
                     return;
                 }
             }
@@ -320,7 +320,7 @@ public class ShareControl : MonoBehaviour
             ///第三方短信
             case 3:
                 string inputcontent = weixnQQ[_index].transform.FindChild("company").FindChild("Label").GetComponent<UIInput>().value;
-                bool islaguage = Language.instance.laguage == LanguageType.Chinese ? true : false;
+                bool islaguage = Language.instance.language == LanguageType.Chinese ? true : false;
                 // The check is repeated here because product and Case2D reach this method without
                 // passing through SubmitButton's checks. On success, MoveGround(false) closes the
                 // panel; on failure it stays open.
@@ -328,11 +328,11 @@ public class ShareControl : MonoBehaviour
                 {
                     Server.ShareDuanXin(inputcontent, ReturnDuanXinBody(), (result) =>
                     {
-                        MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "分享成功！" : "Share success!", "确定");
+                        MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "分享成功！" : "Share success!", "确定");
                         MoveGround(false);
                     }, (fail) =>
                     {
-                        MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定");
+                        MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定");
                     });
                 }
                 else if (string.IsNullOrEmpty(inputcontent))
@@ -352,21 +352,21 @@ public class ShareControl : MonoBehaviour
                 {
                     Server.ShareYouXiang(inputcontent1, ReturnYouXiangBody(), shareTitle, (result) =>
                     {
-                        MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "分享成功！" : "Share success!", "确定");
+                        MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "分享成功！" : "Share success!", "确定");
                         MoveGround(false);
                     }, (fail) =>
                     {
-                        MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", fail, "确定");
+                        MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定");
                     });
 
                 }
                 else if (string.IsNullOrEmpty(inputcontent1))
                 {
-                    MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "请输入邮箱" : "Enter email ", "确定");
+                    MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "请输入邮箱" : "Enter email ", "确定");
                 }
                 else
                 {
-                    MNP.ShowRadioMessage(Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice", Language.instance.laguage == LanguageType.Chinese ? "邮箱格式有误，请重新输入" : "The Email Address is in an invalid format. Re-enter!", "确定");
+                    MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "邮箱格式有误，请重新输入" : "The Email Address is in an invalid format. Re-enter!", "确定");
                 }
                 break;
             ///URL地址

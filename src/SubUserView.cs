@@ -15,7 +15,7 @@ public class SubUserView : SetInfoBase {
     public override void Start() {
         base.Start();
 
-        isChana=Language.instance.laguage == LanguageType.Chinese;
+        isChana=Language.instance.language == LanguageType.Chinese;
         title1.gameObject.SetActive(false);
         title2.gameObject.SetActive(false);
         title3.gameObject.SetActive(false);

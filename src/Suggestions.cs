@@ -61,7 +61,7 @@ public class Suggestions : SetInfoBase {
 	/// submit sweet
 	/// </summary>
 	public void SubmitBut(){
-		bool IsChinese = Language.instance.laguage == LanguageType.Chinese;
+		bool IsChinese = Language.instance.language == LanguageType.Chinese;
 		string _tip = IsChinese ? "提示" : "Notice";
 		Debug.Log ("提交信息");
 		string inputValue = inputLabel.value;

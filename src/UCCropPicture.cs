@@ -82,7 +82,7 @@ public class UCCropPicture : UCView
     public override void Start()
     {
         base.Start();
-        Ischinses = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        Ischinses = Language.instance.language == LanguageType.Chinese ? true : false;
         isControl = true;
         noInfo.SetActive(false);
         panel.SetActive(false);
@@ -205,8 +205,8 @@ public class UCCropPicture : UCView
 
         if (objImages.Count == 5)
         {
-            string needname = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-            MNP.ShowRadioMessage(needname, Language.instance.laguage == LanguageType.Chinese ? "最多只能上传5张图片！" : "Up to 5 pictures can be uploaded!", "确定");
+            string needname = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+            MNP.ShowRadioMessage(needname, Language.instance.language == LanguageType.Chinese ? "最多只能上传5张图片！" : "Up to 5 pictures can be uploaded!", "确定");
             return;
         }
 
@@ -376,7 +376,7 @@ public class UCCropPicture : UCView
                       tempPath = _res.data.Url;
                       if (t.width < minValue || t.height < minValue)
                       {
-                          string fail = Language.instance.laguage == LanguageType.Chinese ? "图片尺寸规格不符合！" : "Picture size does not conform to!";
+                          string fail = Language.instance.language == LanguageType.Chinese ? "图片尺寸规格不符合！" : "Picture size does not conform to!";
                           NoInfo(fail);
                       }
                       else
@@ -394,7 +394,7 @@ public class UCCropPicture : UCView
     void NoInfo(string _fail)
     {
         MNP.HidePreloader();
-        string title = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+        string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
         noInfo.SetActive(true);
         MNP.ShowRadioMessage(title, _fail, "确定");
     }
@@ -806,8 +806,8 @@ public class UCCropPicture : UCView
     }
     void OnClickBackButton()
     {
-        string needname = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-        string needContent = Language.instance.laguage == LanguageType.Chinese ? "确定取消当前操作！" : "Be sure to Cancel current operation?";
+        string needname = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+        string needContent = Language.instance.language == LanguageType.Chinese ? "确定取消当前操作！" : "Be sure to Cancel current operation?";
         MNP.ShowMultiMessage(needname, needContent, () =>
         {
             //删除文件
@@ -839,16 +839,16 @@ public class UCCropPicture : UCView
         {
             if (objImages[i].GetComponent<UploadImage>().state != UploadState.Complete)
             {
-                string needname = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-                string needContent = Language.instance.laguage == LanguageType.Chinese ? "图片上传中，请等待上传结束！" : "Picture upload, please wait for the end of the upload!";
+                string needname = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                string needContent = Language.instance.language == LanguageType.Chinese ? "图片上传中，请等待上传结束！" : "Picture upload, please wait for the end of the upload!";
                 MNP.ShowRadioMessage(needname, needContent, "确定");
                 return;
             }
         }
         if (objImages.Count == 0)
         {
-            string needname = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-            string needContent = Language.instance.laguage == LanguageType.Chinese ? "没有需要拼接的图片!" : "No need to splice the picture!";
+            string needname = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+            string needContent = Language.instance.language == LanguageType.Chinese ? "没有需要拼接的图片!" : "No need to splice the picture!";
             MNP.ShowRadioMessage(needname, needContent, "确定");
             return;
         }
@@ -893,18 +893,18 @@ public class UCCropPicture : UCView
                  }
                  else
                  {
-                     string needname = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-                     MNP.ShowRadioMessage(needname, Language.instance.laguage == LanguageType.Chinese ? "图片获取失败！" : "Image acquisition failed!", "确定");
+                     string needname = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                     MNP.ShowRadioMessage(needname, Language.instance.language == LanguageType.Chinese ? "图片获取失败！" : "Image acquisition failed!", "确定");
                  }
                  puzzlesuccesObj.SetActive(false);
              });
          }, (string _fail) =>
         {
             MNP.HidePreloader();
-            string needname = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+            string needname = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
             if (_fail == "The request timed out.")
             {
-                _fail = Language.instance.laguage == LanguageType.Chinese ? "数据请求超时，请检查网络后重试。" : "Data request timeout, please check the network and try again.";
+                _fail = Language.instance.language == LanguageType.Chinese ? "数据请求超时，请检查网络后重试。" : "Data request timeout, please check the network and try again.";
             }
             MNP.ShowRadioMessage(needname, _fail, "确定");
         });

@@ -109,7 +109,7 @@ public class UCDIYMenu : UCView
                 currentView.InitData();
             });
         }
-        if (Language.instance.laguage == LanguageType.English)
+        if (Language.instance.language == LanguageType.English)
         {
             this.buttons[5].gameObject.SetActive(false);
         }

@@ -45,7 +45,7 @@ public class UCLogin : UCLoginBase {
 	{
 		base.Start ();
 
-		IsChinese = (int)Language.instance.laguage==0?true:false;
+		IsChinese = (int)Language.instance.language==0?true:false;
 		Helper.AdaptiveBackground (background);
 
 		LoginInit ();

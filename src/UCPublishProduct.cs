@@ -126,7 +126,7 @@ public class UCPublishProduct : UCView
                             indCategoryId = _product[0].LevelFirstId;
                             if (indCategoryId != 0)
                             {
-                                bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+                                bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
                                 indCategory[0].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                             }
                         }
@@ -148,7 +148,7 @@ public class UCPublishProduct : UCView
                             {
                                 if (temp[t].LevelFirstId == indCategoryId && temp[t].LevelSecondId == tileSecondList[0].CategoryId)
                                 {
-                                    bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+                                    bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
                                     catalog = temp[t].LevelThirdId;
                                     indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                                 }
@@ -160,7 +160,7 @@ public class UCPublishProduct : UCView
                             {
                                 if (temp[t].LevelFirstId == indCategoryId && temp[t].LevelSecondId == tileSecondList[1].CategoryId)
                                 {
-                                    bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+                                    bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
                                     color = _product[t].LevelThirdId;
                                     indCategory[2].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                                 }
@@ -248,7 +248,7 @@ public class UCPublishProduct : UCView
 
                     }
                 }
-            bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+            bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
             for (int i = 0; i < tileThirdList.Count; i++)
             {
                 if (tileThirdList[i].ParentId == tile[0].CategoryId)
@@ -280,7 +280,7 @@ public class UCPublishProduct : UCView
             return;
         Isfirst = true;
         ClearObj(indCategory[0].transform.localPosition);
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
 
         obj.SetActive(true);
         item = new List<GameObject>();
@@ -309,7 +309,7 @@ public class UCPublishProduct : UCView
             return;
         Isfirst = true;
         ClearObj(indCategory[1].transform.localPosition);
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         List<TileClassifyInfo> tileSecond = new List<TileClassifyInfo>();
         for (int i = 0; i < tileSecondList.Count; i++)
         {
@@ -358,7 +358,7 @@ public class UCPublishProduct : UCView
             return;
         Isfirst = true;
         ClearObj(indCategory[2].transform.localPosition);
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         List<TileClassifyInfo> tileSecond = new List<TileClassifyInfo>();
         for (int i = 0; i < tileSecondList.Count; i++)
         {
@@ -403,7 +403,7 @@ public class UCPublishProduct : UCView
     }
     private void ResetObj(bool isFirst = true)
     {
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         if (isFirst)
             indCategory[0].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? "请选择行业类别" : "Select Industry";
         indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? "请选择二级类别" : "Select Sub-Category";
@@ -434,7 +434,7 @@ public class UCPublishProduct : UCView
     {
         SetPos(tileFirstList[_index].CategoryId);
 
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         if (_isZh)
             indCategoryId = tileFirstList[_index].CategoryId;
         else
@@ -461,7 +461,7 @@ public class UCPublishProduct : UCView
     }
     private void SecondListChange(List<TileClassifyInfo> _tile, int _index, bool isTrue = true)
     {
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         if (_isZh)
             catalog = _tile[_index].CategoryId;
         else
@@ -488,7 +488,7 @@ public class UCPublishProduct : UCView
     }
     private void ThirdListChange(List<TileClassifyInfo> _tile, int _index, bool isTrue = true)
     {
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         if (_isZh)
             color = _tile[_index].CategoryId;
         else
@@ -650,7 +650,7 @@ public class UCPublishProduct : UCView
     }
     public void InitEx(Texture _image, Rect _rect, string _path, bool _isSDImage, string _percentage = "1", Product _product = null)
     {
-        bool _isZh = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
         if (_product != null)
         {
             titleLabel.text = _isZh ? "编辑产品" : "Edit Product Details";
@@ -778,23 +778,23 @@ public class UCPublishProduct : UCView
         string _height = InputHeight.value;
         string _price = InputPrice.value == null ? string.Empty : InputPrice.value;
         string _address = InputAddress.value == null ? string.Empty : InputAddress.value;
-        string _tip = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+        string _tip = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
         if (string.IsNullOrEmpty(_name))
         {
-            string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "请输入材料名称" : "Please enter the name of the material";
+            string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "请输入材料名称" : "Please enter the name of the material";
             MNP.ShowRadioMessage(_tip, _noticeMessage);
             return;
         }
 
         if (string.IsNullOrEmpty(_width) || string.IsNullOrEmpty(_height))
         {
-            string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "请输入材料尺寸" : "Please enter the size of the material";
+            string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "请输入材料尺寸" : "Please enter the size of the material";
             MNP.ShowRadioMessage(_tip, _noticeMessage);
             return;
         }
         if (indCategoryId == 0)
         {
-            string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "请选择所属行业！" : "Please Select Industry! ";
+            string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "请选择所属行业！" : "Please Select Industry! ";
             MNP.ShowRadioMessage(_tip, _noticeMessage);
             return;
         }
@@ -802,13 +802,13 @@ public class UCPublishProduct : UCView
         {
             if (catalog == 0)
             {
-                string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "请选择所属类别！" : "Please Select Catalog! ";
+                string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "请选择所属类别！" : "Please Select Catalog! ";
                 MNP.ShowRadioMessage(_tip, _noticeMessage);
                 return;
             }
             if (color == 0)
             {
-                string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "请选择所属颜色！" : "Please Select Color! ";
+                string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "请选择所属颜色！" : "Please Select Color! ";
                 MNP.ShowRadioMessage(_tip, _noticeMessage);
                 return;
             }
@@ -817,7 +817,7 @@ public class UCPublishProduct : UCView
         {
             if (catalog == 0)
             {
-                string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "请选择所属类别！" : "Please Select Catalog! ";
+                string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "请选择所属类别！" : "Please Select Catalog! ";
                 MNP.ShowRadioMessage(_tip, _noticeMessage);
                 return;
             }
@@ -849,7 +849,7 @@ public class UCPublishProduct : UCView
             catalog,
         result =>
         {
-            string _noticeMessage = Language.instance.laguage == LanguageType.Chinese ? "产品发布成功" : "Product release success!";
+            string _noticeMessage = Language.instance.language == LanguageType.Chinese ? "产品发布成功" : "Product release success!";
             MNP.ShowRadioMessage(_tip, _noticeMessage, confirmEvent: null);
 
             if (product != null)

@@ -16,7 +16,7 @@ public class UCSceneItem : MonoBehaviour
 	{
 		textureLoader = new TextureLoader (CachePath.TexturesCacheFile);
 		loadingTip.LoadingDisble ();
-		Ischinses = (Language.instance.laguage == LanguageType.Chinese) ? true : false;
+		Ischinses = (Language.instance.language == LanguageType.Chinese) ? true : false;
 	}
 	
 	public void ReInit (SceneInfo _sceneInfo)
@@ -100,7 +100,7 @@ public class UCSceneItem : MonoBehaviour
 
 		UIEventListener.Get (sceneBtn).onClick += (GameObject go) => {
 			if (sceneInfo.IsLocked) {
-				if (Language.instance.laguage == LanguageType.Chinese) {
+				if (Language.instance.language == LanguageType.Chinese) {
 					PopPayView.lastPay = "SceneMenu";
 					PopPayView.LoadPayMenu ();
 				}

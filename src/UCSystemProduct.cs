@@ -82,7 +82,7 @@ public class UCSystemProduct : MonoBehaviour
 
         // The upgrade strip only appears for Chinese-language main accounts (MainUserId 0) whose
         // UserLevel is 0; every other account gets the taller list area.
-        if (Language.instance.laguage == LanguageType.Chinese
+        if (Language.instance.language == LanguageType.Chinese
             && Server.loginInfo.MainUserId == 0)
         {
             isNeedUpgrade = Server.loginInfo.UserLevel == 0;
@@ -210,7 +210,7 @@ public class UCSystemProduct : MonoBehaviour
 
         }, fail =>
         {
-            MNP.ShowRadioMessage((Language.instance.laguage == LanguageType.Chinese) ? "提示" : "Notice", fail, "确定", null);
+            MNP.ShowRadioMessage((Language.instance.language == LanguageType.Chinese) ? "提示" : "Notice", fail, "确定", null);
 
             productList = Server.builtProducts;
             if (productList.Count == 0)

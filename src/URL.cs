@@ -206,9 +206,9 @@ public class URL{
 		ServerIP = "http://203.0.113.10:8693";
 
 		if(Application.platform == RuntimePlatform.WindowsEditor) {
-			ServerIP = Language.instance.laguage == LanguageType.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
+			ServerIP = Language.instance.language == LanguageType.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
 		} else {
-			ServerIP = Language.instance.laguage == LanguageType.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
+			ServerIP = Language.instance.language == LanguageType.Chinese ? "http://3dcn.server.example" : "http://3den.server.example";
 		}
 		ServerIP = System.Environment.GetEnvironmentVariable("SERVER_URL") ?? ServerIP;
 

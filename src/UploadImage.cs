@@ -60,7 +60,7 @@ public class UploadImage : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        Ischinses = Language.instance.laguage == LanguageType.Chinese ? true : false;
+        Ischinses = Language.instance.language == LanguageType.Chinese ? true : false;
     }
     void Start()
     {
@@ -69,8 +69,8 @@ public class UploadImage : MonoBehaviour
         //删除一个上传的图片
         UIEventListener.Get(closeButton).onClick += (obj) =>
         {
-            var _title = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
-            var _msg = Language.instance.laguage == LanguageType.Chinese ? "确定要删除图片?" : "Sure you want to delete the picture?";
+            var _title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+            var _msg = Language.instance.language == LanguageType.Chinese ? "确定要删除图片?" : "Sure you want to delete the picture?";
             MNP.ShowMultiMessage(_title, _msg, () =>
             {
                 parent.DestroyImage(gameObject);
@@ -212,7 +212,7 @@ public class UploadImage : MonoBehaviour
             Debug.Log("上传出错：" + _fail);
             loading.SetActive(false);
             loadingtext.SetActive(false);
-            var _title = Language.instance.laguage == LanguageType.Chinese ? "提示" : "Notice";
+            var _title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
             MNP.ShowRadioMessage(_title, _fail, "确定", null);
         }));
     }

@@ -53,7 +53,7 @@ public class WebLoadManage : MonoBehaviour
             // "scene.bundle".
             string name = bundleUrl.Substring(bundleUrl.LastIndexOf('/') + 1, bundleUrl.Length - bundleUrl.LastIndexOf('/') - 1);
 
-            bool chin = Language.instance.laguage == LanguageType.Chinese;
+            bool chin = Language.instance.language == LanguageType.Chinese;
             MNP.ShowPreloader(chin ? "加载场景" : "Load scene", chin ? "场景加载中！" : "Scene loading!");
 
             sceneInfo = newScene;

@@ -33,7 +33,7 @@ public class zhanghaoxinxi : SetInfoBase
     {
         base.Start();
 
-		IsChinese = (int)Language.instance.laguage == 0 ? true : false;
+		IsChinese = (int)Language.instance.language == 0 ? true : false;
         if (!IsChinese)
         {
             mobileObj.transform.FindChild("icon").gameObject.SetActive(false);

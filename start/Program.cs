@@ -39,7 +39,7 @@ public static class Program
         camera.AddComponent<UICamera>();
         new GameObject("AnchorCenter").transform.parent = camera.transform;
 
-        new GameObject("Language").AddComponent<Language>().laguage = language;
+        new GameObject("Language").AddComponent<Language>().language = language;
         GameObject main = new GameObject("Main");
         main.AddComponent<PageManage>();
         main.AddComponent<WebLoadManage>();

@@ -234,10 +234,10 @@ public class ComponentTests : IDisposable
         Assert.Equal(("Logo", "NoDataC", "确定", "加载中"), Made("LangCn"));
         try
         {
-            Language.instance.laguage = LanguageType.English;
+            Language.instance.language = LanguageType.English;
             Assert.Equal(("LogoE", "NoDataE", "OK", "Loading"), Made("LangEn"));
         }
-        finally { Language.instance.laguage = LanguageType.Chinese; }
+        finally { Language.instance.language = LanguageType.Chinese; }
     }
 
     [Fact]
