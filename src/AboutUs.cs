@@ -14,7 +14,7 @@ public class AboutUs : SetInfoBase {
 
 	public override void InitData(){
 		base.InitData ();
-		isChina = Language.instance.language == LanguageType.Chinese ? true : false;
+		isChina = Language.instance.language == LanguageType.Chinese;
 		texture.mainTexture = isChina ? tex [0] : tex [1];
 		gallafen.text = isChina ? "Lumen3D展示系统 "+ App.instance.versionNo : "Lumen 3D "+ App.instance.versionNo;
 		mobile.text = "13000000000";

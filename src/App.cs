@@ -246,7 +246,7 @@ public class App : MonoBehaviour
 
     public void DownDefaultScene(SceneInfo sceneInfo)
     {
-        bool Ischinses = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool Ischinses = Language.instance.language == LanguageType.Chinese;
         string SceneUrl;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {

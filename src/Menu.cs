@@ -1,7 +1,7 @@
 /*
  * Main menu page. Its three buttons each hide the menu through PageManage and then show one target
  * page. The settings button opens a SetInfo panel inside this menu. The WeChat object is switched
- * on only when Language.instance.language is 0; otherwise it keeps its scene state.
+ * on only when Language.instance.language is Chinese; otherwise it keeps its scene state.
  */
 using UnityEngine;
 
@@ -18,7 +18,7 @@ public class Menu : UCView
 	public override void Start()
 	{
 		base.Start();
-		if ((int)Language.instance.language == 0) {
+		if (Language.instance.language == LanguageType.Chinese) {
 			WeChat.SetActive(true);
 		}
 

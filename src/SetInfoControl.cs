@@ -28,7 +28,7 @@ public class SetInfoControl : NGUITweener {
 	private bool IsChaine = false;
 
 	void Start () {
-		IsChaine = Language.instance.language == LanguageType.Chinese ? true : false;
+		IsChaine = Language.instance.language == LanguageType.Chinese;
 		if (setButton != null) {
 			UIEventListener.Get (setButton).onClick += delegate(GameObject go) {
 				MoveGround (false);
@@ -42,7 +42,7 @@ public class SetInfoControl : NGUITweener {
 
 	void Init(){
 		// A MainUserId of 0 is treated as not logged in.
-		bool isnothaveLogin = Server.loginInfo.MainUserId == 0 ? true : false;
+		bool isnothaveLogin = Server.loginInfo.MainUserId == 0;
 
 		titleName = subPanel.transform.FindChild ("title").GetComponent<UILabel> ();
 		if (isnothaveLogin) {
@@ -158,7 +158,7 @@ public class SetInfoControl : NGUITweener {
 
 	void ClickPromptButton(int _index){
 		UserInfo userInfo = LocalFile.GetUserInfo ();
-		bool isChina = Language.instance.language == LanguageType.Chinese ? true : false;
+		bool isChina = Language.instance.language == LanguageType.Chinese;
 		string _tip = isChina ? "提示" : "Notice";
 		// Assumes a stored user with a mobile number, since userInfo.Mobile is read without a
 		// check.

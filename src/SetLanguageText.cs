@@ -7,7 +7,7 @@ public class SetLanguageText : MonoBehaviour {
 	UILabel text;
 	void Start () {
 		text = gameObject.GetComponent<UILabel> ();
-		bool isChinese = (Language.instance.language == LanguageType.Chinese) ? true :  false;
+		bool isChinese = Language.instance.language == LanguageType.Chinese;
 		if (isChinese) {
 			text.text = chinese;
 		}else{

@@ -28,11 +28,11 @@ public class SuggestionsButtons : MonoBehaviour
     private bool Ischinses;
     void Awake()
     {
-        Ischinses = (int)Language.instance.language == 0 ? true : false;
+        Ischinses = Language.instance.language == LanguageType.Chinese;
         UIEventListener.Get(closeButton).onClick += delegate(GameObject go)
         {
-            string title = (int)Language.instance.language == 0 ? "提示" : "Notice";
-            string text = (int)Language.instance.language == 0 ? "确定要删除图片?" : "Sure you want to delete the picture?";
+            string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+            string text = Language.instance.language == LanguageType.Chinese ? "确定要删除图片?" : "Sure you want to delete the picture?";
             MNP.ShowMultiMessage(title, text,
 
            delegate
@@ -192,7 +192,7 @@ public class SuggestionsButtons : MonoBehaviour
                         Debug.Log("上传出错：" + _fail);
                         loading.SetActive(false);
                         progressText.gameObject.SetActive(false);
-                        string btn = (int)Language.instance.language == 0 ? "提示" : "Notice";
+                        string btn = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
                         MNP.ShowRadioMessage(btn, _fail, "确定", null);
 
                     });

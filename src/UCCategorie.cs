@@ -24,7 +24,7 @@ public class UCCategorie : MonoBehaviour {
 
     public void Init(Categories categories) {
         this.categories=categories;
-        bool isChana = (int)Language.instance.language==0;
+        bool isChana = Language.instance.language == LanguageType.Chinese;
         label.text=isChana? categories.IndCategoryCnName: categories.IndCategoryEnName;
         label.color=new Color32(96, 46, 19, 255);
     }

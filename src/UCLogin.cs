@@ -45,7 +45,7 @@ public class UCLogin : UCLoginBase {
 	{
 		base.Start ();
 
-		IsChinese = (int)Language.instance.language==0?true:false;
+		IsChinese = Language.instance.language == LanguageType.Chinese;
 		Helper.AdaptiveBackground (background);
 
 		LoginInit ();

@@ -417,7 +417,7 @@ public class UCLoginEng : UCLoginBase
     {
         base.Start();
 
-        IsChinese = Language.instance.language == LanguageType.Chinese ? true : false;
+        IsChinese = Language.instance.language == LanguageType.Chinese;
         Helper.AdaptiveBackground(background);
         LoginInit();
         RegisterInit();

@@ -21,7 +21,7 @@ public class xiugaimima : SetInfoBase
     {
         base.InitData();
 
-		IsChinese = (int)Language.instance.language == 0 ? true : false;
+		IsChinese = Language.instance.language == LanguageType.Chinese;
 
         promptLabel = promptButton.transform.FindChild("title").GetComponent<UILabel>();
         UIEventListener.Get(promptButton).onClick += delegate(GameObject go)
@@ -46,7 +46,7 @@ public class xiugaimima : SetInfoBase
         }
 
         UserInfo userInfo = LocalFile.GetUserInfo();
-		string t = (int)Language.instance.language == 0 ? "提示" : "Notice";
+		string t = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
 		string c = IsChinese ? "将给手机" + userInfo.Mobile + "发送验证码" : "New verification code will be sent to your current phone.";
 
 		MNP.ShowMultiMessage(t, c, delegate

@@ -11,7 +11,7 @@ public class xiugaimimaE : SetInfoBase
         base.InitData();
         UIEventListener.Get(Submit).onClick += delegate(GameObject go)
         {
-			string title = (int)Language.instance.language == 0 ? "提示" : "Notice";
+			string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
             if (string.IsNullOrEmpty(old.value))
             {
                 string warn1 = "Old password can not be empty";
@@ -24,7 +24,7 @@ public class xiugaimimaE : SetInfoBase
 				MNP.ShowRadioMessage(title, warn, "确定", null);
                 return;
             }
-			bool IsChinese = (int)Language.instance.language == 0 ? true : false;
+			bool IsChinese = Language.instance.language == LanguageType.Chinese;
             //发请求到服务器修改密码
             UserInfo userinfo = LocalFile.GetUserInfo();
             Debug.Log(userinfo.Email);

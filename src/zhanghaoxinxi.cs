@@ -33,7 +33,7 @@ public class zhanghaoxinxi : SetInfoBase
     {
         base.Start();
 
-		IsChinese = (int)Language.instance.language == 0 ? true : false;
+		IsChinese = Language.instance.language == LanguageType.Chinese;
         if (!IsChinese)
         {
             mobileObj.transform.FindChild("icon").gameObject.SetActive(false);
