@@ -130,7 +130,7 @@ public class PopPayView : MonoBehaviour
         {
             GameObject go = GameObject.Find("AnchorCenter");
             GameObject recorderbj = new ResourceLocal("UI/UC").Load<GameObject>("PopPay");
-            GameObject recorder = (GameObject)Instantiate(recorderbj);
+            GameObject recorder = Instantiate(recorderbj);
             recorder.name = "PopPay";
             recorder.transform.parent = go.transform;
             recorder.transform.localScale = Vector3.one;

@@ -245,7 +245,7 @@ public class SetInfoControl : NGUITweener {
 		// the instance.
 		obj = new ResourceLocal ("Prefabs/SetInfo").Load<GameObject> (_index.ToString());
 		if (obj != null) {
-			obj = Instantiate (obj) as GameObject;
+			obj = Instantiate (obj);
 			// Parenting under the sub-panel and resetting position and scale makes the page fill
 			// the sub-panel's own space.
 			obj.transform.parent = subPanel.transform;

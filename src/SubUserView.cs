@@ -63,7 +63,7 @@ public class SubUserView : SetInfoBase {
 
         subUserList=new List<UCSubUser>();
         for (int i=0; i < users.Count; i++) {
-            GameObject go=GameObject.Instantiate(itemObj) as GameObject;
+            GameObject go=GameObject.Instantiate(itemObj);
             go.SetActive(true);
             go.transform.parent=scrollObj.transform;
             go.transform.localPosition=new Vector3(100, 442-77*i);

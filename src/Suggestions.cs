@@ -125,7 +125,7 @@ public class Suggestions : SetInfoBase {
 
 	private void AddImages(string _path){
 		imagePath.Add (_path);
-		GameObject _addobj = Instantiate(addImagesButton) as GameObject;
+		GameObject _addobj = Instantiate(addImagesButton);
 		_addobj.transform.parent = transform;
 		_addobj.transform.localPosition = new Vector3(-375+count%4*200,-228-count/4*220,0);
 		_addobj.transform.localScale = new Vector3 (1, 1, 1);

@@ -399,7 +399,7 @@ public class UCLogin : UCLoginBase {
 	{
 		uiPerfect.categories = new List<UCCategorie>();
 		for (int i = 0; i < Server.categories.Count; i++) {
-			GameObject _obj = Object.Instantiate(uiPerfect.itemObj) as GameObject;
+			GameObject _obj = Object.Instantiate(uiPerfect.itemObj);
 			_obj.SetActive(true);
 			_obj.transform.parent = uiPerfect.itemObj.transform.parent;
 			_obj.transform.localPosition = new Vector3(-165*((i % 2) == 0 ? 1 : -1), -238 - (i / 2)*100, 0);
@@ -442,7 +442,7 @@ public class UCLogin : UCLoginBase {
             }
 			
             string categoriesIds = string.Empty;
-            List<UCCategorie> _List = uiPerfect.categories.FindAll(c => c.Selected == true);
+            List<UCCategorie> _List = uiPerfect.categories.FindAll(c => c.Selected);
 			if ((_List!= null) && (_List.Count>0)) {
 				foreach (UCCategorie _c in _List) {
 					categoriesIds += _c.categories.IndCategoryID + ",";
@@ -472,7 +472,7 @@ public class UCLogin : UCLoginBase {
 	{
 		uiCategorie.categories = new List<UCCategorie>();
 		for (int i = 0; i < Server.categories.Count; i++) {
-			GameObject _obj = Object.Instantiate(uiCategorie.itemObj) as GameObject;
+			GameObject _obj = Object.Instantiate(uiCategorie.itemObj);
 			_obj.SetActive(true);
 			_obj.transform.parent = uiCategorie.itemObj.transform.parent;
 			_obj.transform.localPosition = new Vector3(-165*((i % 2) == 0 ? 1 : -1), -35 - (i / 2)*100, 0);
@@ -497,7 +497,7 @@ public class UCLogin : UCLoginBase {
 			moving = true;
 			StartCoroutine(WaitTimeFalse());
 			string categoriesIds = string.Empty;
-			List<UCCategorie> _List = uiCategorie.categories.FindAll(c => c.Selected == true);
+			List<UCCategorie> _List = uiCategorie.categories.FindAll(c => c.Selected);
 			if ((_List!= null) && (_List.Count>0)) {
 				foreach (UCCategorie _c in _List) {
 					categoriesIds += _c.categories.IndCategoryID + ",";

@@ -290,7 +290,7 @@ public class UCLoginEng : UCLoginBase
             int countryID = uiPerfect.countryPopList.currentCountry.ID;
 
             string categoriesIds = string.Empty;
-            List<UCCategorie> selectCategories = uiPerfect.categories.FindAll(c => c.Selected == true);
+            List<UCCategorie> selectCategories = uiPerfect.categories.FindAll(c => c.Selected);
             if (selectCategories != null && selectCategories.Count > 0)
             {
                 foreach (var sector in selectCategories)
@@ -386,7 +386,7 @@ public class UCLoginEng : UCLoginBase
             StartCoroutine(WaitTimeFalse());
 
             string categoriesIds = string.Empty;
-            List<UCCategorie> selectCategories = uiCategorie.categories.FindAll(c => c.Selected == true);
+            List<UCCategorie> selectCategories = uiCategorie.categories.FindAll(c => c.Selected);
             if (selectCategories != null && selectCategories.Count > 0)
             {
                 foreach (var sector in selectCategories)

@@ -394,7 +394,7 @@ public class zhanghaoxinxi : SetInfoBase
         {
 			string t = IsChinese ? "提示" : "Notice";
             string categoriesIds = string.Empty;
-            List<UCCategorie> chooseCategories = editHangye.categories.FindAll(delegate (UCCategorie c) { return c.Selected == true; });
+            List<UCCategorie> chooseCategories = editHangye.categories.FindAll(delegate (UCCategorie c) { return c.Selected; });
 
             if (chooseCategories != null && chooseCategories.Count > 0)
             {
