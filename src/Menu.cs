@@ -52,9 +52,9 @@ public class Menu : UCView
 			//设置实例化对象的父节点
 			go1.transform.parent = transform;
 			//重置实例化对象的坐标 
-			go1.transform.localPosition = new Vector3(0f, 0f, 0f);
+			go1.transform.localPosition = Vector3.zero;
 			//重置实例化对象的大小
-			go1.transform.localScale = new Vector3(1,1,1);
+			go1.transform.localScale = Vector3.one;
 		};
 
 		Helper.AdaptiveBackground(background);

@@ -317,7 +317,7 @@ public class PageManage : MonoBehaviour
 			return;
 		}
 
-		nigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", new Vector3(0, 0, 0));
+		nigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", Vector3.zero);
 		nigPic.GetComponent<ProductBigPic>().Init(type, tex, data);
 	}
 
@@ -328,7 +328,7 @@ public class PageManage : MonoBehaviour
 			return;
 		}
 		
-		nigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", new Vector3(0, 0, 0));
+		nigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", Vector3.zero);
 		nigPic.GetComponent<ProductBigPic>().InitCase(tex, _dataPath);
 	}
 

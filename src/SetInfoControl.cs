@@ -93,10 +93,10 @@ public class SetInfoControl : NGUITweener {
 
 		isMoving = true;
 		if (index != -1) {
-			buttons [index].GetComponent<UILabel> ().color = new Color (0, 0, 0, 1);
+			buttons [index].GetComponent<UILabel> ().color = Color.black;
 		}
 		index = _index;
-		buttons [index].GetComponent<UILabel> ().color = new Color (1, 1, 1, 1);
+		buttons [index].GetComponent<UILabel> ().color = Color.white;
 		MoveSelect (_index);
 		ChuangeTitle (_index);
 		if (_index == 3) {
@@ -164,7 +164,7 @@ public class SetInfoControl : NGUITweener {
 		// check.
 		string _msg = isChina ? "将给手机" + userInfo.Mobile + "发送验证码" : "New verification code will be sent to your current phone." ;
 		MNP.ShowMultiMessage(_tip,_msg,delegate() {
-			Server.SecurityCode(userInfo.Mobile,4,delegate(ResultInfo<string> result) {
+			Server.SecurityCode(userInfo.Mobile,UpdateType.修改密码,delegate(ResultInfo<string> result) {
 				Debug.Log("发送验证码成功");
 				MoveSubPanel (true);
 				LoadGameObject (_index);
@@ -186,7 +186,7 @@ public class SetInfoControl : NGUITweener {
 		// Slides the highlight bar 520 units left of its current x. Needs index to be a valid
 		// button, because that button's label is recoloured to black right away.
 		float _distance = selectObj.transform.localPosition.x - 520;
-		buttons [index].GetComponent<UILabel> ().color = new Color (0, 0, 0, 1);
+		buttons [index].GetComponent<UILabel> ().color = Color.black;
 		FMAnimation.Motion_Update (selectObj.transform.localPosition.x,_distance, 0.3f, EaseType.Spring, delegate(object myvalue) {
 			selectObj.transform.localPosition = new Vector3((float)myvalue,selectObj.transform.localPosition.y,selectObj.transform.localPosition.z);
 		},delegate() {
@@ -249,8 +249,8 @@ public class SetInfoControl : NGUITweener {
 			// Parenting under the sub-panel and resetting position and scale makes the page fill
 			// the sub-panel's own space.
 			obj.transform.parent = subPanel.transform;
-			obj.transform.localPosition = new Vector3 (0f, 0f, 0f);
-			obj.transform.localScale = new Vector3 (1f, 1f, 1f);
+			obj.transform.localPosition = Vector3.zero;
+			obj.transform.localScale = Vector3.one;
 			if(_index == 2){
 				// The password page needs StartInit called once it is placed.
 				obj.GetComponent<xiugaimima>().StartInit();

@@ -128,7 +128,7 @@ public class Suggestions : SetInfoBase {
 		GameObject _addobj = Instantiate(addImagesButton);
 		_addobj.transform.parent = transform;
 		_addobj.transform.localPosition = new Vector3(-375+count%4*200,-228-count/4*220,0);
-		_addobj.transform.localScale = new Vector3 (1, 1, 1);
+		_addobj.transform.localScale = Vector3.one;
 		// The tile is named after its slot number at the time it is added.
 		_addobj.name = count.ToString();
 		imagesList.Add (_addobj);

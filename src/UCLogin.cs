@@ -172,7 +172,7 @@ public class UCLogin : UCLoginBase {
 			Server.CheckResigtration(_phone, delegate(ResultInfo<ValidatePhone> _result) {
 				if (_result.data.Registered) {
 					StartCoroutine(CalculateForgateTime());
-					Server.SecurityCode (_phone, 4, delegate(ResultInfo<string> _code) {
+					Server.SecurityCode (_phone, UpdateType.修改密码, delegate(ResultInfo<string> _code) {
 						Debug.Log(_code.message);
 					}, delegate(string _fail) {
 						MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _fail,"确定",null);
@@ -205,7 +205,7 @@ public class UCLogin : UCLoginBase {
 			}
 			Server.CheckResigtration(_phone, delegate(ResultInfo<ValidatePhone> result) {
 				if (result.data.Registered) {
-					Server.Validate(_phone, _code, 4, delegate(ResultInfo<ValidateInfo> _result) {
+					Server.Validate(_phone, _code, UpdateType.修改密码, delegate(ResultInfo<ValidateInfo> _result) {
 						Debug.Log(_result.message);
 						MoveView((int)State.Reset);
 						Server.loginInfo = new LoginInfo(){UserId = _result.data.UserId, Token = string.Empty};

@@ -122,15 +122,15 @@ public class UCLoginEng : UCLoginBase
             }, _fail =>
             {
                 MNP.ShowRadioMessage(title, _fail, "确定", null);
-                views[0].AlphaTo(0, 1f);
-                currentView = views[0];
+                views[(int)State.Login].AlphaTo(0, 1f);
+                currentView = views[(int)State.Login];
             }, false);
         }, (fail) =>
         {
             Debug.Log(fail);
             MNP.ShowRadioMessage(title, fail, "确定", null);
-            views[0].AlphaTo(0, 1f);
-            currentView = views[0];
+            views[(int)State.Login].AlphaTo(0, 1f);
+            currentView = views[(int)State.Login];
         }, false);
     }
 
@@ -452,8 +452,8 @@ public class UCLoginEng : UCLoginBase
         }
         else
         {
-            views[0].AlphaTo(0, 1);
-            currentView = views[0];
+            views[(int)State.Login].AlphaTo(0, 1);
+            currentView = views[(int)State.Login];
         }
     }
 
