@@ -205,15 +205,15 @@ public class App : MonoBehaviour
 
     public void StartCheckDevice()
     {
-        InvokeRepeating("CheckeDevice", 2f, 300f);
+        InvokeRepeating("CheckDevice", 2f, 300f);
     }
 
     public void StopCheckDevice()
     {
-        CancelInvoke("CheckeDevice");
+        CancelInvoke("CheckDevice");
     }
 
-    void CheckeDevice()
+    void CheckDevice()
     {
         string tip = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
         string text = Language.instance.language == LanguageType.Chinese ? "您的账号已经在其他设备登录，若非本人操作，请注意隐私泄露" : "Your account has been logged into a different device, please warn privacy protection.";
@@ -246,7 +246,7 @@ public class App : MonoBehaviour
 
     public void DownDefaultScene(SceneInfo sceneInfo)
     {
-        bool Ischinses = Language.instance.language == LanguageType.Chinese;
+        bool isChinese = Language.instance.language == LanguageType.Chinese;
         string SceneUrl;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -265,11 +265,11 @@ public class App : MonoBehaviour
         {
             if (string.IsNullOrEmpty(SceneUrl))
             {
-                MNP.ShowRadioMessage(Ischinses ? "提示" : "Notice", Ischinses ? "下载文件不存在！" : "Download file does not exist！", "确定", null);
+                MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", isChinese ? "下载文件不存在！" : "Download file does not exist！", "确定", null);
                 return;
             }
             string headText = Language.GetText("loding");
-            string text = Ischinses ? "正在为您下载场景" : "Downloading Scene";
+            string text = isChinese ? "正在为您下载场景" : "Downloading Scene";
             MNP.ShowPreloader(headText, text);
             WebFile webFile = instance.fileLoader.InitFile(SceneUrl);
 			webFile.successEvent = () =>
@@ -295,7 +295,7 @@ public class App : MonoBehaviour
 				if (this)
 				{
                     webFile.state = "None";
-					MNP.ShowRadioMessage(Ischinses ? "提示" : "Notice", (Ischinses ? "下载失败:" : "Download failed:") + error+"！", "确定", null);
+					MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", (isChinese ? "下载失败:" : "Download failed:") + error+"！", "确定", null);
 				}
 			};
             instance.fileLoader.DownFile(SceneUrl);

@@ -5,17 +5,17 @@
 using UnityEngine;
 public class ClearCache : SetInfoBase {
 	public GameObject buttonObj;
-	private UIEventListener.VoidDelegate td = delegate(GameObject go) {
+	private UIEventListener.VoidDelegate clearClick = delegate(GameObject go) {
 		FileHelper.ClearCache(CachePath.TexturesCacheFile);
-		SetInfoControl si = FindObjectOfType(typeof(SetInfoControl)) as SetInfoControl;
-		if(si != null){
-			si.ReCalculateSize();
+		SetInfoControl setInfoControl = FindObjectOfType(typeof(SetInfoControl)) as SetInfoControl;
+		if(setInfoControl != null){
+			setInfoControl.ReCalculateSize();
 		}
 	};
 	public override void Start ()
 	{
 		base.Start ();
-		UIEventListener.Get (buttonObj).onClick = td;
+		UIEventListener.Get (buttonObj).onClick = clearClick;
 	}
 
 	/// <summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class ExitLogin : SetInfoBase {
 	public GameObject OKButton;
-	private UIEventListener.VoidDelegate td = delegate(GameObject go) {
+	private UIEventListener.VoidDelegate okClick = delegate(GameObject go) {
 		LocalFile.DeleteAccountCn ();
 		LocalFile.DeleteAccountEn ();
 		LocalFile.DeleteUserInfo ();
@@ -17,6 +17,6 @@ public class ExitLogin : SetInfoBase {
 	public override void InitData ()
 	{
 		base.InitData ();
-		UIEventListener.Get (OKButton).onClick += this.td;
+		UIEventListener.Get (OKButton).onClick += this.okClick;
 	}
 }

@@ -24,21 +24,21 @@ public class Menu : UCView
 
 		// Each callback hides the menu before showing its target page, and the callbacks are
 		// registered on the buttons only at the end of Start.
-		EventDelegate.Callback pa = new EventDelegate.Callback(() => {
+		EventDelegate.Callback showProducts = new EventDelegate.Callback(() => {
 			
 			PageManage.instance.LoadMenu(PanelDisplayType.Hide, true);
 			PageManage.instance.LoadProductDisplay(PanelDisplayType.Show);
 
 		});
 
-		EventDelegate.Callback pb = new EventDelegate.Callback(() => {
+		EventDelegate.Callback showScenes = new EventDelegate.Callback(() => {
 			
 			PageManage.instance.LoadMenu(PanelDisplayType.Hide, true);
 			PageManage.instance.LoadSceneMenu(PanelDisplayType.Show);
 
 		});
 		
-		EventDelegate.Callback pc = new EventDelegate.Callback(() => {
+		EventDelegate.Callback showCases = new EventDelegate.Callback(() => {
 
 			PageManage.instance.LoadMenu(PanelDisplayType.Hide, true);
 			PageManage.instance.LoadCaseView(PanelDisplayType.Show);
@@ -46,22 +46,22 @@ public class Menu : UCView
 
 		UIEventListener.Get (setButton).onClick += delegate(GameObject go) {
 			// Every click creates a new SetInfo copy, and earlier copies are not removed here.
-			GameObject go1 = new ResourceLocal("Prefabs/SetInfo").Load<GameObject>("SetInfo");
+			GameObject setInfo = new ResourceLocal("Prefabs/SetInfo").Load<GameObject>("SetInfo");
 			//加载 SetInfo 预设物，并克隆实例化一个 GameObject
-			go1 = GameObject.Instantiate(go1);
+			setInfo = GameObject.Instantiate(setInfo);
 			//设置实例化对象的父节点
-			go1.transform.parent = transform;
+			setInfo.transform.parent = transform;
 			//重置实例化对象的坐标 
-			go1.transform.localPosition = Vector3.zero;
+			setInfo.transform.localPosition = Vector3.zero;
 			//重置实例化对象的大小
-			go1.transform.localScale = Vector3.one;
+			setInfo.transform.localScale = Vector3.one;
 		};
 
 		Helper.AdaptiveBackground(background);
 		
-		EventDelegate.Add(productButton.onClick, pa);
-		EventDelegate.Add(diyButton.onClick, pb);
-		EventDelegate.Add(myCaseButton.onClick, pc);
+		EventDelegate.Add(productButton.onClick, showProducts);
+		EventDelegate.Add(diyButton.onClick, showScenes);
+		EventDelegate.Add(myCaseButton.onClick, showCases);
 
 	}
 }

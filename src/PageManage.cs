@@ -17,7 +17,7 @@ public class PageManage : MonoBehaviour
 	private UCDIYMenu diyMenu;
 	private CaseViewEx caseView;
 	private DeleteCase deleteCase;
-	private GameObject nigPic;
+	private GameObject bigPic;
 	private CaseViewBigPic caseBigPic;
 
 	private void Awake()
@@ -31,9 +31,9 @@ public class PageManage : MonoBehaviour
 	/// </summary>
 	public void ReturnLogin()
 	{
-		if (nigPic != null)
+		if (bigPic != null)
 		{
-			Destroy(nigPic);
+			Destroy(bigPic);
 		}
 		if (menuManager != null)
 		{
@@ -312,24 +312,24 @@ public class PageManage : MonoBehaviour
 	/// <param name="data">Data.</param>
 	public void LoadBigPic(BigPicShowType type, Texture tex, Product data)
 	{
-		if (nigPic != null)
+		if (bigPic != null)
 		{
 			return;
 		}
 
-		nigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", Vector3.zero);
-		nigPic.GetComponent<ProductBigPic>().Init(type, tex, data);
+		bigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", Vector3.zero);
+		bigPic.GetComponent<ProductBigPic>().Init(type, tex, data);
 	}
 
 	public void LoadCaseBigPic(Texture tex, SampleEx _dataPath)
 	{
-		if (nigPic != null)
+		if (bigPic != null)
 		{
 			return;
 		}
 		
-		nigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", Vector3.zero);
-		nigPic.GetComponent<ProductBigPic>().InitCase(tex, _dataPath);
+		bigPic = UIManager.LoadLargeView("ProductDisplay/common/ProductBigPic", Vector3.zero);
+		bigPic.GetComponent<ProductBigPic>().InitCase(tex, _dataPath);
 	}
 
 

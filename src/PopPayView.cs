@@ -129,12 +129,12 @@ public class PopPayView : MonoBehaviour
         if (payView == null)
         {
             GameObject go = GameObject.Find("AnchorCenter");
-            GameObject recorderbj = new ResourceLocal("UI/UC").Load<GameObject>("PopPay");
-            GameObject recorder = Instantiate(recorderbj);
-            recorder.name = "PopPay";
-            recorder.transform.parent = go.transform;
-            recorder.transform.localScale = Vector3.one;
-            payView = recorder.GetComponent<PopPayView>();
+            GameObject payPrefab = new ResourceLocal("UI/UC").Load<GameObject>("PopPay");
+            GameObject payObj = Instantiate(payPrefab);
+            payObj.name = "PopPay";
+            payObj.transform.parent = go.transform;
+            payObj.transform.localScale = Vector3.one;
+            payView = payObj.GetComponent<PopPayView>();
         }
         payView.ShowMenu();
     }

@@ -25,10 +25,10 @@ public class SetInfoControl : NGUITweener {
 	public GameObject subPanel;
 	public GameObject setButton;
 	public GameObject bg;
-	private bool IsChaine = false;
+	private bool IsChinese = false;
 
 	void Start () {
-		IsChaine = Language.instance.language == LanguageType.Chinese;
+		IsChinese = Language.instance.language == LanguageType.Chinese;
 		if (setButton != null) {
 			UIEventListener.Get (setButton).onClick += delegate(GameObject go) {
 				MoveGround (false);
@@ -41,11 +41,11 @@ public class SetInfoControl : NGUITweener {
 	}
 
 	void Init(){
-		// A MainUserId of 0 is treated as not logged in.
-		bool isnothaveLogin = Server.loginInfo.MainUserId == 0;
+		// A MainUserId of 0 means this is the main account, not a sub-account.
+		bool isMainAccount = Server.loginInfo.MainUserId == 0;
 
 		titleName = subPanel.transform.FindChild ("title").GetComponent<UILabel> ();
-		if (isnothaveLogin) {
+		if (isMainAccount) {
 			for (int i = 0; i < buttons.Length; i++) {
 				buttons [i].transform.localPosition = new Vector3 (0, 550 - 100 * i, 0);
 				// The copy gives each closure its own index; capturing i directly would let every
@@ -56,16 +56,16 @@ public class SetInfoControl : NGUITweener {
 				};
 			}
 		} else {
-			float CurrDIstance = 0;
+			float offset = 0;
 			for (int i = 0; i < buttons.Length; i++) {
-				// When logged in, button 1 is hidden and every later button moves up 100 to close
-				// the gap: button 2 lands at 550 - 200 + 100 = 450, where button 1 would have
-				// been.
+				// For a sub-account, button 1 (the sub-accounts page) is hidden and every later
+				// button moves up 100 to close the gap: button 2 lands at 550 - 200 + 100 = 450,
+				// where button 1 would have been.
 				if (i == 1) {
-					CurrDIstance = 100;
+					offset = 100;
 					buttons[i].gameObject.SetActive(false);
 				}
-				buttons [i].transform.localPosition = new Vector3 (0, 550 - 100 * i + CurrDIstance, 0);
+				buttons [i].transform.localPosition = new Vector3 (0, 550 - 100 * i + offset, 0);
 				int _index = i;
 				UIEventListener.Get (buttons [_index]).onClick += delegate(GameObject go) {
 					OnClickButton (go, _index);
@@ -79,7 +79,7 @@ public class SetInfoControl : NGUITweener {
 	public void ReCalculateSize(){
 		// Button 3 is the clear-cache entry; its label carries the current cache size, and the
 		// title copies it.
-		buttons [3].GetComponent<UILabel> ().text = (IsChaine ? "清除缓存" : "Clear up cache") + "(" + ClearCache.GetFileSize () + ")";
+		buttons [3].GetComponent<UILabel> ().text = (IsChinese ? "清除缓存" : "Clear up cache") + "(" + ClearCache.GetFileSize () + ")";
 		titleName.text = buttons [3].GetComponent<UILabel> ().text;
 	}
 	void OnClickButton(GameObject go,int _index){
@@ -98,12 +98,12 @@ public class SetInfoControl : NGUITweener {
 		index = _index;
 		buttons [index].GetComponent<UILabel> ().color = Color.white;
 		MoveSelect (_index);
-		ChuangeTitle (_index);
+		ChangeTitle (_index);
 		if (_index == 3) {
 			MoveSubPanel (false);
 			// On confirm, the cache is cleared, the label is refreshed after a delay and the
 			// highlight is removed; on cancel, only the highlight is removed.
-			MNP.ShowMultiMessage (IsChaine?"提示":"Notice",IsChaine ? "您确定要清除缓存吗？": "Sure to clear up cache",delegate() {
+			MNP.ShowMultiMessage (IsChinese?"提示":"Notice",IsChinese ? "您确定要清除缓存吗？": "Sure to clear up cache",delegate() {
 				FileHelper.ClearCache(CachePath.TexturesCacheFile);
 				StartCoroutine(WaitGo());
 				CancleSelect();
@@ -120,7 +120,7 @@ public class SetInfoControl : NGUITweener {
 		}
 		else if (_index == 6) {
 			MoveSubPanel (false);
-			string url = IsChaine ? "https://appsto.re/cn/APP_ID_CN.i" : "https://appsto.re/cn/APP_ID_EN.i";
+			string url = IsChinese ? "https://appsto.re/cn/APP_ID_CN.i" : "https://appsto.re/cn/APP_ID_EN.i";
 			Application.OpenURL(url);
 			Debug.Log ("给我们打分吧");
 		}
@@ -128,7 +128,7 @@ public class SetInfoControl : NGUITweener {
 			MoveSubPanel (false);
 			// On confirm, stored accounts and user info are deleted before the login page is
 			// shown.
-			MNP.ShowMultiMessage (IsChaine?"退出当前账号":"Sign out", IsChaine ? "确定要退出当前登录的帐号吗？": "Sure to sign out of current account？",delegate() {
+			MNP.ShowMultiMessage (IsChinese?"退出当前账号":"Sign out", IsChinese ? "确定要退出当前登录的帐号吗？": "Sure to sign out of current account？",delegate() {
 				LocalFile.DeleteAccountCn ();
 				LocalFile.DeleteAccountEn ();
 				LocalFile.DeleteUserInfo ();
@@ -142,7 +142,7 @@ public class SetInfoControl : NGUITweener {
 		else if (index == 2) {
 			// index already equals _index here. In Chinese, the password page only opens after an
 			// SMS code is sent; other languages load page 22 instead.
-			if (IsChaine) {
+			if (IsChinese) {
 				MoveSubPanel (false);
 				ClickPromptButton (_index);
 			} else {
@@ -234,7 +234,7 @@ public class SetInfoControl : NGUITweener {
 
 	IEnumerator WaitGo() {
 		yield return new WaitForSeconds (0.5f);
-		buttons[3].GetComponent<UILabel> ().text = (IsChaine ? "清除缓存" : "Clear up cache") + "(" + ClearCache.GetFileSize ()  + ")";
+		buttons[3].GetComponent<UILabel> ().text = (IsChinese ? "清除缓存" : "Clear up cache") + "(" + ClearCache.GetFileSize ()  + ")";
 	}
 
 	public void LoadGameObject(int _index){
@@ -258,7 +258,7 @@ public class SetInfoControl : NGUITweener {
 		}
 	}
 
-	void ChuangeTitle(int _index){
+	void ChangeTitle(int _index){
 		titleName.text = buttons[_index].GetComponent<UILabel>().text;
 		Color _col = titleName.color;
 		// The title fades in from alpha 0 to 1 while keeping its colour.

@@ -10,12 +10,12 @@ public class SubUserView : SetInfoBase {
     public UILabel title3;
     public UILabel noInfoLabel;
     public UISprite titleSprite;
-    bool isChana;
+    bool isChinese;
 
     public override void Start() {
         base.Start();
 
-        isChana=Language.instance.language == LanguageType.Chinese;
+        isChinese=Language.instance.language == LanguageType.Chinese;
         title1.gameObject.SetActive(false);
         title2.gameObject.SetActive(false);
         title3.gameObject.SetActive(false);
@@ -24,7 +24,7 @@ public class SubUserView : SetInfoBase {
         Server.SubUsers(delegate(ResultInfo<List<SubUsersInfo>> result) {
             Init(result.data);
         }, delegate(string fail) {
-            MNP.ShowRadioMessage(isChana ? "提示" : "Notice", fail, "确定", null);
+            MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", fail, "确定", null);
         });
     }
 
@@ -36,7 +36,7 @@ public class SubUserView : SetInfoBase {
             title3.gameObject.SetActive(false);
             noInfoLabel.gameObject.SetActive(true);
             titleSprite.gameObject.SetActive(false);
-            if (isChana) {
+            if (isChinese) {
                 noInfoLabel.GetComponent<UILabel>().text="子账号是石博士3D展示系统提供给商家的员工账号服务，开通后商家仅需对主账号进行管理便可将产品和场景信息同步到子账号，为商家降低员工账号管理及使用成本。\n\n如需开通，请致电0000-5550100与客服取得联系";
             } else {
                 noInfoLabel.GetComponent<UILabel>().text="3D Display system offers sub-account service to businessmen. Main account can perform data synchronization, and sub-account can access products and scenes after activated, which will lower cost for businessmen.\n\nIf you want to start sub-account service, please call our customer service: 86-10000000000";
@@ -47,7 +47,7 @@ public class SubUserView : SetInfoBase {
             title1.gameObject.SetActive(true);
             title2.gameObject.SetActive(true);
             title3.gameObject.SetActive(true);
-            if (isChana) {
+            if (isChinese) {
                 title1.GetComponent<UILabel>().text="  手机号";
                 title2.GetComponent<UILabel>().text=" 姓名";
                 title3.GetComponent<UILabel>().text=" 到期时间";

@@ -30,7 +30,7 @@ public class Suggestions : SetInfoBase {
 	}
 
 
-	private void ClearContron(){
+	private void ClearContent(){
 		SetInfoControl _sic = FindObjectOfType (typeof(SetInfoControl)) as SetInfoControl;
 		if (_sic != null) {
 			// Reloads page 4 through SetInfoControl, which destroys the currently loaded page and
@@ -58,7 +58,7 @@ public class Suggestions : SetInfoBase {
 	}
 
 	/// <summary>
-	/// submit sweet
+	/// Submits the feedback.
 	/// </summary>
 	public void SubmitBut(){
 		bool IsChinese = Language.instance.language == LanguageType.Chinese;
@@ -82,7 +82,7 @@ public class Suggestions : SetInfoBase {
 			}
 		}
 		Server.AddFeedback (inputValue, _images, delegate(ResultInfo<string> _res) {
-			ClearContron();
+			ClearContent();
 			MNP.ShowRadioMessage(_tip,IsChinese ? "反馈提交成功" : "Submit successfully","确定");
 		}, delegate(string _fail) {
 			MNP.ShowRadioMessage(_tip,_fail,"确定");

@@ -25,10 +25,10 @@ public class SuggestionsButtons : MonoBehaviour
     /// 上传文件用的GUID
     /// </summary>
     public string ClientId;
-    private bool Ischinses;
+    private bool isChinese;
     void Awake()
     {
-        Ischinses = Language.instance.language == LanguageType.Chinese;
+        isChinese = Language.instance.language == LanguageType.Chinese;
         UIEventListener.Get(closeButton).onClick += delegate(GameObject go)
         {
             string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
@@ -56,7 +56,7 @@ public class SuggestionsButtons : MonoBehaviour
         switch (state)
         {
             case UploadState.Complete:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "完成" : "complete";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "完成" : "complete";
                 stateButton.enabled = false;
                 break;
             case UploadState.Uploading:
@@ -95,7 +95,7 @@ public class SuggestionsButtons : MonoBehaviour
             objFalse[i].SetActive(false);
         }
         state = UploadState.Uploading;
-        ChuangeState();
+        ChangeState();
         progressText.text = progress.ToString("0") + "%";
         bytes = File.ReadAllBytes(_path);
         md5 = Md5Hash.GetMd5Hash(bytes);
@@ -108,13 +108,11 @@ public class SuggestionsButtons : MonoBehaviour
         using (BinaryReader reader = new BinaryReader(fs))
         {
 
-            int MaxInteger = Convert.ToInt32(Math.Ceiling((double)fs.Length / space));
-            string[] array = new string[MaxInteger];
-            for (int i = 0; i < MaxInteger; i++)
+            int pieceCount = Convert.ToInt32(Math.Ceiling((double)fs.Length / space));
+            for (int i = 0; i < pieceCount; i++)
             {
-                string MaxPath = filePath + "_" + i + ".jpg";
-                array[i] = MaxPath;
-                using (FileStream fss = new FileStream(MaxPath, FileMode.OpenOrCreate))
+                string piecePath = filePath + "_" + i + ".jpg";
+                using (FileStream fss = new FileStream(piecePath, FileMode.OpenOrCreate))
                 {
                     using (BinaryWriter writer = new BinaryWriter(fss))
                     {
@@ -139,7 +137,7 @@ public class SuggestionsButtons : MonoBehaviour
             progressText.gameObject.SetActive(true);
 
         }
-        ChuangeState();
+        ChangeState();
 
         int index = minIndex / space;
         string item = filePath + "_" + index + ".jpg";
@@ -165,7 +163,7 @@ public class SuggestionsButtons : MonoBehaviour
                         else
                         {
                             data = _res.data;
-                            progressText.text = Ischinses ? "下载中" : "Download";
+                            progressText.text = isChinese ? "下载中" : "Download";
                             FileHandle.DirectoryDeleteFile(filePath);
                             
                             path = _res.data.Url;
@@ -177,7 +175,7 @@ public class SuggestionsButtons : MonoBehaviour
                                 if (this)
                                 {
                                     Helper.AdaptiveImageWH(transform.FindChild("Texture").GetComponent<UITexture>(), t, 170, 160);
-                                    ChuangeState();
+                                    ChangeState();
                                     loading.SetActive(false);
                                     progressText.gameObject.SetActive(false);
                                 }
@@ -188,33 +186,33 @@ public class SuggestionsButtons : MonoBehaviour
                     delegate (string _fail)
                     {
                         state = UploadState.Breaking;
-                        ChuangeState();
+                        ChangeState();
                         Debug.Log("上传出错：" + _fail);
                         loading.SetActive(false);
                         progressText.gameObject.SetActive(false);
-                        string btn = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
-                        MNP.ShowRadioMessage(btn, _fail, "确定", null);
+                        string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                        MNP.ShowRadioMessage(title, _fail, "确定", null);
 
                     });
 
     }
-    private void ChuangeState()
+    private void ChangeState()
     {
         switch (state)
         {
             case UploadState.Complete:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "完成" : "complete";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "完成" : "complete";
                 stateButton.enabled = false;
                 stateButton.gameObject.SetActive(false);
                 break;
             case UploadState.Uploading:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "上传中..." : "Upload...";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "上传中..." : "Upload...";
                 break;
             case UploadState.Waiting:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "等待下载" : "Waiting for download";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "等待下载" : "Waiting for download";
                 break;
             case UploadState.Breaking:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "重新上传" : "Reupload";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "重新上传" : "Reupload";
                 stateButton.enabled = true;
                 break;
             default:

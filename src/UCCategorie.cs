@@ -24,8 +24,8 @@ public class UCCategorie : MonoBehaviour {
 
     public void Init(Categories categories) {
         this.categories=categories;
-        bool isChana = Language.instance.language == LanguageType.Chinese;
-        label.text=isChana? categories.IndCategoryCnName: categories.IndCategoryEnName;
+        bool isChinese = Language.instance.language == LanguageType.Chinese;
+        label.text=isChinese? categories.IndCategoryCnName: categories.IndCategoryEnName;
         label.color=new Color32(96, 46, 19, 255);
     }
 

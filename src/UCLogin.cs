@@ -21,7 +21,7 @@ public class UCLogin : UCLoginBase {
 	public UICategorie uiCategorie;
 
 
-	public bool canValit = true;
+	public bool canSendCode = true;
 
 	private bool addPerfect = false;
 
@@ -245,9 +245,9 @@ public class UCLogin : UCLoginBase {
 				MNP.ShowRadioMessage(_title, _msg,"确定",null);
 				return;
 			}
-			string _upass = uiForgate.phoneInput.value;
+			string _phone = uiForgate.phoneInput.value;
 			string _code = uiForgate.codeInput.value.Trim();
-			Server.EditPassword(_upass, _pass, _code, delegate(ResultInfo<string> _result) {
+			Server.EditPassword(_phone, _pass, _code, delegate(ResultInfo<string> _result) {
 				Debug.Log(_result.message);
 				MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _result.message,"确定",null);
 				MoveView((int)State.Login);
@@ -300,13 +300,13 @@ public class UCLogin : UCLoginBase {
 					MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _result.message,"确定",null);
 				}else {
 					if (codeTime != null) StopCoroutine(codeTime);
-					canValit = false;
+					canSendCode = false;
 					Server.SecurityCode(uiRegister.phoneInput.value.Trim(), 1, delegate(ResultInfo<string> _code) {
 						uiVerCode.codeTip.text = (IsChinese ? "验证码已发送到" : "Verification code has been sent to") + uiRegister.phoneInput.value;
 						MoveView((int)State.VerCode);
 						StartCoroutine(codeTime = CalculateCodeTime());
 					}, delegate(string _fail) {
-						canValit = true;
+						canSendCode = true;
 						MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _fail,"确定",null);
 					});
 				}
@@ -337,16 +337,16 @@ public class UCLogin : UCLoginBase {
 			}
 			moving = true;
 			StartCoroutine(WaitTimeFalse());
-			if (!canValit) {
+			if (!canSendCode) {
 				MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", IsChinese ? "请稍后再试！" : "Please try again later!","确定",null);
 				return;
 			}
-			canValit = false;
+			canSendCode = false;
 			Server.SecurityCode(uiRegister.phoneInput.value.Trim(), 1, delegate(ResultInfo<string> _code) {
 				uiVerCode.codeTip.text = (IsChinese ? "验证码已发送到" : "Verification code has been sent to" )+ uiRegister.phoneInput.value;
 				StartCoroutine(codeTime = CalculateCodeTime());
 			}, delegate(string _fail) {
-				canValit = true;
+				canSendCode = true;
 				MNP.ShowRadioMessage(IsChinese ? "提示" : "Notice", _fail,"确定",null);
 			});
 		});
@@ -536,17 +536,17 @@ public class UCLogin : UCLoginBase {
 
 	public IEnumerator CalculateCodeTime()
 	{
-		canValit = false;
+		canSendCode = false;
 		uiVerCode.getCodeBtn.transform.FindChild ("Label").GetComponent<UILabel> ().text = "重新获取验证码";
 		uiVerCode.getCodeBtn.isEnabled = false;
 		float currentTime = Time.time;
 		float time = 0;
-		while (!canValit) {
+		while (!canSendCode) {
 			yield return new WaitForSeconds (1f);
 			time = Time.time;
 			uiVerCode.timeTip.text = (60 - (int)(time - currentTime)) + (IsChinese ? "秒后" : "Seconds later");
 			if ((time - currentTime) > 60) {
-				canValit = true;
+				canSendCode = true;
 				uiVerCode.timeTip.text = string.Empty;
 				uiVerCode.getCodeBtn.isEnabled = true;
 			}
@@ -555,18 +555,18 @@ public class UCLogin : UCLoginBase {
 
 	public IEnumerator CalculateForgateTime()
 	{
-		canValit = false;
+		canSendCode = false;
 		UILabel _label = uiForgate.codeBtn.transform.FindChild ("Label").GetComponent<UILabel> ();
 		_label.text = "60秒后重发";
 		uiForgate.codeBtn.isEnabled = false;
 		float currentTime = Time.time;
 		float time = 0;
-		while (!canValit) {
+		while (!canSendCode) {
 			yield return new WaitForSeconds (1f);
 			time = Time.time;
 			_label.text = (60 - (int)(time - currentTime)) + (IsChinese ? "秒后重发" : "Seconds later");
 			if ((time - currentTime) > 60) {
-				canValit = true;
+				canSendCode = true;
 				_label.text = "重新获取";
 				uiForgate.codeBtn.isEnabled = true;
 			}

@@ -152,19 +152,19 @@ public class UCLoginEng : UCLoginBase
                 return;
             moving = true;
             StartCoroutine(WaitTimeFalse());
-            string _phone = uiRegister.phoneInput.value;
+            string _email = uiRegister.phoneInput.value;
             string _pwd = uiRegister.passwordInput.value;
             string _pwdTwo = uiRegister.comPasswordInput.value;
             string title = IsChinese ? "提示" : "Notice";
             //检查手机号和密码
-            if (string.IsNullOrEmpty(_phone) || string.IsNullOrEmpty(_pwd) || string.IsNullOrEmpty(_pwdTwo))
+            if (string.IsNullOrEmpty(_email) || string.IsNullOrEmpty(_pwd) || string.IsNullOrEmpty(_pwdTwo))
             {
                 string message = IsChinese ? "请输入手机号码或密码" : "Please enter your phone number or password";
                 MNP.ShowRadioMessage(title, message, "确定", null);
                 return;
             }
             //检查邮箱格式
-            if (!IsEmail(_phone))
+            if (!IsEmail(_email))
             {
 				string message=IsChinese? "邮箱格式有误，请重新输入!" : "The Email Address is in an invalid format. Re-enter!";
                 MNP.ShowRadioMessage(title, message, "确定", null);
@@ -185,24 +185,24 @@ public class UCLoginEng : UCLoginBase
                 return;
             }
             //验证邮箱名是否已经存在
-            Server.CheckResigtrationByEmail(_phone, _result =>
+            Server.CheckResigtrationByEmail(_email, _result =>
             {
                 if (_result.data.Registered)
                 {
                     Debug.Log(_result.message);
                     //有账号：用输入的邮箱和密码登录，再跳转到完善资料页面
-                    Server.LoginByEmail(_phone, _pwd, App.deviceId, login =>
+                    Server.LoginByEmail(_email, _pwd, App.deviceId, login =>
                     {
-                        LocalFile.SaveAcountEnInfo(new AcountInfo() { count = _phone, pass = _pwd });
+                        LocalFile.SaveAcountEnInfo(new AcountInfo() { count = _email, pass = _pwd });
                         Server.loginInfo = login.data;
                         MoveView((int)State.Perfect);
                     }, fail => MNP.ShowRadioMessage(title, fail, "确定", null), false);
                 }
                 else
                 {
-                    Server.RegisterByEmail(_phone, _pwd, SystemInfo.deviceUniqueIdentifier, result =>
+                    Server.RegisterByEmail(_email, _pwd, SystemInfo.deviceUniqueIdentifier, result =>
                     {
-                        LocalFile.SaveAcountEnInfo(new AcountInfo() { count = _phone, pass = _pwd });
+                        LocalFile.SaveAcountEnInfo(new AcountInfo() { count = _email, pass = _pwd });
                         //新的账户登陆，清楚本地浏览记录。
                         LocalFile.DeleteLastScene();
                         register = true;

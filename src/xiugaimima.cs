@@ -15,7 +15,7 @@ public class xiugaimima : SetInfoBase
 
 
 
-    public bool canValit = true;
+    public bool canSendCode = true;
     bool IsChinese;
     public override void InitData()
     {
@@ -40,16 +40,16 @@ public class xiugaimima : SetInfoBase
 
     private void ClickPromptButton()
     {
-        if (!canValit)
+        if (!canSendCode)
         {
             return;
         }
 
         UserInfo userInfo = LocalFile.GetUserInfo();
-		string t = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
-		string c = IsChinese ? "将给手机" + userInfo.Mobile + "发送验证码" : "New verification code will be sent to your current phone.";
+		string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+		string message = IsChinese ? "将给手机" + userInfo.Mobile + "发送验证码" : "New verification code will be sent to your current phone.";
 
-		MNP.ShowMultiMessage(t, c, delegate
+		MNP.ShowMultiMessage(title, message, delegate
         {
 
 
@@ -80,15 +80,15 @@ public class xiugaimima : SetInfoBase
 
     System.Collections.IEnumerator CalculateCodeTime()
     {
-        canValit = false;
+        canSendCode = false;
         float currentTime = Time.time;
-        while (!canValit)
+        while (!canSendCode)
         {
             yield return new WaitForSeconds(1f);
 			promptLabel.text = 60 - (int)(Time.time - currentTime) + "秒后重发";
             if (Time.time - currentTime > 60)
             {
-                canValit = true;
+                canSendCode = true;
 				promptLabel.text = IsChinese ? "获取验证码" : "Getting authentication code"; 
             }
         }
@@ -96,34 +96,34 @@ public class xiugaimima : SetInfoBase
 
     private void ClickSubmitButton()
     {
-		string t = IsChinese ? "提示" : "Notice";
+		string title = IsChinese ? "提示" : "Notice";
 
-        string mobileInput = verificationCodeTitle.value.Trim();
-        if (string.IsNullOrEmpty(mobileInput))
+        string verCode = verificationCodeTitle.value.Trim();
+        if (string.IsNullOrEmpty(verCode))
         {
-			string c1 = IsChinese ? "请输入验证码" : "Please enter the verification code";
+			string message = IsChinese ? "请输入验证码" : "Please enter the verification code";
 
-			MNP.ShowRadioMessage(t, c1, "确定", null);
+			MNP.ShowRadioMessage(title, message, "确定", null);
             return;
         }
         string pwdInput = passwordTitle.value.Trim();
         if (string.IsNullOrEmpty(pwdInput))
         {
-			string c2 = IsChinese ? "请输入密码" : "Password";
+			string message = IsChinese ? "请输入密码" : "Password";
 
-			MNP.ShowRadioMessage(t, c2, "确定", null);
+			MNP.ShowRadioMessage(title, message, "确定", null);
             return;
         }
 
         UserInfo userinfo = LocalFile.GetUserInfo();
-        Server.EditPassword(userinfo.Mobile, pwdInput, mobileInput,
+        Server.EditPassword(userinfo.Mobile, pwdInput, verCode,
             delegate(ResultInfo<string> _result)
             {
                 Debug.Log(_result.message);
                 LocalFile.DeleteAccountCn();
                 LocalFile.DeleteAccountEn();
 
-                MNP.ShowRadioMessage(t, _result.message, "确定", null);
+                MNP.ShowRadioMessage(title, _result.message, "确定", null);
 
 
                 PageManage.instance.LoadLogin(PanelDisplayType.BackShow, true);
@@ -133,7 +133,7 @@ public class xiugaimima : SetInfoBase
             delegate(string _fail)
 			{
 				
-				MNP.ShowRadioMessage(t, _fail, "确定", null);
+				MNP.ShowRadioMessage(title, _fail, "确定", null);
             
         });
         

@@ -6,7 +6,7 @@ using System;
 public class zhanghaoxinxi : SetInfoBase
 {
     bool IsChinese ;
-    bool canValit = true;
+    bool canSendCode = true;
     public GameObject mobileObj;
     public GameObject nameObj;
     public GameObject companyObj;
@@ -202,30 +202,30 @@ public class zhanghaoxinxi : SetInfoBase
         var userInfo = Server.userInfo;
         UIEventListener.Get(editMobile.nextBtn).onClick = delegate (GameObject go) {
 
-			string t = IsChinese ? "提示" : "Notice";
+			string title = IsChinese ? "提示" : "Notice";
 
             string mobile = editMobile.mobileInput.value.Trim();
 
 			if (string.IsNullOrEmpty(mobile))
             {
                 string tip1 = IsChinese ? "请输入新手机号码" : "Please enter your phone number";
-				MNP.ShowRadioMessage(t, tip1, "确定", null);
+				MNP.ShowRadioMessage(title, tip1, "确定", null);
                 return;
             }
 
             if (!UCLogin.IsMobilePhone(mobile))
             {
 
-				MNP.ShowRadioMessage(t, IsChinese?"请输入正确的手机号码！":"Please enter the correct cell phone number!", "确定", null);
+				MNP.ShowRadioMessage(title, IsChinese?"请输入正确的手机号码！":"Please enter the correct cell phone number!", "确定", null);
                 return;
             }
             if (string.Equals(editMobile.mobileInput.value.Trim(), userInfo.Mobile))
             {
-				MNP.ShowRadioMessage(t, "该手机号与当前手机号相同！", "确定", null);
+				MNP.ShowRadioMessage(title, "该手机号与当前手机号相同！", "确定", null);
                 return;
             }
 
-            canValit = false;
+            canSendCode = false;
 			Server.SecurityCode(editMobile.mobileInput.value.Trim(), UpdateType.绑定账户类型, delegate (ResultInfo<string> _code)
 			{
                 editVerCode.codeTip.text =(IsChinese?"验证码已发送到": "Verification code has been sent to") + editMobile.mobileInput.value;
@@ -234,14 +234,14 @@ public class zhanghaoxinxi : SetInfoBase
             },
             delegate (string _fail)
             {
-                canValit = true;
-				MNP.ShowRadioMessage(t, _fail, "确定", null);
+                canSendCode = true;
+				MNP.ShowRadioMessage(title, _fail, "确定", null);
             });
         };
     }
     private void EditVerCodeInit()
     {
-		string t = IsChinese ? "提示" : "Notice";
+		string title = IsChinese ? "提示" : "Notice";
 
         UIEventListener.Get(editVerCode.preBtn).onClick = delegate (GameObject go) {
             MoveView((int)State.EditMobile);
@@ -250,13 +250,13 @@ public class zhanghaoxinxi : SetInfoBase
         EventDelegate.Add(editVerCode.getCodeBtn.onClick, delegate
         {
 
-            if (!canValit)
+            if (!canSendCode)
             {
 
-				MNP.ShowRadioMessage(t, IsChinese ? "请稍后再试！" : "Please try again later!", "确定", null);
+				MNP.ShowRadioMessage(title, IsChinese ? "请稍后再试！" : "Please try again later!", "确定", null);
                 return;
             }
-            canValit = false;
+            canSendCode = false;
 			Server.SecurityCode(editMobile.mobileInput.value.Trim(), UpdateType.绑定账户类型, delegate (ResultInfo<string> _code)
 			{
                 editVerCode.codeTip.text =(IsChinese? "验证码已发送到": "Verification code has been sent to") + editMobile.mobileInput.value;
@@ -264,8 +264,8 @@ public class zhanghaoxinxi : SetInfoBase
             },
             delegate (string _fail)
             {
-                canValit = true;
-				MNP.ShowRadioMessage(t, _fail, "确定", null);
+                canSendCode = true;
+				MNP.ShowRadioMessage(title, _fail, "确定", null);
             });
         });
 
@@ -275,14 +275,14 @@ public class zhanghaoxinxi : SetInfoBase
             if (string.IsNullOrEmpty(verCode))
             {
                 string tip = IsChinese?"请输入验证码":"Please enter code";
-				MNP.ShowRadioMessage(t, tip, "确定", null);
+				MNP.ShowRadioMessage(title, tip, "确定", null);
                 return;
             }
 
 			string _mobile = editMobile.mobileInput.value.Trim();
 			Server.EditMobile(_mobile, verCode, delegate (ResultInfo<string> result)
 			{
-				MNP.ShowRadioMessage(t, result.message, "确定", null);
+				MNP.ShowRadioMessage(title, result.message, "确定", null);
               
                 LocalFile.SaveUserInfo(
               new UserInfo
@@ -296,7 +296,7 @@ public class zhanghaoxinxi : SetInfoBase
                 if (currentView != null) currentView.Close_OnClick();
             }, delegate (string fail)
             {
-				MNP.ShowRadioMessage(t, fail, "确定", null);
+				MNP.ShowRadioMessage(title, fail, "确定", null);
             });
 
         };
@@ -307,18 +307,18 @@ public class zhanghaoxinxi : SetInfoBase
         UIEventListener.Get(editName.commitBtn).onClick = delegate (GameObject go)
         {
             string _name = editName.nameInput.value;
-			string t = IsChinese ? "提示" : "Notice";
+			string title = IsChinese ? "提示" : "Notice";
 
 			if (string.IsNullOrEmpty(_name))
             {
                 string tip = IsChinese ? "请输入姓名" : "Please enter your name";
-				MNP.ShowRadioMessage(t, tip, "确定", null);
+				MNP.ShowRadioMessage(title, tip, "确定", null);
                 return;
             }
 
             Server.EditName(_name, delegate (ResultInfo<string> result)
 			{
-				MNP.ShowRadioMessage(t, result.message, "确定", null);
+				MNP.ShowRadioMessage(title, result.message, "确定", null);
                 LocalFile.SaveUserInfo(
                new UserInfo
                {
@@ -331,7 +331,7 @@ public class zhanghaoxinxi : SetInfoBase
                 if (currentView != null) currentView.Close_OnClick();
             }, delegate (string fail)
             {
-				MNP.ShowRadioMessage(t, fail, "确定", null);
+				MNP.ShowRadioMessage(title, fail, "确定", null);
             });
         };
     }
@@ -341,18 +341,18 @@ public class zhanghaoxinxi : SetInfoBase
         UIEventListener.Get(editCompany.commitBtn).onClick = delegate (GameObject go)
         {
             string _name = editCompany.nameInput.value;
-			string t = IsChinese ? "提示" : "Notice";
+			string title = IsChinese ? "提示" : "Notice";
 
 			if (string.IsNullOrEmpty(_name))
 			{
 				string tip = IsChinese? "请输入公司/店铺名" : "Please enter your company name";
-				MNP.ShowRadioMessage(t, tip, "确定", null);
+				MNP.ShowRadioMessage(title, tip, "确定", null);
 				return;
 			}
 
 			Server.EditCompanyName(_name, delegate (ResultInfo<string> result)
 			{
-				MNP.ShowRadioMessage(t, result.message, "确定", null);
+				MNP.ShowRadioMessage(title, result.message, "确定", null);
                 LocalFile.SaveUserInfo(
                new UserInfo
                {
@@ -365,7 +365,7 @@ public class zhanghaoxinxi : SetInfoBase
                 if (currentView != null) currentView.Close_OnClick();
             }, delegate (string fail)
             {
-				MNP.ShowRadioMessage(t, fail, "确定", null);
+				MNP.ShowRadioMessage(title, fail, "确定", null);
             });
         };
     }
@@ -385,14 +385,14 @@ public class zhanghaoxinxi : SetInfoBase
             ucCategorie.Init(Server.categories[i]);
             editHangye.categories.Add(ucCategorie);
 
-            UIEventListener.Get(go).onClick = delegate (GameObject lick) {
+            UIEventListener.Get(go).onClick = delegate (GameObject _go) {
                 editHangye.categories[index].ChangeSelect();
             };
         }
 
         UIEventListener.Get(editHangye.commitBtn).onClick = delegate (GameObject go)
         {
-			string t = IsChinese ? "提示" : "Notice";
+			string title = IsChinese ? "提示" : "Notice";
             string categoriesIds = string.Empty;
             List<UCCategorie> chooseCategories = editHangye.categories.FindAll(delegate (UCCategorie c) { return c.Selected; });
 
@@ -407,7 +407,7 @@ public class zhanghaoxinxi : SetInfoBase
             else
             {
                 string tip = IsChinese ? "请选择所属行业！" : "Please Select Industry! ";
-				MNP.ShowRadioMessage(t, tip, "确定", null);
+				MNP.ShowRadioMessage(title, tip, "确定", null);
                 return;
             }
 
@@ -419,10 +419,10 @@ public class zhanghaoxinxi : SetInfoBase
                 views[(int)State.EditHangye].Close_OnClick();
 
 				string msg = IsChinese ? "编辑行业类别成功" : "Industries changed successfully";
-				MNP.ShowRadioMessage(t, msg, "确定", null);
+				MNP.ShowRadioMessage(title, msg, "确定", null);
             }, delegate (string fail)
             {
-				MNP.ShowRadioMessage(t, fail, "确定", null);
+				MNP.ShowRadioMessage(title, fail, "确定", null);
             });
         };
     }
@@ -443,18 +443,18 @@ public class zhanghaoxinxi : SetInfoBase
 
     public System.Collections.IEnumerator CalculateCodeTime()
     {
-        canValit = false;
+        canSendCode = false;
         UILabel label = editVerCode.getCodeBtn.transform.FindChild("Label").GetComponent<UILabel>();
         label.text = "重新获取验证码";
         editVerCode.getCodeBtn.isEnabled = false;
         float currentTime = Time.time;
-        while (!canValit)
+        while (!canSendCode)
         {
             yield return new WaitForSeconds(1f);
             label.text = (60 - (int)(Time.time - currentTime)) + (IsChinese?"秒后":"Seconds later");
             if (Time.time - currentTime > 60)
             {
-                canValit = true;
+                canSendCode = true;
                 label.text = "重新获取验证码";
                 editVerCode.getCodeBtn.isEnabled = true;
             }

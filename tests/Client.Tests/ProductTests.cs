@@ -71,7 +71,7 @@ public class ProductTests : IClassFixture<ServerFixture>
         Assert.Contains("ProductBigPic(Clone)/Title/Label: label \"Name：Bravo Size：600*600 mm Unit：100 Yuan Origin：云浮\"", screen);
         Assert.Contains("ProductBigPic(Clone)/Texture: texture 512x512; clickable", screen);
         Assert.DoesNotContain(screen, l => l.StartsWith("ProductBigPic(Clone)/") && l.Contains("Btn"));
-        object bigPic = AppSession.Member(app.Static("PageManage", "instance"), "nigPic");
+        object bigPic = AppSession.Member(app.Static("PageManage", "instance"), "bigPic");
         object texture = AppSession.Member(AppSession.Member(((dynamic)bigPic).GetComponent(app.Client.GetType("ProductBigPic")), "texture"), "transform");
         app.Run("scroll 0.5");
         Assert.InRange((float)((dynamic)texture).localScale.x, 1.2f, 1.4f);
