@@ -43,7 +43,7 @@ public class AdaptControl : MonoBehaviour
                 }
                 // For example, width 1280, widget 200 and startPos 10 give x = -640 + 100 + 10 =
                 // -530, so the left edge sits at -630, 10 units inside the screen.
-                transform.localPosition = new Vector3(-width / 2f + needAdaptWidth / 2f + startPos, curPos.y, curPos.z); ;
+                transform.localPosition = new Vector3(-width / 2f + needAdaptWidth / 2f + startPos, curPos.y, curPos.z);
                 break;
             case MenuType.FixSizeRight:
                 needAdaptWidth = 0;
@@ -52,19 +52,19 @@ public class AdaptControl : MonoBehaviour
                     needAdaptWidth = GetComponent<UIWidget>().width;
                 }
                 // This mirrors the left case: the same numbers give x = 530.
-                transform.localPosition = new Vector3(width / 2f - needAdaptWidth / 2f - startPos, curPos.y, curPos.z); ;
+                transform.localPosition = new Vector3(width / 2f - needAdaptWidth / 2f - startPos, curPos.y, curPos.z);
                 break;
             case MenuType.FixSubLeft:
                 // For example, width 1280 and subLength 200 give a 1080-wide widget whose centre
                 // is at -100 + startPos.
                 needAdaptWidth = width - subLength;
                 gameObject.GetComponent<UIWidget>().width = needAdaptWidth;
-                transform.localPosition = new Vector3(-width / 2f + needAdaptWidth / 2f + startPos, curPos.y, curPos.z); ;
+                transform.localPosition = new Vector3(-width / 2f + needAdaptWidth / 2f + startPos, curPos.y, curPos.z);
                 break;
             case MenuType.FixSubRight:
                 needAdaptWidth = width - subLength;
                 gameObject.GetComponent<UIWidget>().width = needAdaptWidth;
-                transform.localPosition = new Vector3(width / 2f - needAdaptWidth / 2f - startPos, curPos.y, curPos.z); ;
+                transform.localPosition = new Vector3(width / 2f - needAdaptWidth / 2f - startPos, curPos.y, curPos.z);
                 break;
             default:
                 break;

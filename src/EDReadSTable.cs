@@ -101,7 +101,7 @@ public class EDReadSTable
     }
     
     /// <summary>
-    /// Name: ReadTableColCount
+    /// Name: ColumnCount
     /// Description: 读取总列数
     /// Parameter:path
     /// </summary>

@@ -333,8 +333,7 @@ public class UCLoginEng : UCLoginBase
 
     public bool IsEmail(string _input)
     {
-        System.Text.RegularExpressions.Regex regex = new System.Text.
-        RegularExpressions.Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@([\w-]+\.)+\w{2,5})\s*$");
+        System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^\s*([A-Za-z0-9_-]+(\.\w+)*@([\w-]+\.)+\w{2,5})\s*$");
         if (regex.IsMatch(_input))
         {
             return true;
