@@ -62,12 +62,11 @@ public class Set : MonoBehaviour {
                 if (!isExist) {
                     smallPath.Add(url);
                 }
-                string url2 = data[i].ImageData;
-                string url3 = url2.Remove(url2.LastIndexOf('.') - 1, 1).Insert(url2.LastIndexOf('.') - 1, "B");
-                string smallFileName2 = url3.Substring(url3.LastIndexOf('/') + 1, url3.Length - url3.LastIndexOf('/') - 1);
-                bool isExist2 = FileHandle.Exists(CachePath.TexturesCacheFile + smallFileName2);
-                if (!isExist2) {
-                    smallPath.Add(url3);
+                string bigUrl = url.Remove(url.LastIndexOf('.') - 1, 1).Insert(url.LastIndexOf('.') - 1, "B");
+                string bigFileName = bigUrl.Substring(bigUrl.LastIndexOf('/') + 1, bigUrl.Length - bigUrl.LastIndexOf('/') - 1);
+                bool isBigExist = FileHandle.Exists(CachePath.TexturesCacheFile + bigFileName);
+                if (!isBigExist) {
+                    smallPath.Add(bigUrl);
                 }
             }
             if (smallPath.Count == 0) {
