@@ -8,7 +8,7 @@ public class DefaultLoadPic :  MonoBehaviour{
 		void Awake ()
 		{
 		_texture = gameObject.GetComponent<UITexture>();
-		bool flag = Language.instance.language ==  LanguageType.Chinese ? true : false;
-		_texture.mainTexture = new ResourceLocal ("Common").Load<Texture> (flag ? "NoDataC" : "NoDataE");
+		bool isChinese = Language.instance.language == LanguageType.Chinese;
+		_texture.mainTexture = new ResourceLocal ("Common").Load<Texture> (isChinese ? "NoDataC" : "NoDataE");
 		}
 }

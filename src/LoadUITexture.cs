@@ -12,7 +12,7 @@ public class LoadUITexture : MonoBehaviour {
 	void Start () {
 		_UItexture = gameObject.GetComponent<UITexture>();
 
-		if ((int)Language.instance.language == 0) {
+		if (Language.instance.language == LanguageType.Chinese) {
 			_UItexture.mainTexture = new ResourceLocal("Common/UI").Load<Texture>(textureName);
 		}
 		else {

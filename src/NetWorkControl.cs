@@ -46,7 +46,7 @@ public class NetWorkControl : MonoBehaviour
         {
             // When offline, the failure callback runs at once with a Chinese message if language is
             // 0 and an English one otherwise, and no request starts.
-            fail(((int)Language.instance.language == 0)?"连接网络失败，请确保您的设备已连接网络！":"Connection network failed, please ensure that your device is connected to the network!");
+            fail(Language.instance.language == LanguageType.Chinese ? "连接网络失败，请确保您的设备已连接网络！" : "Connection network failed, please ensure that your device is connected to the network!");
             return;
         }
 

@@ -2382,7 +2382,7 @@ public class Server
         WWWForm form = new WWWForm();
         form.AddField("userId", loginInfo.UserId);
         form.AddField("filePaths", filePaths);
-        string str1 = (int)Language.instance.language == 0 ? "正在努力为您拼接图片..." : "Images Fitting ...";
+        string str1 = Language.instance.language == LanguageType.Chinese ? "正在努力为您拼接图片..." : "Images Fitting ...";
         MNP.ShowPreloader(str1, str1);
         CompleteConnect successAction = result =>
         {
