@@ -240,7 +240,7 @@ public class Server
         form.AddField("mobile", mobile);
         form.AddField("code", code);
         form.AddField("type", type);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverRetrieve");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -326,7 +326,7 @@ public class Server
         form.AddField("userId", loginInfo.UserId);
         form.AddField("pwd", pwd);
         Debug.Log("userId:" + loginInfo.UserId);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverPassword");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -372,7 +372,7 @@ public class Server
         form.AddField("email", email);
         form.AddField("pwd", pwd);
         form.AddField("oldPwd", oldPwd);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverPassword");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -416,7 +416,7 @@ public class Server
         form.AddField("pwd", pwd);
         form.AddField("code", code);
         Debug.Log("mobile:" + mobile + ",code:" + code);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverPassword");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -500,7 +500,7 @@ public class Server
         form.AddField("code", code);
         form.AddField("deviceId", deviceId);
         Debug.Log("account:" + mobile + ",deviceId:" + deviceId);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverRegistered");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -543,7 +543,7 @@ public class Server
         form.AddField("account", account);
         form.AddField("pwd", pwd);
         form.AddField("deviceId", deviceId);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverRegistered");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -587,7 +587,7 @@ public class Server
         form.AddField("companyName", companyName);
         form.AddField("indCategoryId", categoriesIds);
         Debug.Log("mobile:" + mobile + ",name:" + name + ",indCategoryId:" + categoriesIds);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverUserData");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -633,7 +633,7 @@ public class Server
         form.AddField("CountryId", countryId);
         form.AddField("indCategoryId", indCategoryId);
         Debug.Log(loginInfo == null);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverUserData");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -1069,7 +1069,7 @@ public class Server
         form.AddField("userId", loginInfo.UserId);
         if (show)
         {
-            string str1 = Language.GetText("loding"); ;
+            string str1 = Language.GetText("loding");
             string str2 = Language.GetText("serverGetUserInfo");
             MNP.ShowPreloader(str1, str2);
         }
@@ -2023,7 +2023,7 @@ public class Server
     {
         WWWForm form = new WWWForm();
         form.AddField("userId", loginInfo.UserId);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverUpdataMycase");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>
@@ -2223,7 +2223,7 @@ public class Server
         form.AddField("sceneName", sceneName);
         form.AddField("horizontalRange", horizontalRange);
         form.AddField("verticalRange", verticalRange);
-        string str1 = Language.GetText("loding"); ;
+        string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverUpdataMycase");
         MNP.ShowPreloader(str1, str2);
         CompleteConnect successAction = result =>

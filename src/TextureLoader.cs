@@ -245,7 +245,7 @@ public class TextureLoader : FileHandle
         bool fileExists = Exists(cacheDirectory + name);
         loading++;
 
-        www = new WWW(fileExists ? "file://" + cacheDirectory + name : url);;
+        www = new WWW(fileExists ? "file://" + cacheDirectory + name : url);
 
         while (www != null && !www.isDone)
         {
