@@ -368,7 +368,7 @@ public class EDInput : MonoBehaviour {
 			}
 			else
 			{
-				deltaPosition = new Vector2(0, 0);
+				deltaPosition = Vector2.zero;
 			}
 			
 			float magn = GetAxis.magnitude * 10;
@@ -394,7 +394,7 @@ public class EDInput : MonoBehaviour {
 		
 		if(GetMouseButtonUp)
 		{
-			deltaPosition = new Vector2(0, 0);
+			deltaPosition = Vector2.zero;
 			spaceTime = Time.time - pressTime;
 			if(!isDrag && onDoubleClick)
 			{

@@ -52,11 +52,11 @@ public class MNP
         }
 
         GameObject progressObj = new ResourceLocal("UI/UC").Load<GameObject>("ProgressBar");
-        progressObj = GameObject.Instantiate(progressObj) as GameObject;
+        progressObj = GameObject.Instantiate(progressObj);
         // Reparenting keeps the world position and scale, so both are reset to centre the bar at
         // unit scale inside the anchor.
         progressObj.transform.parent = GameObject.Find("AnchorCenter").transform;
-        progressObj.transform.localPosition = new Vector3(0f, 0f, 0f);
+        progressObj.transform.localPosition = Vector3.zero;
         progressObj.transform.localScale = Vector3.one;
 
         progress = progressObj.GetComponent<UCProgress>();
@@ -125,9 +125,9 @@ public class MNP
     static void ShowMessage(int type, string title, string content, string ok, string cancel, Action confirmEvent = null, Action cancelEvent = null)
     {
         GameObject message = new ResourceLocal("UI/UC").Load<GameObject>("Message");
-        message = GameObject.Instantiate(message) as GameObject;
+        message = GameObject.Instantiate(message);
 		message.transform.parent = GameObject.Find("AnchorCenter").transform;
-        message.transform.localPosition = new Vector3(0f, 0f, 0f);
+        message.transform.localPosition = Vector3.zero;
         message.transform.localScale = Vector3.one;
 
         UCMessage msg = message.GetComponent<UCMessage>();

@@ -17,7 +17,7 @@ public class UIManager {
 	public static GameObject LoadLargeView(string name,Vector3 pos, Transform parent = null)
 	{
 		GameObject loadView = Resources.Load<GameObject>(Path+name);
-		loadView = GameObject.Instantiate (loadView) as GameObject;
+		loadView = GameObject.Instantiate (loadView);
 		loadView.transform.parent = parent == null ? viewParent : parent;
 		loadView.transform.localPosition = pos;
 		loadView.transform.localScale = Vector3.one;
@@ -28,9 +28,9 @@ public class UIManager {
 	public static GameObject LoadPrefab(string name,  Transform parent = null)
 	{
 		GameObject loadView = Resources.Load<GameObject>(Path+name);
-		loadView = GameObject.Instantiate (loadView) as GameObject;
+		loadView = GameObject.Instantiate (loadView);
 		loadView.transform.parent = parent == null ? viewParent : parent;
-		loadView.transform.localPosition = new Vector3(0,0,0);
+		loadView.transform.localPosition = Vector3.zero;
 		loadView.transform.localScale = Vector3.one;
 		return loadView;
 	}
