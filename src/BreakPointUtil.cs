@@ -16,7 +16,7 @@ public class BreakPointUtil
     public static List<UploadFile> loadingfileList = new List<UploadFile>();
     public static List<UploadFile> breakFileList = new List<UploadFile>();
 
-    static int fileSize;
+    static int sectionSize;
     /// <summary>
     /// 给断点上传添加一个文件
     /// </summary>
@@ -27,10 +27,10 @@ public class BreakPointUtil
         // The whole file is read into memory; if reading throws, nothing is queued.
         byte[] bytes = File.ReadAllBytes(path);
         //这里的切片大小暂时设置为 1048576 字节（1M）
-        fileSize = 1048576;
+        sectionSize = 1048576;
         int allLength = bytes.Length;
         //如果文件比较小，就不分片啦
-        if (allLength <= fileSize)
+        if (allLength <= sectionSize)
         {
             // An empty file still gets one section, 0-0/0.
             Section section = new Section
@@ -46,21 +46,21 @@ public class BreakPointUtil
         else
         {
             //算出总共的段数
-            int count = (allLength - 1) / fileSize + 1;
+            int count = (allLength - 1) / sectionSize + 1;
             for (int i = 0; i < count; i++)
             {
                 //如果是最后一段，那就是剩下的那些
                 byte[] ybytes;
                 if (i == count - 1)
                 {
-                    ybytes = new byte[allLength - (i * fileSize)];
+                    ybytes = new byte[allLength - (i * sectionSize)];
                 }
                 else
                 {
-                    ybytes = new byte[fileSize];
+                    ybytes = new byte[sectionSize];
                 }
                 //添加文件
-                int sectionStart = fileSize * i;
+                int sectionStart = sectionSize * i;
                 for (int a = sectionStart; a < sectionStart + ybytes.Length; a++)
                 {
                     ybytes[a - sectionStart] = bytes[a];

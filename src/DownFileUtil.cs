@@ -29,12 +29,12 @@ public class DownFileUtil : FileHandle
 
 		public List<string> GetCacheFiles ()
 		{
-				string[] e=	Directory.GetFiles (cacheDirectory);
-				List<string> a = new List<string> (e);
-				for (int i = 0; i < a.Count; i++) {
-						a[i] = a[i].Substring(a[i].LastIndexOf('/') + 1);
+				string[] paths=	Directory.GetFiles (cacheDirectory);
+				List<string> fileNames = new List<string> (paths);
+				for (int i = 0; i < fileNames.Count; i++) {
+						fileNames[i] = fileNames[i].Substring(fileNames[i].LastIndexOf('/') + 1);
 				}
-				return a;
+				return fileNames;
 		}
 
         /// <summary>
@@ -46,13 +46,11 @@ public class DownFileUtil : FileHandle
             loaderList = new List<string>();
 			//遍历缓存中的数据文件
 			List<string> _cacheFiles = GetCacheFiles ();
-			List<string> allfileUrls = new System.Collections.Generic.List<string> ();
             foreach (string fileUrl in fileUrls)
             {
-				string url = fileUrl.Substring(fileUrl.LastIndexOf('/') + 1);
-				if(!_cacheFiles.Contains(url))
+				string fileName = fileUrl.Substring(fileUrl.LastIndexOf('/') + 1);
+				if(!_cacheFiles.Contains(fileName))
 						loaderList.Add (fileUrl);
-                allfileUrls.Add(fileUrl.Substring(fileUrl.LastIndexOf('/') + 1));
             }
             loaderList.RemoveAll(m => m.Length == 0);
             allCount = loaderList.Count;

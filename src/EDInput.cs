@@ -16,7 +16,7 @@ public class EDInput : MonoBehaviour {
 	float mouseThreshold = 20;
 	float touchThreshold = 20;
 	float lastTime = 0;
-	float click;
+	float dragThreshold;
 	float clickTime;
 
 	public static float TimeDelta
@@ -311,7 +311,7 @@ public class EDInput : MonoBehaviour {
 	{
 		DontDestroyOnLoad(gameObject);
 		
-		click = Helper.PlatformJudge() ? mouseThreshold : touchThreshold;
+		dragThreshold = Helper.PlatformJudge() ? mouseThreshold : touchThreshold;
 		Vector2 mPosition = Input.mousePosition;
 		position = mPosition;
 		lastTime = Time.realtimeSinceStartup;
@@ -377,7 +377,7 @@ public class EDInput : MonoBehaviour {
 			{
 				totalDelta += GetAxis * 10;
 				magn = totalDelta.magnitude;
-				if(click < magn)
+				if(dragThreshold < magn)
 				{
 					isDrag = true;
 					onDrag = true;

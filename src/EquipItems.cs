@@ -21,7 +21,7 @@ public class EquipItems : MonoBehaviour
 			InvEquipment eq = GetComponent<InvEquipment>();
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
-			int itemCount = 12;
+			int qualityLevels = 12;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -32,7 +32,7 @@ public class EquipItems : MonoBehaviour
 				{
 					InvGameItem item = new InvGameItem(id, baseItem);
 					// The integer Random.Range excludes its upper bound, so quality is 0 to 11.
-					item.quality = (InvGameItem.Quality)Random.Range(0, itemCount);
+					item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 					item.itemLevel = NGUITools.RandomRange(baseItem.minItemLevel, baseItem.maxItemLevel);
 					eq.Equip(item);
 				}

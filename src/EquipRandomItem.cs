@@ -20,13 +20,13 @@ public class EquipRandomItem : MonoBehaviour
 		var itemList = InvDatabase.list[0].items;
 		if (itemList.Count == 0) return;
 
-		int itemCount = 12;
+		int qualityLevels = 12;
 		int index = Random.Range(0, itemList.Count);
 		InvBaseItem baseItem = itemList[index];
 
 		// The list index doubles as the item id.
 		var item = new InvGameItem(index, baseItem);
-		item.quality = (InvGameItem.Quality)Random.Range(0, itemCount);
+		item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(baseItem.minItemLevel, baseItem.maxItemLevel);
 		equipment.Equip(item);
 	}

@@ -24,21 +24,21 @@ public class FileHelper
 			return;
 		}
 
-		string[] p = Directory.GetFiles (path);
-		List<string> fi = new List<string> ();
-		for(int i = 0; i < p.Length; i++)
+		string[] filePaths = Directory.GetFiles (path);
+		List<string> fileNames = new List<string> ();
+		for(int i = 0; i < filePaths.Length; i++)
 		{
 			// Only the file name is kept ('/' or, on Windows, '\' ends the folder part), so the
 			// keep list must hold bare file names.
-			fi.Add(Path.GetFileName(p[i]));
+			fileNames.Add(Path.GetFileName(filePaths[i]));
 		}
 		// Names in files survive; every other file directly in the folder is deleted, and
 		// subfolders are not visited.
-		fi.RemoveAll(m => files.Contains(m));
-		foreach (string i in fi)
+		fileNames.RemoveAll(m => files.Contains(m));
+		foreach (string fileName in fileNames)
 		{
 			
-			File.Delete(path + "/" + i);
+			File.Delete(path + "/" + fileName);
 		}
 	}
 	/// <summary>  

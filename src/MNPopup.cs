@@ -7,7 +7,6 @@ public class MNPopup : MonoBehaviour {
 	public string title;
 	public string message;
 
-	private static System.Action<MNDialogResult> su;
 	public System.Action<MNDialogResult> OnComplete = delegate(MNDialogResult obj) {};
 
 }

@@ -19,7 +19,7 @@ public class Message {
 		#region 地砖数据
 		PavingStyle paving_1 = new PavingStyle();
 		paving_1.id = 0;paving_1.name = "paving_qiding";
-        List<Cutting> animation = new List<Cutting>()
+		paving_1.horCuttings = new List<Cutting>()
 		{
 			new Cutting (){id = 0, count = 1, name = yiShang},
 			new Cutting (){id = 1, count = 2, name = erShang},
@@ -29,7 +29,6 @@ public class Message {
 			new Cutting (){id = 5, count = 16, name = shiLiuShang},
 			new Cutting (){id = 6, count = 25, name =ershiWuShang}
 		};
-		paving_1.horCuttings = animation;
 		paving_1.verCuttings = new List<Cutting>()//垂直
 		{
             new Cutting (){id = 0, count = 1, name = yiShang},

@@ -106,7 +106,7 @@ public class TextureLoader : FileHandle
         }
     }
 
-    public Texture2D DownTexture(string url, Action<Texture2D> texture)
+    public Texture2D DownTexture(string url, Action<Texture2D> onLoaded)
     {
         if (string.IsNullOrEmpty(url))
         {
@@ -114,7 +114,7 @@ public class TextureLoader : FileHandle
         }
 
         //this can't wait until the load ending，return default texture now
-        MonoBehave.Instance.StartCoroutine(CheckIsLoaded(url, texture));
+        MonoBehave.Instance.StartCoroutine(CheckIsLoaded(url, onLoaded));
         // StartCoroutine runs CheckIsLoaded up to its first yield at once, and that registers the
         // URL through GetTexture, so this lookup finds the entry.
         return myTexture[url].texture;
@@ -199,7 +199,7 @@ public class TextureLoader : FileHandle
         }
     }
 
-    private IEnumerator CheckIsLoaded(string url, Action<Texture2D> texture)
+    private IEnumerator CheckIsLoaded(string url, Action<Texture2D> onLoaded)
     {
         if (string.IsNullOrEmpty(url))
         {
@@ -215,12 +215,12 @@ public class TextureLoader : FileHandle
             yield return null;
             if (!myTexture.ContainsKey(url))
             {
-                texture(defaultTex);
+                onLoaded(defaultTex);
                 yield break;
             }
         }
 
-        texture(myTexture[url].texture);
+        onLoaded(myTexture[url].texture);
     }
 
     IEnumerator LoadTexture(string url)

@@ -41,10 +41,10 @@ public class UIViewport : MonoBehaviour
                 Rect rect = new Rect(a.x / Screen.width, b.y / Screen.height,
                     (b.x - a.x) / Screen.width, (a.y - b.y) / Screen.height);
                 // With fullSize 1 and rect height 0.3, the orthographic size becomes 0.3.
-                float num = fullSize * rect.height;
+                float size = fullSize * rect.height;
 
                 if (rect != mCam.rect) mCam.rect = rect;
-                if (mCam.orthographicSize != num) mCam.orthographicSize = num;
+                if (mCam.orthographicSize != size) mCam.orthographicSize = size;
                 mCam.enabled = true;
             }
             else
