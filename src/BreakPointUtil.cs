@@ -50,29 +50,29 @@ public class BreakPointUtil
             for (int i = 0; i < count; i++)
             {
                 //如果是最后一段，那就是剩下的那些
-                byte[] ybytes;
+                byte[] sectionBytes;
                 if (i == count - 1)
                 {
-                    ybytes = new byte[allLength - (i * sectionSize)];
+                    sectionBytes = new byte[allLength - (i * sectionSize)];
                 }
                 else
                 {
-                    ybytes = new byte[sectionSize];
+                    sectionBytes = new byte[sectionSize];
                 }
                 //添加文件
                 int sectionStart = sectionSize * i;
-                for (int a = sectionStart; a < sectionStart + ybytes.Length; a++)
+                for (int a = sectionStart; a < sectionStart + sectionBytes.Length; a++)
                 {
-                    ybytes[a - sectionStart] = bytes[a];
+                    sectionBytes[a - sectionStart] = bytes[a];
                 }
 
                 Section section = new Section
                 {
                     index = i,
                     minIndex = sectionStart,
-                    maxIndex = sectionStart + ybytes.Length,
+                    maxIndex = sectionStart + sectionBytes.Length,
                     allLength = allLength,
-                    bytes = ybytes
+                    bytes = sectionBytes
                 };
                 sectionList.Add(section);
             }

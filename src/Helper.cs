@@ -80,7 +80,7 @@ public class Helper
     /// <summary>
     /// 滚轮缩放视野
     /// </summary>
-    public static void CmaeraView_ScrollWheel(Camera camera, float maxView, float minView)
+    public static void CameraView_ScrollWheel(Camera camera, float maxView, float minView)
     {
         camera.fieldOfView = Mathf.Clamp(camera.fieldOfView - EDInput.MouseScrollWheel, minView, maxView);
     }

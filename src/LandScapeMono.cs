@@ -86,7 +86,7 @@ public class LandScapeMono : MonoBehaviour
 	
 		if (!isMoving) {
 			if (EDInput.MouseScrollWheel != 0) {
-				Helper.CmaeraView_ScrollWheel (cameraTransform.GetComponent<Camera> (), maxView, minView);
+				Helper.CameraView_ScrollWheel (cameraTransform.GetComponent<Camera> (), maxView, minView);
 				// Returning here skips the easing and the rotation write for this frame, so the
 				// view holds still during a frame that zooms.
 				return;

@@ -937,12 +937,12 @@ public class Server
     /// </summary>
     public static void AddSampleScene(int sceneId, string json, byte[] caseImage, Action<ResultInfo<ShareProduct>> success, Action<string> fail)
     {
-        string md5 = Md5Hash.GetMd5Hash(caseImage) + ".jpg";
+        string fileName = Md5Hash.GetMd5Hash(caseImage) + ".jpg";
         WWWForm form = new WWWForm();
         form.AddField("userId", loginInfo.UserId);
         form.AddField("sceneId", sceneId);
         form.AddField("clientInfo", json);
-        form.AddField("fileName", md5);
+        form.AddField("fileName", fileName);
         string str1 = Language.GetText("loding");
         string str2 = Language.GetText("serverAddCase");
         MNP.ShowPreloader(str1, str2);

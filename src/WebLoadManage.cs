@@ -53,8 +53,8 @@ public class WebLoadManage : MonoBehaviour
             // "scene.bundle".
             string name = bundleUrl.Substring(bundleUrl.LastIndexOf('/') + 1, bundleUrl.Length - bundleUrl.LastIndexOf('/') - 1);
 
-            bool chin = Language.instance.language == LanguageType.Chinese;
-            MNP.ShowPreloader(chin ? "加载场景" : "Load scene", chin ? "场景加载中！" : "Scene loading!");
+            bool isChinese = Language.instance.language == LanguageType.Chinese;
+            MNP.ShowPreloader(isChinese ? "加载场景" : "Load scene", isChinese ? "场景加载中！" : "Scene loading!");
 
             sceneInfo = newScene;
             lastUrl = bundleUrl;
@@ -69,7 +69,7 @@ public class WebLoadManage : MonoBehaviour
             else
             {
                 assetsManager.DisposeWww();
-                StartCoroutine(YiledUnload());
+                StartCoroutine(YieldUnload());
             }
             StartCoroutine(assetsManager.DownLoadAsset(name, "fbx", true));
         }
@@ -96,7 +96,7 @@ public class WebLoadManage : MonoBehaviour
         }
     }
 
-    IEnumerator YiledUnload()
+    IEnumerator YieldUnload()
     {
         yield return new WaitForEndOfFrame();
         //destroy last Bundle
