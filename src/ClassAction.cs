@@ -32,7 +32,7 @@ public class ClassAction : MonoBehaviour
 
     public void Init(ClickType _type, ClassActionParent _parent, string _title, List<TileClassifyInfo> strs)
     {
-        isChina = Language.instance.language == 0 ? true : false;
+        isChina = Language.instance.language == LanguageType.Chinese;
         parent = _parent;
         type = _type;
         maxSize = _parent.bgObj.localSize.x;

@@ -97,7 +97,7 @@ public class ClassActionParent : MonoBehaviour {
 		tileFirstList = new List<TileClassifyInfo>();
 		tileSecondList = new List<TileClassifyInfo>();
 		tileThirdList = new List<TileClassifyInfo>();
-		isChina = Language.instance.language == LanguageType.Chinese ? true : false;
+		isChina = Language.instance.language == LanguageType.Chinese;
 		for(int i = 0,count = category.Count;i < count;i ++)
 		{
 			TileClassifyInfo info = category[i];

@@ -25,7 +25,7 @@ public class ProductBigPic : MonoBehaviour
 	{
 		textureLoader = new TextureLoader(CachePath.TexturesCacheFile);
 		
-		bool isChinese = Language.instance.language == LanguageType.Chinese ? true : false;
+		bool isChinese = Language.instance.language == LanguageType.Chinese;
 
 		string lableStr;
 		if (isChinese)
@@ -92,7 +92,7 @@ public class ProductBigPic : MonoBehaviour
 						t, 
 						new Rect(-1, 0 , _data.Width, _data.Height),         
 						_url1,         
-						_data.IsSdImage == 1 ? true : false,      
+						_data.IsSdImage == 1,      
 						"1",
 						_data
 						);
@@ -155,7 +155,7 @@ public class ProductBigPic : MonoBehaviour
 
 
 		histroyButton.gameObject.SetActive(true);
-		bool isChinese = Language.instance.language == LanguageType.Chinese ? true : false;
+		bool isChinese = Language.instance.language == LanguageType.Chinese;
 		if (isChinese)
 		{
 			shareButton.gameObject.SetActive(true);

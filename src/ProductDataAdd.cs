@@ -73,7 +73,7 @@ public class ProductDataAdd : MonoBehaviour {
                     string url = data.ImageData;
                     url = url.Replace("CropImage","RealImage");
                     string newimageData = url.Remove(url.LastIndexOf('.') - 1, 1);
-                    PageManage.instance.publishProduct.InitEx(image.mainTexture, new Rect(-1, 0,data.Width, data.Height),newimageData, data.IsSdImage == 1 ? true : false, "1", data);
+                    PageManage.instance.publishProduct.InitEx(image.mainTexture, new Rect(-1, 0,data.Width, data.Height),newimageData, data.IsSdImage == 1, "1", data);
                 });
             }
         }

@@ -434,7 +434,7 @@ public class ProductManagerView : UCView
                 }
                 if (_containData.Count == 0)
                 {
-                    bool _iszh = Language.instance.language == LanguageType.Chinese ? true : false;
+                    bool _iszh = Language.instance.language == LanguageType.Chinese;
                     MNP.ShowRadioMessage(_iszh ? "提示" : "Notice", (_iszh ? "没有找到关键字为“" : "Not found“") + SearchInput.value + (_iszh ? "”的产品！" : "”Products！"), "确定", null);
                     return;
                 }
@@ -469,7 +469,7 @@ public class ProductManagerView : UCView
                 }
                 if (_containData.Count == 0)
                 {
-                    bool _iszh = Language.instance.language == LanguageType.Chinese ? true : false;
+                    bool _iszh = Language.instance.language == LanguageType.Chinese;
                     MNP.ShowRadioMessage(_iszh ? "提示" : "Notice", (_iszh ? "没有找到关键字为“" : "Not found“") + SearchInput.value + (_iszh ? "”的产品！" : "”Products！"), "确定", null);
                     return;
                 }

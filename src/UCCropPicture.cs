@@ -82,7 +82,7 @@ public class UCCropPicture : UCView
     public override void Start()
     {
         base.Start();
-        Ischinses = Language.instance.language == LanguageType.Chinese ? true : false;
+        Ischinses = Language.instance.language == LanguageType.Chinese;
         isControl = true;
         noInfo.SetActive(false);
         panel.SetActive(false);

@@ -31,7 +31,7 @@ public class UCMyProduct : MonoBehaviour
     public void Init()
     {
 
-        bool isCh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool isCh = Language.instance.language == LanguageType.Chinese;
 
         if (textureLoader == null)
         {
@@ -120,7 +120,7 @@ public class UCMyProduct : MonoBehaviour
         },
         (string fail) =>
         {
-            MNP.ShowRadioMessage((int)Language.instance.language == 0 ? "提示" : "Notice", fail, "确定");
+            MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定");
             productList = Server.myProducts;
             if (productList.Count == 0)
             {

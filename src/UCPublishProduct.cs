@@ -126,7 +126,7 @@ public class UCPublishProduct : UCView
                             indCategoryId = _product[0].LevelFirstId;
                             if (indCategoryId != 0)
                             {
-                                bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+                                bool _isZh = Language.instance.language == LanguageType.Chinese;
                                 indCategory[0].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                             }
                         }
@@ -148,7 +148,7 @@ public class UCPublishProduct : UCView
                             {
                                 if (temp[t].LevelFirstId == indCategoryId && temp[t].LevelSecondId == tileSecondList[0].CategoryId)
                                 {
-                                    bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+                                    bool _isZh = Language.instance.language == LanguageType.Chinese;
                                     catalog = temp[t].LevelThirdId;
                                     indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                                 }
@@ -160,7 +160,7 @@ public class UCPublishProduct : UCView
                             {
                                 if (temp[t].LevelFirstId == indCategoryId && temp[t].LevelSecondId == tileSecondList[1].CategoryId)
                                 {
-                                    bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+                                    bool _isZh = Language.instance.language == LanguageType.Chinese;
                                     color = _product[t].LevelThirdId;
                                     indCategory[2].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                                 }
@@ -248,7 +248,7 @@ public class UCPublishProduct : UCView
 
                     }
                 }
-            bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+            bool _isZh = Language.instance.language == LanguageType.Chinese;
             for (int i = 0; i < tileThirdList.Count; i++)
             {
                 if (tileThirdList[i].ParentId == tile[0].CategoryId)
@@ -280,7 +280,7 @@ public class UCPublishProduct : UCView
             return;
         Isfirst = true;
         ClearObj(indCategory[0].transform.localPosition);
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
 
         obj.SetActive(true);
         item = new List<GameObject>();
@@ -309,7 +309,7 @@ public class UCPublishProduct : UCView
             return;
         Isfirst = true;
         ClearObj(indCategory[1].transform.localPosition);
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         List<TileClassifyInfo> tileSecond = new List<TileClassifyInfo>();
         for (int i = 0; i < tileSecondList.Count; i++)
         {
@@ -358,7 +358,7 @@ public class UCPublishProduct : UCView
             return;
         Isfirst = true;
         ClearObj(indCategory[2].transform.localPosition);
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         List<TileClassifyInfo> tileSecond = new List<TileClassifyInfo>();
         for (int i = 0; i < tileSecondList.Count; i++)
         {
@@ -403,7 +403,7 @@ public class UCPublishProduct : UCView
     }
     private void ResetObj(bool isFirst = true)
     {
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         if (isFirst)
             indCategory[0].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? "请选择行业类别" : "Select Industry";
         indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? "请选择二级类别" : "Select Sub-Category";
@@ -434,7 +434,7 @@ public class UCPublishProduct : UCView
     {
         SetPos(tileFirstList[_index].CategoryId);
 
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         if (_isZh)
             indCategoryId = tileFirstList[_index].CategoryId;
         else
@@ -461,7 +461,7 @@ public class UCPublishProduct : UCView
     }
     private void SecondListChange(List<TileClassifyInfo> _tile, int _index, bool isTrue = true)
     {
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         if (_isZh)
             catalog = _tile[_index].CategoryId;
         else
@@ -488,7 +488,7 @@ public class UCPublishProduct : UCView
     }
     private void ThirdListChange(List<TileClassifyInfo> _tile, int _index, bool isTrue = true)
     {
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         if (_isZh)
             color = _tile[_index].CategoryId;
         else
@@ -650,7 +650,7 @@ public class UCPublishProduct : UCView
     }
     public void InitEx(Texture _image, Rect _rect, string _path, bool _isSDImage, string _percentage = "1", Product _product = null)
     {
-        bool _isZh = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool _isZh = Language.instance.language == LanguageType.Chinese;
         if (_product != null)
         {
             titleLabel.text = _isZh ? "编辑产品" : "Edit Product Details";

@@ -60,7 +60,7 @@ public class UploadImage : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        Ischinses = Language.instance.language == LanguageType.Chinese ? true : false;
+        Ischinses = Language.instance.language == LanguageType.Chinese;
     }
     void Start()
     {
