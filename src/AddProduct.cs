@@ -67,7 +67,7 @@ public class AddProduct : UCView {
 		
 		_productObjList = new List<GameObject> ();
 		for (int i = 0; i < (operationData.Count > maxlength ? maxlength : operationData.Count); i++) {
-			GameObject item = GameObject.Instantiate (ProductItem) as GameObject;
+			GameObject item = GameObject.Instantiate (ProductItem);
 			item.transform.parent = ProductItem.transform.parent;
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3 (x + (i % _colCount) * distance, 410f - (i / _colCount) * objectHeight, 0);
@@ -99,7 +99,7 @@ public class AddProduct : UCView {
 		int index = _productObjList.Count;
 		for (int i = index; i < (operationData.Count > index + maxlength ? index + maxlength : operationData.Count); i++) {
 			
-			GameObject item = GameObject.Instantiate (ProductItem) as GameObject;
+			GameObject item = GameObject.Instantiate (ProductItem);
 			item.transform.parent = ProductItem.transform.parent;
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3 (x + (i % _colCount) * distance, 410f - (i / _colCount) * objectHeight, 0);
@@ -231,7 +231,7 @@ public class AddProduct : UCView {
 			),
 			new Action< string> ( (fail) => {
 				string _title=(Language.instance.language == LanguageType.Chinese) ? "提示" : "Notice";
-				MNP.ShowRadioMessage(_title,fail,"确定",null);;
+				MNP.ShowRadioMessage(_title,fail,"确定",null);
 			})
 		);
 	}

@@ -46,7 +46,7 @@ public class ClassAction : MonoBehaviour
         obj.SetActive(true);
         for (int i = 0; i < objs.Length; i++)
         {
-            objs[i] = Instantiate(obj) as GameObject;
+            objs[i] = Instantiate(obj);
             objs[i].transform.parent = this.transform;
             objs[i].transform.localScale = Vector3.one;
             objs[i].transform.GetComponent<UILabel>().text = isChina ? strNames[i].CategoryNameCn : strNames[i].CategoryNameEn;
@@ -61,11 +61,11 @@ public class ClassAction : MonoBehaviour
                 if (((objs[i - 1].transform.localPosition.x) + prevGameobjectX + space * 2 + currGameobjectX) > -startLineX)
                 {
                     counts++;
-                    objs[i].transform.localPosition = new Vector3(startontentX, (int)(610 - parent.spacing * counts), 0);
+                    objs[i].transform.localPosition = new Vector3(startontentX, 610 - parent.spacing * counts, 0);
                 }
                 else
                 {
-                    objs[i].transform.localPosition = new Vector3(objs[i - 1].transform.localPosition.x + prevGameobjectX + space * 2, (int)(610 - parent.spacing * counts), 0);
+                    objs[i].transform.localPosition = new Vector3(objs[i - 1].transform.localPosition.x + prevGameobjectX + space * 2, 610 - parent.spacing * counts, 0);
                 }
             }
 

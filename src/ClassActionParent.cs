@@ -121,7 +121,7 @@ public class ClassActionParent : MonoBehaviour {
 		// The template is switched on only while it is cloned, so the copy starts active and the
 		// template stays hidden.
 		obj.SetActive(true);
-		firstObj = Instantiate(obj) as GameObject;
+		firstObj = Instantiate(obj);
 		firstObj.transform.parent = transform;
 		// With exactly two top-level entries the row sits 768 units up; the same two-entry count
 		// also drops the industry name from labels and one row from the background height.
@@ -176,7 +176,7 @@ public class ClassActionParent : MonoBehaviour {
 	/// </summary>
 	private void WaitLoad(TileClassifyInfo str,int i)
 	{
-		secondObj[i] = Instantiate(obj) as GameObject;
+		secondObj[i] = Instantiate(obj);
 		secondObj[i].transform.parent = transform;
 		if(i == 0)
 		{

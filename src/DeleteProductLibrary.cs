@@ -62,7 +62,7 @@ public class DeleteProductLibrary : UCView {
 		float xPox = -(space * 0.5f - ScrollView.panel.baseClipRegion.x  - (xSpace * 2 + cWidth) * 0.5f); //左边的起始坐标
 		_productObjList = new List<GameObject> ();
 		for (int i = 0; i < (data.Count > maxlength ? maxlength : data.Count); i++) {
-			GameObject item = Instantiate (ProductItem) as GameObject;
+			GameObject item = Instantiate (ProductItem);
 			item.transform.parent = ProductItem.transform.parent;
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3 (xPox + i % _colCount * a, 410 - i / _colCount * cHeight, 0);
@@ -91,7 +91,7 @@ public class DeleteProductLibrary : UCView {
 				int i = _productObjList.Count;
 		for (int j = i; j < (data.Count > i + maxlength ? i + maxlength : data.Count); j++) {
 						
-						GameObject item = Instantiate (ProductItem) as GameObject;
+						GameObject item = Instantiate (ProductItem);
 						item.transform.parent = ProductItem.transform.parent;
 						item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3(xPox + j % _colCount * a, 410 - j / _colCount * cHeight, 0);
@@ -173,7 +173,7 @@ public class DeleteProductLibrary : UCView {
                 Server.ShareProduct(GetproductIds(), (ResultInfo<ShareProduct> result) => {
 						Debug.Log("分享产品成功");
 						GameObject item = new ResourceLocal ("Prefabs/Share").Load<GameObject> ("Share");
-						item = Instantiate (item) as GameObject;
+						item = Instantiate (item);
 						item.transform.parent = gameObject.transform.parent;
 						item.transform.localPosition = new Vector3(0,0, 0);
 						item.transform.localScale = new Vector3(1, 1, 1);

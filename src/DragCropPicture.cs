@@ -28,7 +28,7 @@ public class DragCropPicture : MonoBehaviour {
 	void Awake () {
 		// This handle must be a grandchild of the UCCropPicture object, since the lookup goes
 		// exactly two parents up.
-		parent = gameObject.transform.parent.parent.GetComponent<UCCropPicture>() as UCCropPicture;
+		parent = gameObject.transform.parent.parent.GetComponent<UCCropPicture>();
 	}
 	
 	/// <summary>

@@ -13,7 +13,7 @@ public class DragProduct : MonoBehaviour {
 	}
 
 	void OnDrag(Vector2 delta) {
-		if(enabled==true && NGUITools.GetActive(gameObject)) {
+		if(enabled && NGUITools.GetActive(gameObject)) {
 			if(delta.x>12f)
 				productBrowsing.LeftButton_onClick();
 			else if(delta.x<-12f)

@@ -89,7 +89,7 @@ public class ProductBrowsing : MonoBehaviour
 		{
 			_obj = new ResourceLocal("Prefabs/ProductDisplay/common").Load<GameObject>("productBrowsingObj");
 		}
-		objs[inde] = (GameObject)Instantiate(_obj);
+		objs[inde] = Instantiate(_obj);
 		objs[inde].transform.parent = parent;
 		objs[inde].transform.localPosition = new Vector3(-750 + 750 * inde, 0f, 0f);
 		objs[inde].transform.localScale = new Vector3(0f, 0f, 0f);

@@ -295,7 +295,7 @@ public class UCCropPicture : UCView
             long length = stream.Length;
             using (BinaryReader Reader = new BinaryReader(stream))
             {
-                int MaxLength = Convert.ToInt32(Math.Ceiling(((double)stream.Length / (double)space)));
+                int MaxLength = Convert.ToInt32(Math.Ceiling(((double)stream.Length / space)));
                 string[] imgsFilePath = new string[MaxLength];  //新建保存分块图片路径的数组
                 for (int j = 0; j < MaxLength; j++)
                 {

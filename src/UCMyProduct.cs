@@ -194,7 +194,7 @@ public class UCMyProduct : MonoBehaviour
 
         for (int i = 0; i < (productList.Count > maxlength ? maxlength : productList.Count); i++)
         {
-            GameObject item = Instantiate(ProductItem) as GameObject;
+            GameObject item = Instantiate(ProductItem);
             item.transform.parent = ProductItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(-768 + i % 4 * 512, 350 - i / 4 * 590, 0);
@@ -230,7 +230,7 @@ public class UCMyProduct : MonoBehaviour
         int count = _productObjList.Count;
         for (int i = _productObjList.Count; i < (productList.Count > count + maxlength ? count + maxlength : productList.Count); i++)
         {
-            GameObject item = Instantiate(ProductItem) as GameObject;
+            GameObject item = Instantiate(ProductItem);
             item.transform.parent = ProductItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(-768 + i % 4 * 512, 350 - i / 4 * 590, 0);
@@ -299,7 +299,7 @@ public class UCMyProduct : MonoBehaviour
         {
             if (_productObjList[i] == null)
             {
-                GameObject item = Instantiate(ProductItem) as GameObject;
+                GameObject item = Instantiate(ProductItem);
                 item.transform.parent = ProductItem.transform.parent;
                 item.transform.localScale = Vector3.one;
                 item.transform.localPosition = new Vector3(-768 + i % 4 * 512, 350 - i / 4 * 590, 0);
@@ -371,7 +371,7 @@ public class UCMyProduct : MonoBehaviour
 
         for (int i = index; i < (productList.Count > index + maxlength ? index + maxlength : productList.Count); i++)
         {
-            GameObject item = Instantiate(ProductItem) as GameObject;
+            GameObject item = Instantiate(ProductItem);
             item.transform.parent = ProductItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(-768 + i % 4 * 512, 350 - i / 4 * 590, 0);
@@ -574,7 +574,7 @@ public class UCMyProduct : MonoBehaviour
         ButtonMenu.SetActive(false);
         colliderObj.SetActive(false);
         IsFirstExplain isFirst = LocalFile.GetIsFirstExplain();
-        if (isFirst.IsFirst == false)
+        if (!isFirst.IsFirst)
         {
             explain.SetActive(true);
             isFirst.IsFirst = true;

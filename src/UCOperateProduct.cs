@@ -52,7 +52,7 @@ public class UCOperateProduct : MonoBehaviour
         _productObjList = new List<GameObject>();
         for (int i = 0; i < 20; i++)
         {
-            GameObject item = Instantiate(ProductItem) as GameObject;
+            GameObject item = Instantiate(ProductItem);
             item.transform.parent = ProductItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(startX + i % _colCount * spaceH, 410 - i / _colCount * itemH, 0);

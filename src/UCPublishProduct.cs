@@ -256,7 +256,7 @@ public class UCPublishProduct : UCView
                     if (tileThirdList[i].CategoryId == catalog)
                         indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? tileThirdList[i].CategoryNameCn : tileThirdList[i].CategoryNameEn;
                     if (catalog == 0)
-                        indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? "请选择类别" : "Select Category"; ;
+                        indCategory[1].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? "请选择类别" : "Select Category";
 
                 }
                 if (_index == 1 && tileThirdList[i].ParentId == tile[1].CategoryId)
@@ -286,7 +286,7 @@ public class UCPublishProduct : UCView
         item = new List<GameObject>();
         for (int i = 0; i < tileFirstList.Count; i++)
         {
-            GameObject go = UnityEngine.Object.Instantiate(obj) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(obj);
             go.transform.parent = listObj.transform;
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = new Vector3(0, 35 + (i * spacing), 0);
@@ -331,7 +331,7 @@ public class UCPublishProduct : UCView
         item = new List<GameObject>();
         for (int i = 0; i < _thirCate.Count; i++)
         {
-            GameObject go = UnityEngine.Object.Instantiate(obj) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(obj);
             go.transform.parent = listObj.transform;
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = new Vector3(0, 35 + (i * spacing), 0);
@@ -380,7 +380,7 @@ public class UCPublishProduct : UCView
         item = new List<GameObject>();
         for (int i = 0; i < _thirCate.Count; i++)
         {
-            GameObject go = UnityEngine.Object.Instantiate(obj) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(obj);
             go.transform.parent = listObj.transform;
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = new Vector3(0, 35 + (i * spacing), 0);
