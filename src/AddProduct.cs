@@ -192,7 +192,7 @@ public class AddProduct : UCView {
 		string _title=(Language.instance.language == LanguageType.Chinese) ? "提示" : "Notice";
 		string _message=(Language.instance.language == LanguageType.Chinese) ? "确定要添加这些产品？" : "Be sure to add these products?";
 		MNP.ShowMultiMessage(_title,_message,() => {
-			ConfirmDelete();
+			ConfirmAdd();
 		},null,"确定","取消");
 	}
 	
@@ -206,7 +206,7 @@ public class AddProduct : UCView {
 		UpdataServer ();
 	}
 	
-	private void ConfirmDelete ()
+	private void ConfirmAdd ()
 	{		
 		string productStr=string.Empty;
 		

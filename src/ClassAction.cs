@@ -42,7 +42,7 @@ public class ClassAction : MonoBehaviour
         float startLineX = -maxSize*0.5f + space;
         title.text = _title;
         title.transform.localPosition = new Vector3(startLineX, 610, 0);
-        float startontentX = startLineX + title.localSize.x;
+        float startContentX = startLineX + title.localSize.x;
         obj.SetActive(true);
         for (int i = 0; i < objs.Length; i++)
         {
@@ -52,7 +52,7 @@ public class ClassAction : MonoBehaviour
             objs[i].transform.GetComponent<UILabel>().text = isChina ? strNames[i].CategoryNameCn : strNames[i].CategoryNameEn;
             if (i == 0)
             {
-                objs[i].transform.localPosition = new Vector3(startontentX, 610, 0);
+                objs[i].transform.localPosition = new Vector3(startContentX, 610, 0);
             }
             else
             {
@@ -61,7 +61,7 @@ public class ClassAction : MonoBehaviour
                 if (((objs[i - 1].transform.localPosition.x) + prevGameobjectX + space * 2 + currGameobjectX) > -startLineX)
                 {
                     counts++;
-                    objs[i].transform.localPosition = new Vector3(startontentX, 610 - parent.spacing * counts, 0);
+                    objs[i].transform.localPosition = new Vector3(startContentX, 610 - parent.spacing * counts, 0);
                 }
                 else
                 {

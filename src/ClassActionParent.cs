@@ -226,7 +226,7 @@ public class ClassActionParent : MonoBehaviour {
 		if(_type == ClickType.first)
 		{
 			LoadSecondMenu(_index);
-			ClickFirstSecah(_index);
+			ClickFirstSearch(_index);
 			if(_index != 0)
 			{
 				if(parentManager != null)
@@ -310,7 +310,7 @@ public class ClassActionParent : MonoBehaviour {
 						}
 					}
 				}
-				ClickSecondSecah(info);
+				ClickSecondSearch(info);
 			}
 			// The trailing "..." marks that more selections may exist beyond the one named.
 			if(str != string.Empty)
@@ -376,7 +376,7 @@ public class ClassActionParent : MonoBehaviour {
 		}
 	}
 
-	private void ClickFirstSecah(int id)
+	private void ClickFirstSearch(int id)
 	{
 		// The search goes to whichever ProductManagerView and StoneView FindObjectOfType finds in
 		// the scene, regardless of the assigned parent fields; both receive it when both exist.
@@ -391,7 +391,7 @@ public class ClassActionParent : MonoBehaviour {
 			stone.SearchFirst(id);
 		}
 	}
-	private void ClickSecondSecah(List<FilterInfo> info)
+	private void ClickSecondSearch(List<FilterInfo> info)
 	{
 		ProductManagerView manager = FindObjectOfType(typeof(ProductManagerView)) as ProductManagerView;
 		if(manager != null)

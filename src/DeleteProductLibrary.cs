@@ -58,14 +58,14 @@ public class DeleteProductLibrary : UCView {
 		float cHeight = 590;
 		float space = ScrollView.panel.width; //空间总大小
 		float xSpace = (space - cWidth * _colCount) / (_colCount + 1);
-				float a = xSpace + cWidth; //item的加上间距的总长度
+				float distance = xSpace + cWidth; //item的加上间距的总长度
 		float xPox = -(space * 0.5f - ScrollView.panel.baseClipRegion.x  - (xSpace * 2 + cWidth) * 0.5f); //左边的起始坐标
 		_productObjList = new List<GameObject> ();
 		for (int i = 0; i < (data.Count > maxlength ? maxlength : data.Count); i++) {
 			GameObject item = Instantiate (ProductItem);
 			item.transform.parent = ProductItem.transform.parent;
 			item.transform.localScale = Vector3.one;
-			item.transform.localPosition = new Vector3 (xPox + i % _colCount * a, 410 - i / _colCount * cHeight, 0);
+			item.transform.localPosition = new Vector3 (xPox + i % _colCount * distance, 410 - i / _colCount * cHeight, 0);
 			item.name = data [i].ID.ToString();
 			_productObjList.Add (item);
 			int index = i;
@@ -86,7 +86,7 @@ public class DeleteProductLibrary : UCView {
 		float cHeight = 590;
 		float space = ScrollView.panel.width; //空间总大小
 		float xSpace = (space - cWidth * _colCount) / (_colCount + 1);
-		float a = xSpace + cWidth; //item的加上间距的总长度
+		float distance = xSpace + cWidth; //item的加上间距的总长度
 		float xPox = -(space * 0.5f - ScrollView.panel.baseClipRegion.x  - (xSpace * 2 + cWidth) * 0.5f); //左边的起始坐标
 				int i = _productObjList.Count;
 		for (int j = i; j < (data.Count > i + maxlength ? i + maxlength : data.Count); j++) {
@@ -94,7 +94,7 @@ public class DeleteProductLibrary : UCView {
 						GameObject item = Instantiate (ProductItem);
 						item.transform.parent = ProductItem.transform.parent;
 						item.transform.localScale = Vector3.one;
-			item.transform.localPosition = new Vector3(xPox + j % _colCount * a, 410 - j / _colCount * cHeight, 0);
+			item.transform.localPosition = new Vector3(xPox + j % _colCount * distance, 410 - j / _colCount * cHeight, 0);
 			item.name = data [j].ID.ToString();
 						_productObjList.Add (item);
 						int index = j;

@@ -242,7 +242,7 @@ public class DragCropPicture : MonoBehaviour {
 			parent.SetkuangWidthAndheight(parent.kuang.localSize, gameObject.transform.localPosition, -1);
 		}
 		else {
-			parent.SetKuangChuange(type);
+			parent.SetKuangChange(type);
 		}
 	}
 	void OnDrag (Vector2 delta) {
@@ -341,7 +341,7 @@ public class DragCropPicture : MonoBehaviour {
 			parent.SetkuangWidthAndheight(parent.kuang.localSize, go.transform.localPosition, -1);
 		}
 		else {
-			parent.SetKuangChuange(type2);
+			parent.SetKuangChange(type2);
 		}
 	}
 }

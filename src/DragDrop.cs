@@ -1,6 +1,6 @@
 /*
  * NGUI drag-drop item that finds the scene's UCCropPicture on Awake and makes it run
- * UpdateObjLiset before the base release handling.
+ * UpdateObjList before the base release handling.
  */
 using UnityEngine;
 
@@ -13,7 +13,7 @@ public class DragDrop : UIDragDropItem {
 	}
 	//**更改顺序
 	protected override void OnDragDropRelease(GameObject surface) {
-		parent.UpdateObjLiset();
+		parent.UpdateObjList();
 		base.OnDragDropRelease(surface);
 	}
 }

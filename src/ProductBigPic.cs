@@ -172,8 +172,8 @@ public class ProductBigPic : MonoBehaviour
 				obj.transform.localPosition = new Vector3(0f, 0f, 0f);
 				obj.transform.localScale = new Vector3(1f, 1f, 1f);
 				
-				string tex = string.IsNullOrEmpty(LocalFile.GetUserInfo().CompanyName) ? LocalFile.GetUserInfo().Name : LocalFile.GetUserInfo().CompanyName;
-				string _context = tex + "的石材应用案例";
+				string ownerName = string.IsNullOrEmpty(LocalFile.GetUserInfo().CompanyName) ? LocalFile.GetUserInfo().Name : LocalFile.GetUserInfo().CompanyName;
+				string _context = ownerName + "的石材应用案例";
 				string _sub_context = "分享场景案例";
 
 				ShareControl _shareControl = obj.GetComponent<ShareControl>();

@@ -88,8 +88,8 @@ public class ProductDataAdd : MonoBehaviour {
     void DeleteProduct() {
         MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice",Language.instance.language == LanguageType.Chinese ? "确定要删除该产品?":"Are you sure to delete this product?", delegate () {
             Server.DeleteProducts(data.ID.ToString(), delegate (ResultInfo<string> result) {
-                UCMyProduct test = FindObjectOfType<UCMyProduct>();
-                test.IsUpadteProductList();
+                UCMyProduct myProduct = FindObjectOfType<UCMyProduct>();
+                myProduct.IsUpadteProductList();
             }, delegate (string fail) {
                 MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
             });

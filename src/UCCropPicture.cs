@@ -65,7 +65,7 @@ public class UCCropPicture : UCView
 
     bool IsSDImage = false;
 
-    bool Ischinses = false;
+    bool isChinese = false;
 
     public UIToggle toggle;
 
@@ -82,7 +82,7 @@ public class UCCropPicture : UCView
     public override void Start()
     {
         base.Start();
-        Ischinses = Language.instance.language == LanguageType.Chinese;
+        isChinese = Language.instance.language == LanguageType.Chinese;
         isControl = true;
         noInfo.SetActive(false);
         panel.SetActive(false);
@@ -232,7 +232,7 @@ public class UCCropPicture : UCView
         imagePath.Remove(_obj.GetComponent<UploadImage>().localPath);
         objImages.Remove(_obj);
         addPicBtn.gameObject.SetActive(true);
-        UpdateObjLiset();
+        UpdateObjList();
     }
 
     void BubbleSort(List<GameObject> arry)
@@ -251,7 +251,7 @@ public class UCCropPicture : UCView
         }
     }
 
-    public void UpdateObjLiset()
+    public void UpdateObjList()
     {
         BubbleSort(objImages);
         if (objImages.Count == 0)
@@ -295,18 +295,16 @@ public class UCCropPicture : UCView
             long length = stream.Length;
             using (BinaryReader Reader = new BinaryReader(stream))
             {
-                int MaxLength = Convert.ToInt32(Math.Ceiling(((double)stream.Length / space)));
-                string[] imgsFilePath = new string[MaxLength];  //新建保存分块图片路径的数组
-                for (int j = 0; j < MaxLength; j++)
+                int pieceCount = Convert.ToInt32(Math.Ceiling(((double)stream.Length / space)));
+                for (int j = 0; j < pieceCount; j++)
                 {
-                    string FilePath = filePath + "_" + j + ".jpg";
-                    imgsFilePath[j] = FilePath;
-                    using (FileStream fs = new FileStream(FilePath, FileMode.OpenOrCreate))
+                    string piecePath = filePath + "_" + j + ".jpg";
+                    using (FileStream fs = new FileStream(piecePath, FileMode.OpenOrCreate))
                     {
                         using (BinaryWriter writer = new BinaryWriter(fs))
                         {
-                            byte[] sdf= Reader.ReadBytes(space);
-                            writer.Write(sdf);
+                            byte[] piece= Reader.ReadBytes(space);
+                            writer.Write(piece);
                         }
                     }
                 }
@@ -368,7 +366,7 @@ public class UCCropPicture : UCView
               {
                   FileHandle.DirectoryDeleteFile(filePath);
                   Debug.Log("上传完整：" + JsonMapper.ToJson(_res));
-                  MNP.SetProgress(string.Empty, Ischinses ? "下载中" : "Download");
+                  MNP.SetProgress(string.Empty, isChinese ? "下载中" : "Download");
                   path = _res.data.Url;
                   textureLoader.DownTexture(_res.data.Url, (t) =>
                   {
@@ -500,7 +498,7 @@ public class UCCropPicture : UCView
     /// 设置框改变时的方法
     /// </summary>
     /// <param name="type"></param>
-    public void SetKuangChuange(DragType type)
+    public void SetKuangChange(DragType type)
     {
         Vector2 size = Vector2.zero;
         Vector3 pos = Vector3.zero;
@@ -923,8 +921,8 @@ public class UCCropPicture : UCView
         }
         else
         {
-            int num = 5 - objImages.Count;
-            TakePhotoControl.Instance.PhotoPickerMultHandle(1, num, null);
+            int freeSlots = 5 - objImages.Count;
+            TakePhotoControl.Instance.PhotoPickerMultHandle(1, freeSlots, null);
         }
     }
 

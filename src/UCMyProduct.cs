@@ -327,8 +327,7 @@ public class UCMyProduct : MonoBehaviour
                     Destroy(_productObjList[i]);
                     if (textureLoader != null)
                     {
-                        string url = productList[i].ImageData;
-                        string serverPath = url;
+                        string serverPath = productList[i].ImageData;
                         textureLoader.RemoveUrl(serverPath);
                         textureLoader.DestroyTexture(serverPath);
                     }
@@ -402,8 +401,7 @@ public class UCMyProduct : MonoBehaviour
 
                     if (textureLoader != null)
                     {
-                        string url = productList[i].ImageData;
-                        string serverPath = url;
+                        string serverPath = productList[i].ImageData;
                         textureLoader.RemoveUrl(serverPath);
                         textureLoader.DestroyTexture(serverPath);
                     }
@@ -455,8 +453,7 @@ public class UCMyProduct : MonoBehaviour
             if (item != null)
             {
                 item.SetActive(true);
-                string url = productList[index].ImageData;
-                string serverPath = url;
+                string serverPath = productList[index].ImageData;
 
                 textureLoader.DownTexture(serverPath,
                 (k) =>
@@ -481,8 +478,7 @@ public class UCMyProduct : MonoBehaviour
             if (item != null)
             {
                 item.SetActive(true);
-                string url = productList[index].ImageData;
-                string serverPath = url;
+                string serverPath = productList[index].ImageData;
 
                 textureLoader.DownTexture(serverPath,
                 (k) =>

@@ -43,7 +43,7 @@ public class UCPublishProduct : UCView
     private int spacing = 80;
     private bool Isfirst = false;
 
-    List<FilterInfo> _product;
+    List<FilterInfo> productFilters;
     private string percentage = "1";
 
     private bool isSDImage;
@@ -87,7 +87,7 @@ public class UCPublishProduct : UCView
             #region 带入产品的原类型
             if (product != null)
             {
-                _product = new List<FilterInfo>();
+                productFilters = new List<FilterInfo>();
                 string[] temp = product.FilterInfo.Split(',');
                 int length = temp.Length / 3;
                 FilterInfo[] infoArray = new FilterInfo[length];
@@ -108,7 +108,7 @@ public class UCPublishProduct : UCView
                     else if (i % 3 == 2)
                     {
                         infoArray[i / 3].LevelThirdId = int.Parse(temp[i]);
-                        _product.Add(infoArray[i / 3]);
+                        productFilters.Add(infoArray[i / 3]);
                     }
                 }
             }
@@ -121,9 +121,9 @@ public class UCPublishProduct : UCView
                     //如果存在这个产品
                     if (product != null)
                     {
-                        if (_product.Count > 0 && info.CategoryId == _product[0].LevelFirstId)
+                        if (productFilters.Count > 0 && info.CategoryId == productFilters[0].LevelFirstId)
                         {
-                            indCategoryId = _product[0].LevelFirstId;
+                            indCategoryId = productFilters[0].LevelFirstId;
                             if (indCategoryId != 0)
                             {
                                 bool _isZh = Language.instance.language == LanguageType.Chinese;
@@ -141,7 +141,7 @@ public class UCPublishProduct : UCView
                 {
                     if (product != null)
                     {
-                        List<FilterInfo> temp = _product;
+                        List<FilterInfo> temp = productFilters;
                         if (tileSecondList[0] != null)
                         {
                             for (int t = 0; t < temp.Count; t++)
@@ -161,7 +161,7 @@ public class UCPublishProduct : UCView
                                 if (temp[t].LevelFirstId == indCategoryId && temp[t].LevelSecondId == tileSecondList[1].CategoryId)
                                 {
                                     bool _isZh = Language.instance.language == LanguageType.Chinese;
-                                    color = _product[t].LevelThirdId;
+                                    color = productFilters[t].LevelThirdId;
                                     indCategory[2].transform.FindChild("Label").GetComponent<UILabel>().text = _isZh ? info.CategoryNameCn : info.CategoryNameEn;
                                 }
                             }
@@ -231,7 +231,7 @@ public class UCPublishProduct : UCView
                     tile.Add(tileSecondList[i]);
                 }
             }
-            List<FilterInfo> temp = _product;
+            List<FilterInfo> temp = productFilters;
             if (temp != null)
                 for (int t = 0; t < temp.Count; t++)
                 {
@@ -344,9 +344,7 @@ public class UCPublishProduct : UCView
                 SecondListChange(_thirCate, _index);
             };
         }
-        float heights = 0;
-        heights = _thirCate.Count * spacing ;
-        listObj.GetComponent<UISprite>().height = (int)heights;
+        listObj.GetComponent<UISprite>().height = _thirCate.Count * spacing;
         listObj.transform.FindChild("title").GetComponent<UILabel>().text = _isZh ? "类别" : "category";
         listObj.transform.FindChild("title").transform.localPosition = new Vector3(0, 35 + (_thirCate.Count * spacing), 0);
 
@@ -393,9 +391,7 @@ public class UCPublishProduct : UCView
                 ThirdListChange(_thirCate, _index);
             };
         }
-        float heights = 0;
-        heights = _thirCate.Count * spacing ;
-        listObj.GetComponent<UISprite>().height = (int)heights;
+        listObj.GetComponent<UISprite>().height = _thirCate.Count * spacing;
         listObj.transform.FindChild("title").GetComponent<UILabel>().text = _isZh ? "颜色" : "Color";
         listObj.transform.FindChild("title").transform.localPosition = new Vector3(0, 35 + (_thirCate.Count * spacing), 0);
 
@@ -514,7 +510,7 @@ public class UCPublishProduct : UCView
             ClearObj(Vector3.zero, false);
         }
     }
-    private void ChuangeSecond(int _indCategoryId)
+    private void ChangeSecond(int _indCategoryId)
     {
         SetPos(_indCategoryId);
         List<TileClassifyInfo> tileSecond = new List<TileClassifyInfo>();
@@ -674,8 +670,8 @@ public class UCPublishProduct : UCView
         InputWidth.GetComponent<BoxCollider>().enabled = true;
         InputHeight.GetComponent<BoxCollider>().enabled = true;
         InputWidth.transform.parent.transform.FindChild("maxmin").gameObject.SetActive(false);
-        string _zhOrSpga = _isZh ? "尺寸限制：" : "Size Limit：";
-        InputWidth.transform.parent.transform.FindChild("maxmin").GetComponent<UILabel>().text = _zhOrSpga + "（" + rect.width.ToString() + "-50" + "）*（" + rect.height.ToString() + "-50）mm";
+        string sizeLimitTitle = _isZh ? "尺寸限制：" : "Size Limit：";
+        InputWidth.transform.parent.transform.FindChild("maxmin").GetComponent<UILabel>().text = sizeLimitTitle + "（" + rect.width.ToString() + "-50" + "）*（" + rect.height.ToString() + "-50）mm";
 
         if (string.IsNullOrEmpty(percentage))
         {
@@ -749,7 +745,7 @@ public class UCPublishProduct : UCView
         EventDelegate.Set(albumBtn.onClick, OnClickAlbum);
 
         EventDelegate.Set(BackBtn.onClick, OnClickBackButton);
-        EventDelegate.Set(editBtn.onClick, OnClickEiteButton);
+        EventDelegate.Set(editBtn.onClick, OnClickEditButton);
         EventDelegate.Set(PublishBtn.onClick, OnClickPublishButton);
         EventDelegate.Set(ChangeBtn.onClick, OnClickChangeButton);
     }
@@ -762,7 +758,7 @@ public class UCPublishProduct : UCView
         EventDelegate.Remove(albumBtn.onClick, OnClickAlbum);
 
         EventDelegate.Remove(BackBtn.onClick, OnClickBackButton);
-        EventDelegate.Remove(editBtn.onClick, OnClickEiteButton);
+        EventDelegate.Remove(editBtn.onClick, OnClickEditButton);
         EventDelegate.Remove(PublishBtn.onClick, OnClickPublishButton);
         EventDelegate.Remove(ChangeBtn.onClick, OnClickChangeButton);
     }
@@ -888,7 +884,7 @@ public class UCPublishProduct : UCView
         PageManage.instance.LoadProductManager(PanelDisplayType.BackShow);
         PageManage.instance.LoadPublishProduct(PanelDisplayType.BackHide);
     }
-    void OnClickEiteButton()
+    void OnClickEditButton()
     {
         if (product != null)
         {

@@ -412,9 +412,7 @@ public class UCSystemProduct : MonoBehaviour
                     Destroy(_productObjList[i]);
                     if (textureLoader != null)
                     {
-                        string imageDetailsUrl = productList[i].ImageData;
-
-                        string key = imageDetailsUrl;
+                        string key = productList[i].ImageData;
 
                         // Drops both the cached url entry and its texture, so the picture is
                         // downloaded again if the page comes back.
@@ -508,9 +506,7 @@ public class UCSystemProduct : MonoBehaviour
                     Destroy(_productObjList[i]);
                     if (textureLoader != null)
                     {
-                        string imageDetailsUrl = productList[i].ImageData;
-
-                        string key = imageDetailsUrl;
+                        string key = productList[i].ImageData;
 
                         textureLoader.RemoveUrl(key);
                         textureLoader.DestroyTexture(key);
@@ -570,9 +566,7 @@ public class UCSystemProduct : MonoBehaviour
             if (item != null)
             {
                 item.SetActive(true);
-                string imageDetailsUrl = productList[index].ImageData;
-
-                string key = imageDetailsUrl;
+                string key = productList[index].ImageData;
                 textureLoader.DownTexture(key, t =>
                     {
                         // A download can finish after a page trim destroyed the tile; Unity's null
@@ -602,9 +596,7 @@ public class UCSystemProduct : MonoBehaviour
             if (item != null)
             {
                 item.SetActive(true);
-                string imageDetailsUrl = productList[index].ImageData;
-
-                string key = imageDetailsUrl;
+                string key = productList[index].ImageData;
                 textureLoader.DownTexture(key, t =>
                     {
                         if (item != null)
@@ -666,8 +658,8 @@ public class UCSystemProduct : MonoBehaviour
         {
             return;
         }
-        ProductDataAdd _v = _productObjList[id].GetComponent<ProductDataAdd>();
-        PageManage.instance.LoadBigPic(BigPicShowType.SystemProductLibrary, _v.image.mainTexture, _v.data);
+        ProductDataAdd tile = _productObjList[id].GetComponent<ProductDataAdd>();
+        PageManage.instance.LoadBigPic(BigPicShowType.SystemProductLibrary, tile.image.mainTexture, tile.data);
     }
 
     void OnClickUpgradeButton()

@@ -41,7 +41,7 @@ public class UploadImage : MonoBehaviour
     //状态按钮
     public UIButton stateButton;
     //判断是否是中文
-    bool Ischinses;
+    bool isChinese;
     //图片储存的文件夹route
     string filePath;
     //图片的长度
@@ -60,7 +60,7 @@ public class UploadImage : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        Ischinses = Language.instance.language == LanguageType.Chinese;
+        isChinese = Language.instance.language == LanguageType.Chinese;
     }
     void Start()
     {
@@ -98,7 +98,7 @@ public class UploadImage : MonoBehaviour
         progressText.text = progress.ToString("0") + "%";
         // 初始化上传文件状态
         state = UploadState.Uploading;
-        ChuangeState();
+        ChangeState();
         //返回文件的byte[]
         bytes = File.ReadAllBytes(_path);
         //获取当前图片的md5码
@@ -114,13 +114,11 @@ public class UploadImage : MonoBehaviour
         length = fis.Length;
         using (BinaryReader br = new BinaryReader(fis))
         {
-            int b = Convert.ToInt32(Math.Ceiling(fis.Length * 1.0 / space));
-            string[] sr = new string[b];
-            for (int i = 0; i < b; i++)
+            int pieceCount = Convert.ToInt32(Math.Ceiling(fis.Length * 1.0 / space));
+            for (int i = 0; i < pieceCount; i++)
             {
-                string m = filePath + "_" + i + ".jpg";
-                sr[i] = m;
-                using (FileStream stream = new FileStream(m, FileMode.OpenOrCreate))
+                string piecePath = filePath + "_" + i + ".jpg";
+                using (FileStream stream = new FileStream(piecePath, FileMode.OpenOrCreate))
                 using (BinaryWriter bw = new BinaryWriter(stream))
                 {
                     byte[] temp = br.ReadBytes(space);
@@ -140,7 +138,7 @@ public class UploadImage : MonoBehaviour
         {
             //当完成的时候 需要取消（检验）
             case UploadState.Complete:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "完成" : "complete";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "完成" : "complete";
                 stateButton.enabled = false;
                 break;
             //当上传中的时候停止
@@ -171,10 +169,10 @@ public class UploadImage : MonoBehaviour
             loading.SetActive(true);
             loadingtext.SetActive(true);
         }
-        ChuangeState();
+        ChangeState();
         int i = minIndex / space;
-        string a = filePath+"_" + i + ".jpg";
-        var byteItem = File.ReadAllBytes(a);
+        string piecePath = filePath+"_" + i + ".jpg";
+        var byteItem = File.ReadAllBytes(piecePath);
         Server.UploadPatchwork(md5, string.Format("{0}-{1}/{2}", minIndex,(minIndex+ byteItem.Length-1), length), byteItem, null, new Action<ResultInfo<Cropping>>((_res) =>
         {
             progress = (minIndex + byteItem.Length - 1) * 1f / (float)length * 100f;
@@ -185,7 +183,7 @@ public class UploadImage : MonoBehaviour
             }
             else
             {
-                progressText.text = Ischinses ? "下载中" : "Download";
+                progressText.text = isChinese ? "下载中" : "Download";
                 FileHandle.DirectoryDeleteFile(filePath);
                 path = _res.data.Url;
                 Debug.Log(_res.data.Url);
@@ -199,7 +197,7 @@ public class UploadImage : MonoBehaviour
                         if (this)
                         {
                             Helper.AdaptiveImageWH(transform.FindChild("Texture").GetComponent<UITexture>(), t, 350f, 900f);
-                            ChuangeState();
+                            ChangeState();
                             loading.SetActive(false);
                             loadingtext.SetActive(false);
                         }
@@ -208,7 +206,7 @@ public class UploadImage : MonoBehaviour
         }), (_fail =>
         {
             state = UploadState.Breaking;
-            ChuangeState();
+            ChangeState();
             Debug.Log("上传出错：" + _fail);
             loading.SetActive(false);
             loadingtext.SetActive(false);
@@ -219,7 +217,7 @@ public class UploadImage : MonoBehaviour
     /// <summary>
     /// 状态的转变
     /// </summary>
-    private void ChuangeState()
+    private void ChangeState()
     {
         if (stateButton == null)
         {
@@ -228,18 +226,18 @@ public class UploadImage : MonoBehaviour
         switch (state)
         {
             case UploadState.Complete:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "完成" : "complete";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "完成" : "complete";
                 stateButton.enabled = false;
                 stateButton.gameObject.SetActive(false);
                 break;
             case UploadState.Uploading:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "上传中..." : "Upload...";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "上传中..." : "Upload...";
                 break;
             case UploadState.Waiting:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "等待下载" : "Waiting for download";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "等待下载" : "Waiting for download";
                 break;
             case UploadState.Breaking:
-                stateButton.GetComponent<UILabel>().text = Ischinses ? "重新上传" : "Reupload";
+                stateButton.GetComponent<UILabel>().text = isChinese ? "重新上传" : "Reupload";
                 stateButton.enabled = true;
                 break;
             default:

@@ -43,13 +43,11 @@ public class productBrowsingSetData : MonoBehaviour {
 		
 		place.text = string.Format (Language.GetText ("Product_Production"), data.Place);
 		
-		string childeDir = data.ImageData;
+		string url = data.ImageData;
 
-		string aaa = childeDir;
+		string mediumUrl = url.Remove(url.LastIndexOf('.') -1,1).Insert(url.LastIndexOf('.')-1 ,"M" );
 
-		string bbb = aaa.Remove(aaa.LastIndexOf('.') -1,1).Insert(aaa.LastIndexOf('.')-1 ,"M" );
-
-		textureLoader.DownTexture(bbb,(t)=>{
+		textureLoader.DownTexture(mediumUrl,(t)=>{
 
 			Helper.AdaptiveImageWH(image,t,920,920);
 
