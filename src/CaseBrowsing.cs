@@ -79,7 +79,7 @@ public class CaseBrowsing : MonoBehaviour
     /// </summary>
     void OndeleteButton()
     {
-        MNP.ShowMultiMessage(Language.instance.language == 0?"提示":"Notice", Language.instance.language == 0?"确定要删除该案例?":"Are you sure to delete this case?", delegate()
+        MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese?"提示":"Notice", Language.instance.language == LanguageType.Chinese?"确定要删除该案例?":"Are you sure to delete this case?", delegate()
         {
             ///确定要删除方案?
             Server.DeleteSamples(data[index].ID.ToString(), delegate(ResultInfo<string> result)
@@ -89,7 +89,7 @@ public class CaseBrowsing : MonoBehaviour
                 
             }, delegate(string fail)
             {
-                MNP.ShowRadioMessage(Language.instance.language == 0?"提示":"Notice", Language.instance.language == 0?"删除案例失败!":"Delete case failed!", "确定", null);
+                MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese?"提示":"Notice", Language.instance.language == LanguageType.Chinese?"删除案例失败!":"Delete case failed!", "确定", null);
             });
         }, null, "确定", "取消");
     }

@@ -132,7 +132,7 @@ public class CaseView : UCView
 
             UpdateCaseList();
 
-        }), fail => MNP.ShowRadioMessage((int)Language.instance.language == 0 ? "提示" : "Notice", fail, "确定"));
+        }), fail => MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定"));
     }
 
     void RegisterEvent()

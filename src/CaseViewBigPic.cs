@@ -123,7 +123,7 @@ public class CaseViewBigPic : UCView
 
     void OnClickDeleteButton()
     {
-        MNP.ShowMultiMessage((int)Language.instance.language == 0 ? "提示" : "Notice", (int)Language.instance.language == 0 ? "确定要删除该案例?" : "Are you sure to delete this case?",
+        MNP.ShowMultiMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "确定要删除该案例?" : "Are you sure to delete this case?",
             () =>
             {
                 //删除案例
@@ -132,7 +132,7 @@ public class CaseViewBigPic : UCView
                     OnClickBackButton();
                 }, fail =>
                 {
-                    MNP.ShowRadioMessage((int)Language.instance.language == 0 ? "提示" : "Notice", (int)Language.instance.language == 0 ? "删除案例失败!" : "Delete case failed!", "确定");
+                    MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "删除案例失败!" : "Delete case failed!", "确定");
                 });
             }, null, "确定", "取消");
     }

@@ -107,7 +107,7 @@ public class CaseViewEx : UCView
             }
 
             UpdateCaseList();
-        }), fail => MNP.ShowRadioMessage((int)Language.instance.language == 0 ? "提示" : "Notice", fail, "确定"));
+        }), fail => MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定"));
     }
 
     void InitCaseData()

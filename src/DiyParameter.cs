@@ -381,7 +381,7 @@ public static class DiyParameter
         }
         if (mixed) {
             if (images [0] == null || images [1] == null) {
-                MNP.ShowRadioMessage (Language.instance.language == 0 ? "提示" : "Notice", Language.instance.language == 0 ? "请设置混铺瓷砖！" : "Please set the mix shop！", "确定", null);
+                MNP.ShowRadioMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "请设置混铺瓷砖！" : "Please set the mix shop！", "确定", null);
                 return;
             }
         }
@@ -721,8 +721,8 @@ public static class DiyParameter
         ExampleScene _data = ExportExampleScene();
         bool _compareSuccess = CompareCurrentSample (_data);
         if (_compareSuccess) {
-            MNP.ShowMultiMessage (Language.instance.language == 0 ? "提示" : "Notice",
-                Language.instance.language == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
+            MNP.ShowMultiMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice",
+                Language.instance.language == LanguageType.Chinese ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
                 () => {
                     PageManage.instance.LoadCaseView (PanelDisplayType.BackShow);
                     PageManage.instance.LoadSceneMenu (PanelDisplayType.BackHide);
@@ -737,8 +737,8 @@ public static class DiyParameter
                     sceneInfo = _data.sceneInfo,
                     titlePlanes = new List<TitlePlane> (_data.titlePlanes)
                 };
-                MNP.ShowMultiMessage (Language.instance.language == 0 ? "提示" : "Notice",
-                    Language.instance.language == 0 ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
+                MNP.ShowMultiMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice",
+                    Language.instance.language == LanguageType.Chinese ? "案例保存成功，查看历史记录？" : "Case saved. Would you like to view history?",
                     () => {
                         PageManage.instance.LoadCaseView (PanelDisplayType.BackShow);
                         PageManage.instance.LoadSceneMenu (PanelDisplayType.BackHide);
@@ -746,13 +746,13 @@ public static class DiyParameter
                     }, "确定", "取消");
                                 Server.UploadSample (_result.data.UrlToken, _bytes, (ResultInfo<string> result) => {
                                 }, (string fail) => {
-                                    MNP.ShowRadioMessage (Language.instance.language == 0 ? "提示" : "Notice", Language.instance.language == 0 ? "导出案例失败！" : "Export case failed!",
+                                    MNP.ShowRadioMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "导出案例失败！" : "Export case failed!",
                                         "确定", null);
 
                                 });
                             }, (string _fail) => {
                                 Debug.Log (_fail);
-                                MNP.ShowRadioMessage (Language.instance.language == 0 ? "提示" : "Notice", Language.instance.language == 0 ? "导出案例失败！" : "Export case failed!", "确定", null);
+                                MNP.ShowRadioMessage (Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", Language.instance.language == LanguageType.Chinese ? "导出案例失败！" : "Export case failed!", "确定", null);
                             });
         }
 

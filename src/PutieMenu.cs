@@ -199,7 +199,7 @@ public class PutieMenu : UCView
     public void SetIconImage(Texture2D tex, Product product)
     {
         if (images[0] == null) imageIndex = 0;
-        bool slab = product.IsSlab == 1 ? true : false;
+        bool slab = product.IsSlab == 1;
 
         if(isSlab && !slab)
         {

@@ -27,7 +27,7 @@ public class SceneMenu : UCView
         sceneList.Init(this);
         dropDown.Init(this);
 
-        if(Server.loginInfo.MainUserId == 0 && Server.loginInfo.UserLevel == 0 && Language.instance.language == 0)
+        if(Server.loginInfo.MainUserId == 0 && Server.loginInfo.UserLevel == 0 && Language.instance.language == LanguageType.Chinese)
         {
             this.upgradeObj.transform.parent.gameObject.SetActive(true);
             UIEventListener.Get(upgradeObj).onClick = delegate (GameObject go) {
@@ -51,7 +51,7 @@ public class SceneMenu : UCView
             this.sceneInfos = result.data;
                 this.ReInit();
         }, (fail)=>{
-            MNP.ShowRadioMessage((int)Language.instance.language == 0 ? "提示" : "Notice", fail, "确定", null);
+            MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定", null);
             this.sceneInfos = Server.sceneList;
                             
                 this.ReInit();

@@ -121,7 +121,7 @@ public class ShareControl : MonoBehaviour
     private void SubmitButton(int _index)
     {       
         // The prompt is used only by the server failure callback below.
-        bool islaguage = Language.instance.language == LanguageType.Chinese ? true : false;
+        bool islaguage = Language.instance.language == LanguageType.Chinese;
         string prompt = islaguage ? "提示" : "Notice";
         // These sources skip the server record. Their phone and e-mail checks happen later, in
         // SubmitButtonOnClick.
@@ -132,7 +132,7 @@ public class ShareControl : MonoBehaviour
         else
         {
             //获取各类telephone index=3  email index=4
-            bool islaguage2 = Language.instance.language == LanguageType.Chinese ? true : false;
+            bool islaguage2 = Language.instance.language == LanguageType.Chinese;
             // The phone or address is checked before the server call, so the share is not recorded
             // with a bad target.
             if (_index == 3)
@@ -176,7 +176,7 @@ public class ShareControl : MonoBehaviour
             // The scene is saved only when it differs from the stored sample and auto-save is on.
             // For example, isAutoSaved 1 with an edited scene makes save true, so 1 is sent and
             // the stored scene is replaced on success.
-            bool save = !isCompareMompany && senceData.isAutoSaved == 1 ? true : false;
+            bool save = !isCompareMompany && senceData.isAutoSaved == 1;
 
             Debug.Log("分享到各个平台的picToken：" + picToken);
             // The picture name sent is Md5Hash.GetMd5Hash of the JPG bytes followed by ".jpg".
@@ -320,7 +320,7 @@ public class ShareControl : MonoBehaviour
             ///第三方短信
             case 3:
                 string inputcontent = weixnQQ[_index].transform.FindChild("company").FindChild("Label").GetComponent<UIInput>().value;
-                bool islaguage = Language.instance.language == LanguageType.Chinese ? true : false;
+                bool islaguage = Language.instance.language == LanguageType.Chinese;
                 // The check is repeated here because product and Case2D reach this method without
                 // passing through SubmitButton's checks. On success, MoveGround(false) closes the
                 // panel; on failure it stays open.

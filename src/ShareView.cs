@@ -29,7 +29,7 @@ public class ShareView : MonoBehaviour
             this.HideMenu();
         };
 
-        if (Language.instance.language == 0)
+        if (Language.instance.language == LanguageType.Chinese)
         {
             this.InitShare1();
         }
@@ -175,7 +175,7 @@ public class ShareView : MonoBehaviour
         {
             GameObject parent = GameObject.Find("AnchorCenter");
             string shareStr = string.Empty;
-            if (Language.instance.language == 0)
+            if (Language.instance.language == LanguageType.Chinese)
             {
                 shareStr = "Share";
             }

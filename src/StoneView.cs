@@ -83,8 +83,8 @@ public class StoneView : UCView
                 }
                 else
                 {
-                    string title = Language.instance.language == 0 ? "提示" : "Notice";
-                    MNP.ShowRadioMessage(title, Language.instance.language == 0 ? "没有可选的目录" : "There is no alternative directory", "确定");
+                    string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                    MNP.ShowRadioMessage(title, Language.instance.language == LanguageType.Chinese ? "没有可选的目录" : "There is no alternative directory", "确定");
                 }
 
             }, _fail =>
@@ -111,8 +111,8 @@ public class StoneView : UCView
             }
             else
             {
-                string title = Language.instance.language == 0 ? "提示" : "Notice";
-                MNP.ShowRadioMessage(title, Language.instance.language == 0 ? "没有可选的目录" : "There is no alternative directory", "确定");
+                string title = Language.instance.language == LanguageType.Chinese ? "提示" : "Notice";
+                MNP.ShowRadioMessage(title, Language.instance.language == LanguageType.Chinese ? "没有可选的目录" : "There is no alternative directory", "确定");
             }
         }
     }
@@ -135,7 +135,7 @@ public class StoneView : UCView
 
         }, fail =>
         {
-            MNP.ShowRadioMessage(Language.instance.language == 0 ? "提示" : "Notice", fail, "确定");
+            MNP.ShowRadioMessage(Language.instance.language == LanguageType.Chinese ? "提示" : "Notice", fail, "确定");
             ReInit(Server.myProducts, true);
             pList = Server.myProducts;
         }
@@ -322,7 +322,7 @@ public class StoneView : UCView
             }
             if (_containData.Count == 0)
             {
-                bool isChina = Language.instance.language == 0 ? true : false;
+                bool isChina = Language.instance.language == LanguageType.Chinese;
                 MNP.ShowRadioMessage(isChina ? "提示" : "Notice", (isChina ? "没有找到关键字为“" : "Not found“") + SearchInput.value + (isChina ? "”的产品！" : "”Products！"), "确定");
                 return;
             }
@@ -367,7 +367,7 @@ public class StoneView : UCView
 
     public void SetScreenText(string _text)
     {
-        string tStr = (Language.instance.language == 0 ? "筛选" : "Screen") + _text;
+        string tStr = (Language.instance.language == LanguageType.Chinese ? "筛选" : "Screen") + _text;
         SelectButton.GetComponent<UILabel>().text = tStr;
         SelectButton.GetComponent<BoxCollider>().size = new Vector3(SelectButton.GetComponent<UILabel>().localSize.x + 20f, 80, 0);
         SetsearchGameObjectPos();

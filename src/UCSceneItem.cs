@@ -16,7 +16,7 @@ public class UCSceneItem : MonoBehaviour
 	{
 		textureLoader = new TextureLoader (CachePath.TexturesCacheFile);
 		loadingTip.LoadingDisble ();
-		Ischinses = (Language.instance.language == LanguageType.Chinese) ? true : false;
+		Ischinses = Language.instance.language == LanguageType.Chinese;
 	}
 	
 	public void ReInit (SceneInfo _sceneInfo)
