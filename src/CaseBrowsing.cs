@@ -150,7 +150,7 @@ public class CaseBrowsing : MonoBehaviour
             SetbuttonAlpha(true);
         };
 
-        FMAnimation.Motion_Update((Vector3)parent.localPosition,new Vector3(toX,0,0), 0.5f, EaseType.Linear, _dele, _eleComple);
+        FMAnimation.Motion_Update(parent.localPosition,new Vector3(toX,0,0), 0.5f, EaseType.Linear, _dele, _eleComple);
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ public class CaseBrowsing : MonoBehaviour
         {
             var _Prefab = new ResourceLocal("Prefabs/MyCase/common").Load<GameObject>("Picture");
 
-            objs[inde] = GameObject.Instantiate(_Prefab) as GameObject;
+            objs[inde] = GameObject.Instantiate(_Prefab);
 
             objs[inde].transform.parent = parent;
             objs[inde].transform.localPosition = new Vector3(-750 + 750 * inde,0,0);

@@ -59,7 +59,7 @@ public class CaseHistroy : MonoBehaviour {
         _productObjList = new List<GameObject>();
         for (int i = 0; i < (data.Count > maxlength ? maxlength : data.Count); i++)
         {
-            GameObject newData = GameObject.Instantiate(obj) as GameObject;
+            GameObject newData = GameObject.Instantiate(obj);
             newData.transform.parent = obj.transform.parent;
             newData.transform.localScale = Vector3.one;
             newData.transform.localPosition = new Vector3(0, 350 - i * 70, 0);
@@ -95,7 +95,7 @@ public class CaseHistroy : MonoBehaviour {
         int tIndex = _productObjList.Count;
         for (int i = tIndex; i < (data.Count > tIndex + maxlength ? tIndex + maxlength : data.Count); i++)
         {
-            GameObject newData = GameObject.Instantiate(obj) as GameObject;
+            GameObject newData = GameObject.Instantiate(obj);
             newData.transform.parent = obj.transform.parent;
             newData.transform.localScale = Vector3.one;
             newData.transform.localPosition = new Vector3(0, 350 - i * 70, 0);

@@ -170,7 +170,7 @@ public class CaseView : UCView
         _caseObjList = new List<GameObject>();
         for (int i = 0; i < (productList.Count > maxlength ? maxlength : productList.Count); i++)
         {
-            var obj = (Transform)UnityEngine.Object.Instantiate(CaseItem.transform);
+            var obj = UnityEngine.Object.Instantiate(CaseItem.transform);
             obj.transform.parent = CaseItem.transform.parent;
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = new Vector3(pX + i % 2 * itemWidth, 290 - (i / 2 * 700), 0f);
@@ -205,7 +205,7 @@ public class CaseView : UCView
             i < (productList.Count > index + maxlength ? index + maxlength : productList.Count);
             i++)
         {
-            var obj = (Transform)UnityEngine.Object.Instantiate(CaseItem.transform);
+            var obj = UnityEngine.Object.Instantiate(CaseItem.transform);
             obj.transform.parent = CaseItem.transform.parent;
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = new Vector3(pX + i % 2 * itemWidth, 290 - (i / 2 * 700), 0f);
@@ -262,7 +262,7 @@ public class CaseView : UCView
 
     void OnClickCase(int id)
     {
-        var itemData = _caseObjList[id].GetComponent<CaseViewSetData>() as CaseViewSetData;
+        var itemData = _caseObjList[id].GetComponent<CaseViewSetData>();
         PageManage.instance.LoadCaseBigPic(itemData.image.mainTexture, productList[id]);
     }
 

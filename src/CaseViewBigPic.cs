@@ -92,7 +92,7 @@ public class CaseViewBigPic : UCView
     void OnClickShare()
     {
         GameObject _share = new ResourceLocal("Prefabs/Share").Load<GameObject>("Share");
-        _share = GameObject.Instantiate(_share) as GameObject;
+        _share = GameObject.Instantiate(_share);
         _share.transform.parent = gameObject.transform.parent;
         _share.transform.localPosition = new Vector3(0f, 0f, 0f);
         _share.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -140,7 +140,7 @@ public class CaseViewBigPic : UCView
     void OnClickshadreButton()
     {
         GameObject GameObjectCaseHistory = new ResourceLocal("Prefabs/MyCase/common").Load<GameObject>("History");
-        GameObjectCaseHistory = GameObject.Instantiate(GameObjectCaseHistory) as GameObject;
+        GameObjectCaseHistory = GameObject.Instantiate(GameObjectCaseHistory);
         GameObjectCaseHistory.transform.parent = gameObject.transform;
         GameObjectCaseHistory.transform.localPosition = new Vector3(0f, 0f, 0f);
         GameObjectCaseHistory.transform.localScale = new Vector3(1f, 1f, 1f);

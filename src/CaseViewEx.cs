@@ -138,7 +138,7 @@ public class CaseViewEx : UCView
         }
         MonoBehave.UnloadUnusedAssets();
         caseBrowsing = UIManager.LoadPrefab("MyCase/common/CaseBrowsing", transform);
-        var browser = caseBrowsing.GetComponent<CaseBrowsing>() as CaseBrowsing;
+        var browser = caseBrowsing.GetComponent<CaseBrowsing>();
         browser.Init(productList);
     }
 

@@ -38,7 +38,7 @@ public class CaseViewSetData : MonoBehaviour {
 				if (histroyObj != null)
 						return;
 				histroyObj = new ResourceLocal ("Prefabs/MyCase/common").Load<GameObject> ("History");
-				histroyObj = Instantiate (histroyObj) as GameObject;
+				histroyObj = Instantiate (histroyObj);
 				histroyObj.transform.parent = gameObject.transform.parent.transform.parent;
 				histroyObj.transform.localPosition = new Vector3 (0, 0, 0);
 				histroyObj.transform.localScale = new Vector3 (1, 1, 1);

@@ -55,7 +55,7 @@ public class DeleteCase: UCView {
 		float xPox = -(space * 0.5f - (itemspace * 2 + 900) * 0.5f) + 22; //左边的起始坐标
 		_productObjList = new List<GameObject> ();
 		for (int i = 0; i < (data.Count > maxlength ? maxlength : data.Count); i++) {
-			GameObject item = Instantiate (ProductItem) as GameObject;
+			GameObject item = Instantiate (ProductItem);
 			item.transform.parent = ProductItem.transform.parent;
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3 (xPox + i % 2 * visit, 290 - i / 2 * 700, 0);
@@ -82,7 +82,7 @@ public class DeleteCase: UCView {
 				int i = _productObjList.Count;
 		for (int j = i; j < (data.Count > i + maxlength ? i + maxlength : data.Count); j++) {
 						
-						GameObject item = Instantiate (ProductItem) as GameObject;
+						GameObject item = Instantiate (ProductItem);
 						item.transform.parent = ProductItem.transform.parent;
 						item.transform.localScale = Vector3.one;
 						item.transform.localPosition = new Vector3 (xPox + j % 2 * visit, 290 - j / 2 * 700, 0);

@@ -74,7 +74,7 @@ public class ExportSampleView : UCView
     public void AddShareHistory(ShareSource type)
     {
         GameObject _share = new ResourceLocal("Prefabs/Share").Load<GameObject>("Share");
-        _share = GameObject.Instantiate(_share) as GameObject;
+        _share = GameObject.Instantiate(_share);
         _share.transform.parent = gameObject.transform.parent;
         _share.transform.localPosition = new Vector3(0f, 0f, 0f);
         _share.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -55,7 +55,7 @@ public class MarkPanel : MonoBehaviour
         }
         for (int i = 0; i < count; i++)
         {
-            GameObject gub = UnityEngine.Object.Instantiate(obj) as GameObject;
+            GameObject gub = UnityEngine.Object.Instantiate(obj);
             gub.transform.name = i.ToString();
             gub.transform.parent = transform;
             gub.transform.localPosition = new Vector3(60 + 160 * (i % 2), -(160 * (i / 2)), 0f);

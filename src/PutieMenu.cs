@@ -374,7 +374,7 @@ public class PutieMenu : UCView
         moving = true;
         if (buttonIndex == _index)
         {
-            expandList[buttonIndex].gameObject.transform.FindChild("light").transform.GetComponent<UISprite>().color = new Color(((float)225/(float)255), ((float)200 / (float)255), ((float)150 / (float)255), 0);
+            expandList[buttonIndex].gameObject.transform.FindChild("light").transform.GetComponent<UISprite>().color = new Color(225f / 255, 200f / 255, 150f / 255, 0);
             buttonIndex = -1;
         }
         else
@@ -384,10 +384,10 @@ public class PutieMenu : UCView
                 expandList[buttonIndex].expandPlane.transform.localScale = new Vector3(1, 0, 1);
                 this.expandList[buttonIndex].show = false;
                 this.expandList[buttonIndex].SetButton(false);
-                expandList[buttonIndex].button.gameObject.transform.FindChild("light").transform.GetComponent<UISprite>().color = new Color(((float)225 / (float)255), ((float)200 / (float)255), ((float)150 / (float)255), 0);
+                expandList[buttonIndex].button.gameObject.transform.FindChild("light").transform.GetComponent<UISprite>().color = new Color(225f / 255, 200f / 255, 150f / 255, 0);
             }
             buttonIndex = _index;
-            expandList[buttonIndex].button.gameObject.transform.FindChild("light").transform.GetComponent<UISprite>().color = new Color(((float)225 / (float)255), ((float)200 / (float)255), ((float)150 / (float)255), 1);
+            expandList[buttonIndex].button.gameObject.transform.FindChild("light").transform.GetComponent<UISprite>().color = new Color(225f / 255, 200f / 255, 150f / 255, 1);
         }
 
         this.expandList[_index].ShowHide(buttonIndex == _index, () =>

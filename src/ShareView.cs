@@ -184,7 +184,7 @@ public class ShareView : MonoBehaviour
                 shareStr = "ShareE";
             }
             GameObject go = new ResourceLocal("UI/UC").Load<GameObject>(shareStr);
-            GameObject menu = GameObject.Instantiate(go) as GameObject;
+            GameObject menu = GameObject.Instantiate(go);
             menu.transform.parent = parent.transform;
             menu.transform.localScale = Vector3.one;
             shareView = menu.GetComponent<ShareView>();

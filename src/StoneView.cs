@@ -72,7 +72,7 @@ public class StoneView : UCView
                 for (int i = 0, count = _res.data.Count; i < count; i++)
                 {
                     TileClassifyInfo item = _res.data[i];
-                    if ((int)item.level == 0)
+                    if (item.level == 0)
                     {
                         t_classifies_first.Add(item);
                     }
@@ -100,7 +100,7 @@ public class StoneView : UCView
             for (int i = 0, count = tileFirstList.Count; i < count; i++)
             {
                 TileClassifyInfo item = tileFirstList[i];
-                if ((int)item.level == 0)
+                if (item.level == 0)
                 {
                     t_classifies_first.Add(item);
                 }

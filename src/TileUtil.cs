@@ -12,7 +12,7 @@ public class TileUtil : MonoBehaviour
             {
                 var res = new ResourceLocal("UI/Tile");
                 var go = res.Load<GameObject>("TileUtil");
-                instance = (GameObject.Instantiate(go) as GameObject).GetComponent<TileUtil>();
+                instance = GameObject.Instantiate(go).GetComponent<TileUtil>();
             }
             return instance;
         }

@@ -32,7 +32,7 @@ public class UCSceneList : MonoBehaviour
 
 		for (int i = 0; i < (data.Count>maxlength?maxlength:data.Count); i++) {
 
-			GameObject go = Instantiate (SceneItem) as GameObject;
+			GameObject go = Instantiate (SceneItem);
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3 (-150+530*(i%2), 220-410*(i/2), 0);
 			go.transform.localScale = new Vector3 (0.6f, 0.6f, 1f);
@@ -71,7 +71,7 @@ public class UCSceneList : MonoBehaviour
 		GameObject SceneItem = loader.Load<GameObject> ("Scene/SceneItem");
 		int startCount = sceneList.Count;
 		for (int i = startCount; i < (data.Count>startCount+maxlength ? startCount+maxlength : data.Count); i++) {
-			GameObject go = Instantiate (SceneItem) as GameObject;
+			GameObject go = Instantiate (SceneItem);
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3 (-150+530*(i%2), 220-410*(i/2), 0);
 			go.transform.localScale = new Vector3 (0.6f, 0.6f, 1f);

@@ -77,7 +77,7 @@ public class UCSelectCase : MonoBehaviour {
         _caseObjList = new List<GameObject>();
         for (int i = 0; i < _caseCount;i++ )
         {
-            GameObject item = Instantiate(CaseItem)as GameObject;
+            GameObject item = Instantiate(CaseItem);
             item.transform.parent = CaseItem.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3(startX+(i%_colCount)*offsetX, 300-(i/_colCount)*_spaceY,0);

@@ -100,7 +100,7 @@ public class UCStoneList : MonoBehaviour {
                 break;
             }
 
-            GameObject obj = Instantiate(tileItem) as GameObject;
+            GameObject obj = Instantiate(tileItem);
             obj.SetActive(true);
             obj.transform.parent = parent;
             obj.transform.localPosition = new Vector3(startX + (i % 4) * spaceX, posY - (i / 4) * spaceY, 0);

@@ -22,7 +22,7 @@ public class UCWujian : MonoBehaviour {
         int lenth = attributes.Length;
         wujianObjs = new GameObject[lenth];
         for (int i = 0; i < lenth; ++i) {
-            GameObject _gameObject = GameObject.Instantiate(button) as GameObject;
+            GameObject _gameObject = GameObject.Instantiate(button);
             _gameObject.transform.Find("Label").GetComponent<UILabel>().text= attributes[i].names[(int)Language.instance.language];
             _gameObject.transform.parent = this.gameObject.transform;
             _gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
