@@ -71,7 +71,7 @@ public class CaseViewBigPic : UCView
     {
         EventDelegate.Set(btnClose.onClick, OnClickBackButton);
         EventDelegate.Set(btnDelete.onClick, OnClickDeleteButton);
-        EventDelegate.Set(btnshare.onClick, OnClickshadreButton);
+        EventDelegate.Set(btnshare.onClick, OnClickShareHistoryButton);
         EventDelegate.Set(share.onClick, OnClickShare);
     }
 
@@ -82,7 +82,7 @@ public class CaseViewBigPic : UCView
     {
         EventDelegate.Remove(btnClose.onClick, OnClickBackButton);
         EventDelegate.Remove(btnDelete.onClick, OnClickDeleteButton);
-        EventDelegate.Remove(btnshare.onClick, OnClickshadreButton);
+        EventDelegate.Remove(btnshare.onClick, OnClickShareHistoryButton);
         EventDelegate.Remove(share.onClick, OnClickShare);
     }
 
@@ -137,7 +137,7 @@ public class CaseViewBigPic : UCView
             }, null, "确定", "取消");
     }
 
-    void OnClickshadreButton()
+    void OnClickShareHistoryButton()
     {
         GameObject GameObjectCaseHistory = new ResourceLocal("Prefabs/MyCase/common").Load<GameObject>("History");
         GameObjectCaseHistory = GameObject.Instantiate(GameObjectCaseHistory);

@@ -521,18 +521,18 @@ public static class DiyParameter
         int language = (int)Language.instance.language;
         int _count = titlePlaneExInfos.Count;
         for (int i = 0; i < _count; i++) {
-            string _str0 = string.Empty;
-            string _str1 = string.Empty;
+            string planeName = string.Empty;
+            string productNames = string.Empty;
             TitlePlaneEx _titlePlaneExInfo = titlePlaneExInfos [i];
             if (_titlePlaneExInfo.products [0] != null || _titlePlaneExInfo.products [1] != null) {
                 for (int j = 0; j < planeAttributes.Length; j++) {            
                     if (planeAttributes [j].id == _titlePlaneExInfo.planeId) {
-                        _str0 = planeAttributes [j].names [language];
+                        planeName = planeAttributes [j].names [language];
                         if (_titlePlaneExInfo.products [0] != null)
-                            _str1 = _str1 + _titlePlaneExInfo.products [0].Name;
+                            productNames = productNames + _titlePlaneExInfo.products [0].Name;
                         if (_titlePlaneExInfo.products [1] != null)
-                            _str1 = _str1 + "、" + _titlePlaneExInfo.products [1].Name;
-                        msg = msg + _str0 + "：" + _str1 + "，";
+                            productNames = productNames + "、" + _titlePlaneExInfo.products [1].Name;
+                        msg = msg + planeName + "：" + productNames + "，";
                         break;
                     }
                 }

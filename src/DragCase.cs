@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class DragCase : MonoBehaviour {
 
-	CaseBrowsing productBrowsing;
+	CaseBrowsing caseBrowsing;
 	
 	void Start () {
-		productBrowsing = GameObject.FindObjectOfType (typeof(CaseBrowsing)) as CaseBrowsing;
+		caseBrowsing = GameObject.FindObjectOfType (typeof(CaseBrowsing)) as CaseBrowsing;
 	}
 
 	void OnDrag (Vector2 delta) {
 		if (enabled && NGUITools.GetActive (gameObject)) {
-			if(delta.x >  12) productBrowsing.LeftButton_onClick();
-			else if(delta.x < - 12) productBrowsing.RightButton_onClick();
+			if(delta.x >  12) caseBrowsing.LeftButton_onClick();
+			else if(delta.x < - 12) caseBrowsing.RightButton_onClick();
 		}
 	}
 }

@@ -55,13 +55,13 @@ public class MarkPanel : MonoBehaviour
         }
         for (int i = 0; i < count; i++)
         {
-            GameObject gub = UnityEngine.Object.Instantiate(obj);
-            gub.transform.name = i.ToString();
-            gub.transform.parent = transform;
-            gub.transform.localPosition = new Vector3(60 + 160 * (i % 2), -(160 * (i / 2)), 0f);
-            gub.transform.localScale = new Vector3(1f, 1f, 1f);
+            GameObject item = UnityEngine.Object.Instantiate(obj);
+            item.transform.name = i.ToString();
+            item.transform.parent = transform;
+            item.transform.localPosition = new Vector3(60 + 160 * (i % 2), -(160 * (i / 2)), 0f);
+            item.transform.localScale = new Vector3(1f, 1f, 1f);
 
-            itemsButton[i] = gub.GetComponent<UIButton>();
+            itemsButton[i] = item.GetComponent<UIButton>();
             var _cnt = i;
             textureLoader.DownTexture(hisProducts[_cnt].ImageData, (t =>
             {

@@ -121,8 +121,8 @@ public class ShareControl : MonoBehaviour
     private void SubmitButton(int _index)
     {       
         // The prompt is used only by the server failure callback below.
-        bool islaguage = Language.instance.language == LanguageType.Chinese;
-        string prompt = islaguage ? "提示" : "Notice";
+        bool isChinese = Language.instance.language == LanguageType.Chinese;
+        string prompt = isChinese ? "提示" : "Notice";
         // These sources skip the server record. Their phone and e-mail checks happen later, in
         // SubmitButtonOnClick.
         if (type == ShareSource.product || type == ShareSource.Case2D)
@@ -132,7 +132,6 @@ public class ShareControl : MonoBehaviour
         else
         {
             //获取各类telephone index=3  email index=4
-            bool islaguage2 = Language.instance.language == LanguageType.Chinese;
             // The phone or address is checked before the server call, so the share is not recorded
             // with a bad target.
             if (_index == 3)
@@ -140,12 +139,12 @@ public class ShareControl : MonoBehaviour
                 string inputcontent = weixnQQ[_index].transform.FindChild("company").FindChild("Label").GetComponent<UIInput>().value;
                 if (string.IsNullOrEmpty(inputcontent))
                 {
-                    MNP.ShowRadioMessage(islaguage2 ? "提示" : "Notice", islaguage2 ? "请输入手机号" : "Enter phone number", "确定");
+                    MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", isChinese ? "请输入手机号" : "Enter phone number", "确定");
                     return;
                 }
                 if (!IsMobilePhone(inputcontent))
                 {
-                    MNP.ShowRadioMessage(islaguage2 ? "提示" : "Notice", islaguage2 ? "请输入正确的手机号码！" : "Please enter the correct cell phone number!", "确定");
+                    MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", isChinese ? "请输入正确的手机号码！" : "Please enter the correct cell phone number!", "确定");
                     return;
                 }
             }
@@ -172,11 +171,11 @@ public class ShareControl : MonoBehaviour
             byte[] _bytes = imageTemp.EncodeToJPG();
 
             ExampleScene _data = DiyParameter.ExportExampleScene();
-            bool isCompareMompany = DiyParameter.CompareCurrentSample(_data);
+            bool isUnchanged = DiyParameter.CompareCurrentSample(_data);
             // The scene is saved only when it differs from the stored sample and auto-save is on.
             // For example, isAutoSaved 1 with an edited scene makes save true, so 1 is sent and
             // the stored scene is replaced on success.
-            bool save = !isCompareMompany && senceData.isAutoSaved == 1;
+            bool save = !isUnchanged && senceData.isAutoSaved == 1;
 
             Debug.Log("分享到各个平台的picToken：" + picToken);
             // The picture name sent is Md5Hash.GetMd5Hash of the JPG bytes followed by ".jpg".
@@ -320,7 +319,7 @@ public class ShareControl : MonoBehaviour
             ///第三方短信
             case 3:
                 string inputcontent = weixnQQ[_index].transform.FindChild("company").FindChild("Label").GetComponent<UIInput>().value;
-                bool islaguage = Language.instance.language == LanguageType.Chinese;
+                bool isChinese = Language.instance.language == LanguageType.Chinese;
                 // The check is repeated here because product and Case2D reach this method without
                 // passing through SubmitButton's checks. On success, MoveGround(false) closes the
                 // panel; on failure it stays open.
@@ -337,11 +336,11 @@ public class ShareControl : MonoBehaviour
                 }
                 else if (string.IsNullOrEmpty(inputcontent))
                 {
-                    MNP.ShowRadioMessage(islaguage ? "提示" : "Notice", islaguage ? "请输入手机号" : "Enter phone number", "确定");
+                    MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", isChinese ? "请输入手机号" : "Enter phone number", "确定");
                 }
                 else
                 {
-                    MNP.ShowRadioMessage(islaguage ? "提示" : "Notice", islaguage ? "请输入正确的手机号码！" : "Please enter the correct cell phone number!", "确定");
+                    MNP.ShowRadioMessage(isChinese ? "提示" : "Notice", isChinese ? "请输入正确的手机号码！" : "Please enter the correct cell phone number!", "确定");
                 }
                 break;
             ///第三方邮箱

@@ -31,15 +31,15 @@ public class ShareView : MonoBehaviour
 
         if (Language.instance.language == LanguageType.Chinese)
         {
-            this.InitShare1();
+            this.InitChineseShare();
         }
         else
         {
-            this.InitShare2();
+            this.InitEnglishShare();
         }
     }
 
-    private void InitShare1()
+    private void InitChineseShare()
     {
         UIEventListener.Get(wxObj).onClick = delegate (GameObject go)
         {
@@ -96,7 +96,7 @@ public class ShareView : MonoBehaviour
         };
     }
 
-    private void InitShare2()
+    private void InitEnglishShare()
     {
         UIEventListener.Get(facebookObj).onClick = delegate(GameObject go)
         {

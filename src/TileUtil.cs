@@ -53,13 +53,13 @@ public class TileUtil : MonoBehaviour
         RenderTexture rt = new RenderTexture(2048, 1536, 1);
         mycamera.targetTexture = rt; mycamera.Render();
         RenderTexture.active = rt;
-        Texture2D texuter = new Texture2D(width - 2, height - 2); texuter.ReadPixels(rect, 0, 0); texuter.Apply();
+        Texture2D result = new Texture2D(width - 2, height - 2); result.ReadPixels(rect, 0, 0); result.Apply();
         mycamera.targetTexture = null; RenderTexture.active = null;
         Destroy(rt);
         Destroy(plane);
         instance = null;
         Destroy(this.gameObject);
-        return texuter;
+        return result;
     }
     /// <summary>
     /// UCTile中生成大图填充
@@ -86,12 +86,12 @@ public class TileUtil : MonoBehaviour
         RenderTexture rt = new RenderTexture(2048, 1536, 1);
         mycamera.targetTexture = rt; mycamera.Render();
         RenderTexture.active = rt;
-        Texture2D texuter = new Texture2D(width - 2, height - 2); texuter.ReadPixels(rect, 0, 0); texuter.Apply();
+        Texture2D result = new Texture2D(width - 2, height - 2); result.ReadPixels(rect, 0, 0); result.Apply();
         mycamera.targetTexture = null; RenderTexture.active = null;
         Destroy(rt);
         Destroy(plane);
         instance = null;
         Destroy(this.gameObject);
-        return texuter;
+        return result;
     }
 }

@@ -11,12 +11,12 @@ public class UCSceneItem : MonoBehaviour
 	public GameObject zhezhao;
 	public UCLoading loadingTip;
 	TextureLoader textureLoader;
-	bool Ischinses;
+	bool isChinese;
 	void Awake ()
 	{
 		textureLoader = new TextureLoader (CachePath.TexturesCacheFile);
 		loadingTip.LoadingDisble ();
-		Ischinses = Language.instance.language == LanguageType.Chinese;
+		isChinese = Language.instance.language == LanguageType.Chinese;
 	}
 	
 	public void ReInit (SceneInfo _sceneInfo)
@@ -74,23 +74,23 @@ public class UCSceneItem : MonoBehaviour
 				downBtn.gameObject.SetActive (!sceneInfo.IsLocked);
 				zhezhao.SetActive (true);
 				loadingTip.LoadingDisble ();
-				MNP.ShowRadioMessage ((Ischinses == true) ? "提示" : "Notice", ((Ischinses == true) ? "下载失败:" : "Download failed:") + error + "！", "确定", null);
+				MNP.ShowRadioMessage (isChinese ? "提示" : "Notice", (isChinese ? "下载失败:" : "Download failed:") + error + "！", "确定", null);
 			}
 
 		};
 		EventDelegate.Set (downBtn.onClick, delegate() {
 			if (sceneInfo.IsLocked) {
-				MNP.ShowRadioMessage ((Ischinses == true) ? "提示" : "Notice", (Ischinses == true) ? "请先解锁！" : "Please unlock first！", "确定", null);
+				MNP.ShowRadioMessage (isChinese ? "提示" : "Notice", isChinese ? "请先解锁！" : "Please unlock first！", "确定", null);
 				return;
 			}		
 			bool IsExist = FileHandle.Exists (CachePath.TexturesCacheFile + name);
 			if (!IsExist) {
 				if (string.IsNullOrEmpty (url)) {
-					MNP.ShowRadioMessage ((Ischinses == true) ? "提示" : "Notice", (Ischinses == true) ? "下载文件不存在！" : "Download file does not exist！", "确定", null);
+					MNP.ShowRadioMessage (isChinese ? "提示" : "Notice", isChinese ? "下载文件不存在！" : "Download file does not exist！", "确定", null);
 				} else if (this) {
 
 					loadingTip.LoadingEnable ();
-					loadingTip.LoadingProgress ((Ischinses == true) ? "等待下载" : "Waiting for download");
+					loadingTip.LoadingProgress (isChinese ? "等待下载" : "Waiting for download");
 					downBtn.gameObject.SetActive (false);
 					App.instance.fileLoader.DownFile (url);
 				}		
@@ -109,7 +109,7 @@ public class UCSceneItem : MonoBehaviour
 
 			bool IsExist = FileHandle.Exists (CachePath.TexturesCacheFile + name);
 			if (!IsExist) {
-				MNP.ShowRadioMessage ((Ischinses == true) ? "提示" : "Notice", (Ischinses == true) ? "请先下载文件！" : "Please download the file first！", "确定", null);
+				MNP.ShowRadioMessage (isChinese ? "提示" : "Notice", isChinese ? "请先下载文件！" : "Please download the file first！", "确定", null);
 				return;
 			}
 			UCDIYMenu.instance.CloseCurrentView ();

@@ -67,9 +67,9 @@ public class UCWujian : MonoBehaviour {
     void DestroyObj() {
         if (wujianObjs == null)
             return;
-        for (int lenth = 0; lenth < wujianObjs.Length; ++lenth) {
-            if (wujianObjs[lenth] != null)
-                Destroy(wujianObjs[lenth]);
+        for (int i = 0; i < wujianObjs.Length; ++i) {
+            if (wujianObjs[i] != null)
+                Destroy(wujianObjs[i]);
         }
     }
 }
