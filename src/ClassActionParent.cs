@@ -128,7 +128,7 @@ public class ClassActionParent : MonoBehaviour {
 		if(_title.Count == 2)
 			firstObj.transform.localPosition = new Vector3(0,768,0);
 		else
-			firstObj.transform.localPosition = new Vector3(0,0,0);
+			firstObj.transform.localPosition = Vector3.zero;
 		firstObj.transform.localScale = Vector3.one;
 		obj.SetActive(false);
 		ClassAction action = firstObj.GetComponent<ClassAction>();

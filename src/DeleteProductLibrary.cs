@@ -175,8 +175,8 @@ public class DeleteProductLibrary : UCView {
 						GameObject item = new ResourceLocal ("Prefabs/Share").Load<GameObject> ("Share");
 						item = Instantiate (item);
 						item.transform.parent = gameObject.transform.parent;
-						item.transform.localPosition = new Vector3(0,0, 0);
-						item.transform.localScale = new Vector3(1, 1, 1);
+						item.transform.localPosition = Vector3.zero;
+						item.transform.localScale = Vector3.one;
 						string title = (string.IsNullOrEmpty(LocalFile.GetUserInfo().CompanyName) ? "我" :LocalFile.GetUserInfo().CompanyName) + "的产品库新增了"+_checkIDList.Count+"个产品，赶紧来看看！";
 						string content = GetproductNames();
 						ShareControl sc = item.GetComponent<ShareControl>();

@@ -169,8 +169,8 @@ public class ProductBigPic : MonoBehaviour
 				GameObject obj = new ResourceLocal("Prefabs/Share").Load<GameObject>("Share");
 				obj = Instantiate(obj);
 				obj.transform.parent = gameObject.transform.parent;
-				obj.transform.localPosition = new Vector3(0f, 0f, 0f);
-				obj.transform.localScale = new Vector3(1f, 1f, 1f);
+				obj.transform.localPosition = Vector3.zero;
+				obj.transform.localScale = Vector3.one;
 				
 				string ownerName = string.IsNullOrEmpty(LocalFile.GetUserInfo().CompanyName) ? LocalFile.GetUserInfo().Name : LocalFile.GetUserInfo().CompanyName;
 				string _context = ownerName + "的石材应用案例";
@@ -195,8 +195,8 @@ public class ProductBigPic : MonoBehaviour
 				GameObject obj = new ResourceLocal("Prefabs/MyCase/common").Load<GameObject>("History");
 				obj = Instantiate(obj);
 				obj.transform.parent = gameObject.transform;
-				obj.transform.localPosition = new Vector3(0f, 0f, 0f);
-				obj.transform.localScale = new Vector3(1f, 1f, 1f);
+				obj.transform.localPosition = Vector3.zero;
+				obj.transform.localScale = Vector3.one;
 
 				CaseHistroy history = obj.GetComponent<CaseHistroy>();
 				history.Init(_dataPath.ID);

@@ -92,7 +92,7 @@ public class ProductBrowsing : MonoBehaviour
 		objs[inde] = Instantiate(_obj);
 		objs[inde].transform.parent = parent;
 		objs[inde].transform.localPosition = new Vector3(-750 + 750 * inde, 0f, 0f);
-		objs[inde].transform.localScale = new Vector3(0f, 0f, 0f);
+		objs[inde].transform.localScale = Vector3.zero;
 		objs[inde].name = nam;
 		objsButton[inde] = objs[inde].transform.FindChild("Base").transform.FindChild("Background").GetComponent<UIButton>();
 

@@ -105,7 +105,7 @@ public class UCCropPicture : UCView
                 downLineObjs[i] = Instantiate(downlineObj);
                 downLineObjs[i].transform.parent = downLineParent.transform;
                 downLineObjs[i].name = i.ToString();
-                downLineObjs[i].transform.localScale = new Vector3(1, 1, 1);
+                downLineObjs[i].transform.localScale = Vector3.one;
             }
             if (i % 10 == 0)
             {
@@ -139,7 +139,7 @@ public class UCCropPicture : UCView
                 leftLineObjs[i] = Instantiate(leftlineObj);
                 leftLineObjs[i].transform.parent = lefyLineParent.transform;
                 leftLineObjs[i].name = i.ToString();
-                leftLineObjs[i].transform.localScale = new Vector3(1, 1, 1);
+                leftLineObjs[i].transform.localScale = Vector3.one;
             }
 
             if (i % 10 == 0)
@@ -215,7 +215,7 @@ public class UCCropPicture : UCView
         obj.SetActive(true);
         GameObject newobj = Instantiate(obj);
         newobj.transform.parent = uploadPanel.transform;
-        newobj.transform.localScale = new Vector3(1, 1, 1);
+        newobj.transform.localScale = Vector3.one;
         newobj.transform.localPosition = new Vector3(-800 + 400 * i, 50, 0);
         newobj.name = i.ToString();
         objImages.Add(newobj);
@@ -472,7 +472,7 @@ public class UCCropPicture : UCView
 
         image.width = (int)(_image.width * scal);
         image.height = (int)(_image.height * scal);
-        image.transform.localPosition = new Vector3(0, 0, 0);
+        image.transform.localPosition = Vector3.zero;
 
         Vector2 size = new Vector2(image.localSize.x, image.localSize.y);
         Vector3 pos = new Vector3(0, 0, 0);
