@@ -63,8 +63,8 @@ public class CaseBrowsing : MonoBehaviour
         var prefab = new ResourceLocal("Prefabs/MyCase/common").Load<GameObject>("History");
         prefab = Instantiate(prefab);
         prefab.transform.parent = this.gameObject.transform.parent;
-        prefab.transform.localPosition = new Vector3(0, 0, 0);
-        prefab.transform.localScale = new Vector3(1, 1, 1);
+        prefab.transform.localPosition = Vector3.zero;
+        prefab.transform.localScale = Vector3.one;
 
         CaseHistroy go = prefab.GetComponent<CaseHistroy>();
         go.Init(data[index].ID);
@@ -166,7 +166,7 @@ public class CaseBrowsing : MonoBehaviour
 
             objs[inde].transform.parent = parent;
             objs[inde].transform.localPosition = new Vector3(-750 + 750 * inde,0,0);
-            objs[inde].transform.localScale = new Vector3(0,0,0);
+            objs[inde].transform.localScale = Vector3.zero;
             objs[inde].name = nam;
             objsButton[inde] = objs[inde].transform.FindChild("bg").GetComponent<UIButton>();
 

@@ -29,7 +29,7 @@ public class CaseHistroy : MonoBehaviour {
         Server.SharedList(caseId, (ResultInfo<List<ShareList>> result) =>
         {
             data = result.data;
-            if (data.Count > 10 )
+            if (data.Count > maxlength)
             {
                 notiy.SetActive(true);
                 bg.GetComponent<UISprite>().height = 960;

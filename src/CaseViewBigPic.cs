@@ -94,8 +94,8 @@ public class CaseViewBigPic : UCView
         GameObject _share = new ResourceLocal("Prefabs/Share").Load<GameObject>("Share");
         _share = GameObject.Instantiate(_share);
         _share.transform.parent = gameObject.transform.parent;
-        _share.transform.localPosition = new Vector3(0f, 0f, 0f);
-        _share.transform.localScale = new Vector3(1f, 1f, 1f);
+        _share.transform.localPosition = Vector3.zero;
+        _share.transform.localScale = Vector3.one;
 
         string name = (string.IsNullOrEmpty(LocalFile.GetUserInfo().CompanyName) ? LocalFile.GetUserInfo().Name : LocalFile.GetUserInfo().CompanyName) + "的石材应用案例";
         string desc = "分享场景案例";
@@ -142,8 +142,8 @@ public class CaseViewBigPic : UCView
         GameObject GameObjectCaseHistory = new ResourceLocal("Prefabs/MyCase/common").Load<GameObject>("History");
         GameObjectCaseHistory = GameObject.Instantiate(GameObjectCaseHistory);
         GameObjectCaseHistory.transform.parent = gameObject.transform;
-        GameObjectCaseHistory.transform.localPosition = new Vector3(0f, 0f, 0f);
-        GameObjectCaseHistory.transform.localScale = new Vector3(1f, 1f, 1f);
+        GameObjectCaseHistory.transform.localPosition = Vector3.zero;
+        GameObjectCaseHistory.transform.localScale = Vector3.one;
         CaseHistroy CaseHistroy = GameObjectCaseHistory.GetComponent<CaseHistroy>();
 
         CaseHistroy.Init(data.ID);

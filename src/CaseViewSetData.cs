@@ -40,8 +40,8 @@ public class CaseViewSetData : MonoBehaviour {
 				histroyObj = new ResourceLocal ("Prefabs/MyCase/common").Load<GameObject> ("History");
 				histroyObj = Instantiate (histroyObj);
 				histroyObj.transform.parent = gameObject.transform.parent.transform.parent;
-				histroyObj.transform.localPosition = new Vector3 (0, 0, 0);
-				histroyObj.transform.localScale = new Vector3 (1, 1, 1);
+				histroyObj.transform.localPosition = Vector3.zero;
+				histroyObj.transform.localScale = Vector3.one;
 				CaseHistroy cs = histroyObj.GetComponent<CaseHistroy> ();
 				cs.Init(data.ID);
 		}

@@ -76,8 +76,8 @@ public class ExportSampleView : UCView
         GameObject _share = new ResourceLocal("Prefabs/Share").Load<GameObject>("Share");
         _share = GameObject.Instantiate(_share);
         _share.transform.parent = gameObject.transform.parent;
-        _share.transform.localPosition = new Vector3(0f, 0f, 0f);
-        _share.transform.localScale = new Vector3(1f, 1f, 1f);
+        _share.transform.localPosition = Vector3.zero;
+        _share.transform.localScale = Vector3.one;
 
         ExampleScene tileScene = DiyParameter.ExportExampleScene();
         List<string> productNames = new List<string>();

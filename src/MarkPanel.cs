@@ -59,7 +59,7 @@ public class MarkPanel : MonoBehaviour
             item.transform.name = i.ToString();
             item.transform.parent = transform;
             item.transform.localPosition = new Vector3(60 + 160 * (i % 2), -(160 * (i / 2)), 0f);
-            item.transform.localScale = new Vector3(1f, 1f, 1f);
+            item.transform.localScale = Vector3.one;
 
             itemsButton[i] = item.GetComponent<UIButton>();
             var _cnt = i;

@@ -55,8 +55,8 @@ public class UCDIYMenu : UCView
             GameObject go = new ResourceLocal("Prefabs/SetInfo").Load<GameObject>("SetInfo");
             go = GameObject.Instantiate(go);
             go.transform.parent = transform;
-            go.transform.localPosition = new Vector3(0, 0, 0);
-            go.transform.localScale = new Vector3(1, 1, 1);
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localScale = Vector3.one;
         }));
 
 		int length = buttons.Length;
@@ -77,7 +77,7 @@ public class UCDIYMenu : UCView
 			GameObject go = new ResourceLocal("Prefabs/DIYScene/SceneMenu").Load<GameObject>("putieMenu");
 			go = GameObject.Instantiate(go);
 			go.transform.parent = transform;
-			go.transform.localScale = new Vector3(1, 1, 1);
+			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = new Vector3(Helper.GetScreenWidth(), 0, 0);
 			menuViews[2] = go.GetComponent<UCView>();
 			menuViews[2].CloseEvent += Submenu_OnClose;
@@ -92,8 +92,8 @@ public class UCDIYMenu : UCView
             GameObject go = new ResourceLocal("Prefabs/DIYScene/SceneMenu").Load<GameObject>("SceneMenuEx");
             go = GameObject.Instantiate(go);
             go.transform.parent = transform;
-            go.transform.localScale = new Vector3(1, 1, 1);
-            go.transform.localPosition = new Vector3(0, 0, 0);
+            go.transform.localScale = Vector3.one;
+            go.transform.localPosition = Vector3.zero;
             menuViews[4] = go.GetComponent<UCView>();
             menuViews[4].CloseEvent += Submenu_OnClose;
             // 没有场景时不能返回到场景。
@@ -235,7 +235,7 @@ public class UCDIYMenu : UCView
 			}
 			go = GameObject.Instantiate(go);
 			go.transform.parent = transform;
-			go.transform.localScale = new Vector3(1, 1, 1);
+			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = new Vector3(Helper.GetScreenWidth(), 0, 0);
 			menuViews[_index] = go.GetComponent<UCView>();
 			menuViews[_index].CloseEvent += Submenu_OnClose;

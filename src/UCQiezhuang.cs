@@ -46,7 +46,7 @@ public class UCQiezhuang:UCExpand {
                 hObjs[i].transform.parent=hObjs[0].transform.parent;
                 hObjs[i].transform.name=i.ToString();
                 hObjs[i].transform.localPosition=new Vector3(hObjs[i-1].transform.localPosition.x+150, hObjs[i-1].transform.localPosition.y, hObjs[i-1].transform.localPosition.z);
-                hObjs[i].transform.localScale=new Vector3(1, 1, 1);
+                hObjs[i].transform.localScale=Vector3.one;
             }
             hObjs[i].transform.FindChild("Label").GetComponent<UILabel>().text=pavingStyles[_index].horCuttings[i].name;
 
@@ -64,7 +64,7 @@ public class UCQiezhuang:UCExpand {
                 vObjs[i].transform.parent=vObjs[0].transform.parent;
                 vObjs[i].transform.name=i.ToString();
                 vObjs[i].transform.localPosition=new Vector3(vObjs[i-1].transform.localPosition.x+150, vObjs[i-1].transform.localPosition.y, vObjs[i-1].transform.localPosition.z);
-                vObjs[i].transform.localScale=new Vector3(1, 1, 1);
+                vObjs[i].transform.localScale=Vector3.one;
             }
             vObjs[i].transform.FindChild("Label").GetComponent<UILabel>().text=pavingStyles[_index].verCuttings[i].name;
 

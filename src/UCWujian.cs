@@ -25,7 +25,7 @@ public class UCWujian : MonoBehaviour {
             GameObject _gameObject = GameObject.Instantiate(button);
             _gameObject.transform.Find("Label").GetComponent<UILabel>().text= attributes[i].names[(int)Language.instance.language];
             _gameObject.transform.parent = this.gameObject.transform;
-            _gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+            _gameObject.transform.localScale = Vector3.one;
             wujianObjs[i] = _gameObject;
             wujianObjs[i].SetActive(true);
             UIButton _button= wujianObjs[i].transform.Find("Sprite").GetComponent<UIButton>();
