@@ -40,7 +40,7 @@ public static class DiyParameter
     /// <summary>
     /// 分格颜色
     /// </summary>
-    public static Color color = new Color (1f, 1f, 1f, 1f);
+    public static Color color = Color.white;
     /// <summary>
     /// 铺贴方式
     /// </summary>

@@ -35,7 +35,7 @@ public class ExportSampleView : UCView
             if (_image != null)
             {
                 saveObj.GetComponent<UISprite>().color = new Color(68f / 255, 40f / 255, 18f / 255, 1);
-                saveObj.transform.FindChild("Label").GetComponent<UILabel>().color = new Color(1, 1, 1, 1);
+                saveObj.transform.FindChild("Label").GetComponent<UILabel>().color = Color.white;
                 AddShareHistory(ShareSource.Scene3D);
             }
         };
@@ -45,7 +45,7 @@ public class ExportSampleView : UCView
             if (_image != null)
             {
                 cancelObj.GetComponent<UISprite>().color = new Color(68f / 255, 40f / 255, 18f / 255, 1);
-                cancelObj.transform.FindChild("Label").GetComponent<UILabel>().color = new Color(1, 1, 1, 1);
+                cancelObj.transform.FindChild("Label").GetComponent<UILabel>().color = Color.white;
                 AddShareHistory(ShareSource.Scene2D);
             }
         };
