@@ -239,7 +239,7 @@ public class CaseBrowsing : MonoBehaviour
         bool isChinese = Language.instance.language == LanguageType.Chinese;
         
         SceneInfo sceneInfo = exampleScene.sceneInfo;
-        if (sceneInfo.IsLocked == true)
+        if (sceneInfo.IsLocked)
         {
             Debug.Log("请先解锁！");
             if (isChinese)

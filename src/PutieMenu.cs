@@ -304,7 +304,7 @@ public class PutieMenu : UCView
     {
         if (expandList[index] == null)
             return;
-        if(expandList[index].show && enable == false)
+        if(expandList[index].show && !enable)
         {
             expandList[index].ShowHide(enable, () => { });
         }

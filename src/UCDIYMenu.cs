@@ -43,7 +43,7 @@ public class UCDIYMenu : UCView
         backBtn.transform.localPosition = new Vector3(-Helper.GetScreenWidth() / 2 + 75, 695, 0);
         EventDelegate.Set(saveCaseBtn.onClick, new EventDelegate.Callback(delegate()
         {
-            if (moving == false)
+            if (!moving)
             {
                 moving = true;
                 DiyParameter.AddSampleScene();
@@ -181,7 +181,7 @@ public class UCDIYMenu : UCView
         {
             saveCaseBtn.GetComponent<UISprite>().color = new Color(1, 1, 1, (float)myvalue);
         };
-        FMAnimation.Motion_Update((isT == false) ? 1 : 0, (isT == false) ? 0 : 1, 0.5f, EaseType.Linear, del);
+        FMAnimation.Motion_Update(!isT ? 1 : 0, !isT ? 0 : 1, 0.5f, EaseType.Linear, del);
     }
 
     protected override void OnDestroy()
@@ -202,7 +202,7 @@ public class UCDIYMenu : UCView
 		}
 		if(_index == 3)
 		{
-            if (moving == false)
+            if (!moving)
             {
                 moving = true;
                 PageManage.instance.LoadCaseView(PanelDisplayType.BackShow);
