@@ -1,6 +1,6 @@
 /*
  * Sets this object's UITexture from the Common/UI resources by textureName, adding an E suffix
- * when Language.instance.language is not 0.
+ * when Language.instance.language is not Chinese.
  */
 using UnityEngine;
 

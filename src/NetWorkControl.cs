@@ -44,8 +44,8 @@ public class NetWorkControl : MonoBehaviour
     {
         if (!IsConnectNetWork())
         {
-            // When offline, the failure callback runs at once with a Chinese message if language is
-            // 0 and an English one otherwise, and no request starts.
+            // When offline, the failure callback runs at once with a Chinese message if the language is
+            // Chinese and an English one otherwise, and no request starts.
             fail(Language.instance.language == LanguageType.Chinese ? "连接网络失败，请确保您的设备已连接网络！" : "Connection network failed, please ensure that your device is connected to the network!");
             return;
         }

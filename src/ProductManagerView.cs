@@ -82,18 +82,18 @@ public class ProductManagerView : UCView
         {
             searchObj.transform.localScale = new Vector3(1, (float)myvalue, 1);
         };
-        FMAnimation.Motion_Update(searchObj.transform.localScale.y, (isTrue ? 1 : 0), 0.3f, EaseType.Linear, ScaleAnimation);
+        FMAnimation.Motion_Update(searchObj.transform.localScale.y, isTrue ? 1 : 0, 0.3f, EaseType.Linear, ScaleAnimation);
         Motion_UpdateDelegate PosAnimation = delegate (object myvalue)
         {
             searchIcon.transform.localPosition = new Vector3((float)myvalue, 1, 0);
         };
-        FMAnimation.Motion_Update(searchIcon.transform.localPosition.x, (isTrue ? 640 : 860), 0.5f, EaseType.Linear, PosAnimation);
+        FMAnimation.Motion_Update(searchIcon.transform.localPosition.x, isTrue ? 640 : 860, 0.5f, EaseType.Linear, PosAnimation);
         UISprite sprite = searchIcon.GetComponent<UISprite>();
         Motion_UpdateDelegate ColorAnimation = delegate (object myvalue)
         {
             sprite.color = new Color((float)myvalue, (float)myvalue, (float)myvalue, 1);
         };
-        FMAnimation.Motion_Update(sprite.color.r, (isTrue ? 0 : 1), 0.3f, EaseType.Linear, ColorAnimation);
+        FMAnimation.Motion_Update(sprite.color.r, isTrue ? 0 : 1, 0.3f, EaseType.Linear, ColorAnimation);
     }
 
     IEnumerator WaitSearch()

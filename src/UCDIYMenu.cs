@@ -181,7 +181,7 @@ public class UCDIYMenu : UCView
         {
             saveCaseBtn.GetComponent<UISprite>().color = new Color(1, 1, 1, (float)myvalue);
         };
-        FMAnimation.Motion_Update(!isT ? 1 : 0, !isT ? 0 : 1, 0.5f, EaseType.Linear, del);
+        FMAnimation.Motion_Update(isT ? 0 : 1, isT ? 1 : 0, 0.5f, EaseType.Linear, del);
     }
 
     protected override void OnDestroy()
