@@ -52,7 +52,8 @@ namespace UnityEngine
         /// <summary>The file the next open-file dialog or photo picker answers with, or null (cancelled).</summary>
         public static string TakePick() => Current != null && Current.picks.Count > 0 ? Current.picks.Dequeue() : null;
 
-        /// <summary>Runs frames for that much game time, and on while a web request is pending (paced in real time).</summary>
+        /// <summary>Runs frames for that much game time, and on after the web requests' replies. A request takes no game time: no
+        /// frame runs while one is pending, so what a run shows does not hang on how fast this machine's server answers.</summary>
         public void RunFor(float seconds)
         {
             float end = Time.time + seconds;
@@ -61,8 +62,9 @@ namespace UnityEngine
             {
                 if (PlayerLoop.Waiting)
                 {
-                    Thread.Sleep((int)(FrameTime * 1000));
+                    Thread.Sleep(5);
                     end = Math.Max(end, Time.time + Settle);
+                    continue;
                 }
                 PlayerLoop.RunFrame(FrameTime);
             }
